@@ -1,0 +1,29 @@
+using UnityEngine.UI;
+using UnityEngine;
+
+/// <summary>
+/// Toolbar friends button; its click only calls IsUICompActive, which always returns false.
+/// </summary>
+public class FriendUIController : InteractableButton
+{
+	// Start is called before the first frame update
+	private void Start()
+    {
+		SetButtonAction(SetupButton);
+	}
+
+	public override void SetupButton()
+    {
+		IsUICompActive();
+	}
+
+	public override void SetButtonAction(UnityEngine.Events.UnityAction action)
+	{
+		interactBtn.onClick.AddListener(action);
+	}
+
+	bool IsUICompActive()
+    {
+        return false;
+    }
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using EduGame.APIDataType;
+
+
+namespace Inventory
+{
+    /// <summary>
+    /// One cell in the inventory grid. A click opens the details for the item it holds.
+    /// </summary>
+    public class InventoryItem : MonoBehaviour
+    {
+        [SerializeField] private Image itemIcon;
+        [SerializeField] private Image frame;
+        [SerializeField] private TMP_Text txtItemNumber;
+
+        private Item itemInvetoryData;
+        private Button ItemInforBtn;
+
+        private void Awake()
+        {
+            ItemInforBtn = gameObject.GetComponent<Button>();
+            // When the prefab has no Button, the cell simply does not respond to clicks.
+            ItemInforBtn?.onClick.AddListener(ItemInforClick);
+        }
+        private void ItemInforClick()
+        {
+            InventoryHandle.Instance?.ItemListDataHandle();
+            if(itemInvetoryData != null)
+            {
+                InventoryHandle.Instance?.ShowItemInfor(itemInvetoryData, itemIcon.sprite, frame.sprite);
+            }
+        }
+        /// <summary>
+        /// itemTier indexes frameRS directly, so a tier outside the list throws. The icon sprite is
+        /// never set here.
+        /// </summary>
+        public void SetItemInventory(Item data, List<Sprite> itemRS, List<Sprite> frameRS)
+        {
+            if (frame != null && frameRS[data.itemTier])
+            {
+                frame.sprite = frameRS[data.itemTier];
+            }
+            if (txtItemNumber)
+            {
+                txtItemNumber.text = data.amount.ToString();
+            }
+            itemInvetoryData = data;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Library
+{
+    /// <summary>
+    /// Defines no members.
+    /// </summary>
+    public class TouchLibraryNPC : MonoBehaviour
+    {
+    }
+}
