@@ -152,7 +152,7 @@ public static class API
     }
 
 
-    public static void GetSystemNotification(Action<List<BENoticeCategoryData>> onDone, Action onFail)
+    public static void GetSystemNotification(Action<List<BENoticeCategoryData>> onDone, Action onFail = null)
     {
         APIRequest.Call("/notification/system-notification", "", Endpoints.GET, "", res =>
         {
@@ -269,7 +269,7 @@ public static class API
             var data = response.data;
             // The spawn point is taken from the same response that is sent with the UDP login
             // request, so the local spawn and the server-side position match.
-            Config.Instance.SpawnerPlace = new Vector3(data.playerPositionX, data.playerPositionY, data.playerPositionZ);
+            Config.Instance.SpawnerPlace = new Vector3((float)data.playerPositionX, (float)data.playerPositionY, (float)data.playerPositionZ);
             UserSocketClient.SendLoginRequest(data.playerPositionX, data.playerPositionY, data.playerPositionZ);
         });
     }
@@ -568,7 +568,7 @@ public static class API
 
     #region DailyQuest
 
-    public static void PostTriggerNPC(string mapId, string npcId, int value, int gold, int exp)
+    public static void PostTriggerNPC(string mapId, string npcId, int value = 1, int gold = 0, int exp = 0)
     {
         // The body is just the JSON number 1; the trigger data travels in the query string.
         var json = JsonConvert.SerializeObject(1);

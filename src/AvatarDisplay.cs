@@ -66,7 +66,7 @@ public class AvatarDisplay : MonoBehaviour
         SetData(false, userId);
     }
 
-    public async void SetData(bool isMine, string id)
+    public async void SetData(bool isMine, string id = "")
     {
         if (isMine) id = Config.Instance.UserInfo.id;
         _id = id;

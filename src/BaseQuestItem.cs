@@ -13,6 +13,7 @@ using TMPro;
 public class BaseQuestItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
     [SerializeField] protected Image acz;
+    [SerializeField] protected Image imgQuest;
     [SerializeField] protected GameObject iconDone;
     [SerializeField] protected ImageSlider imgSliderTarget;
 
@@ -72,13 +73,13 @@ public class BaseQuestItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     {
         // Hover before Init does nothing, because there is no data yet.
         if (_data == null) return;
-        EventManager.OnShowDescribe?.Invoke(_data.description, describePos);
+        QuestAchievement.EventManager.OnShowDescribe?.Invoke(_data.description, describePos);
     }
 
     public void OnPointerExit(PointerEventData eventData)
     {
         if (_data == null) return;
-        EventManager.OnHideDescribe?.Invoke();
+        QuestAchievement.EventManager.OnHideDescribe?.Invoke();
     }
 
     #endregion

@@ -36,6 +36,11 @@ public static class CustomLogger
     {
         Debug.Log(string.Format("<color=#CC423B>{0}</color>", msg));
     }
+
+    public static void LogJALBEBEX(string msg)
+    {
+        Debug.Log(msg);
+    }
     /// <summary>
     /// Logs at normal level, the same as LogEDG.
     /// </summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using JALBEBEX.NetworkingCore;
 using Newtonsoft.Json;
+using EduGame.APIDataType;
 using UnityEngine.Networking;
 using static API;
 using QuestAchievement;

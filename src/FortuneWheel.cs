@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using EduGame.APIDataType;
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;

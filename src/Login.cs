@@ -9,7 +9,7 @@ using Duck.Http.Service;
 using EduGame;
 using EduGame.APIDataType;
 using Facebook.Unity;
-using Norlelio.Edv.Gam.GameServer.Handlers;
+using Norlelio.Landefen.Gam.GameServer.Handlers;
 using LoginNamespace.Notice;
 using Brirovel;
 using Brirovel.Common.Enum;

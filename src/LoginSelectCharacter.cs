@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json;
-using static Brirovel.Common.Enum;
+using Brirovel.Common.Enum;
 using EduGame.APIDataType;
 using TMPro;
 

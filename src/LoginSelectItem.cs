@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using static Brirovel.Common.Enum;
+using Brirovel.Common.Enum;
 
 /// <summary>
 /// One clickable starter item; clicking toggles it as the chosen item for its body slot.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Invector.vCharacterController;
 
 /// <summary>
 /// Keeps the last known player position and sends it with the current map id when the application

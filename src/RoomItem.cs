@@ -92,7 +92,7 @@ public class RoomItem : MonoBehaviour
         
         // Any status other than the enum default counts as in progress and blocks joining.
         // Otherwise joining is allowed only while seats remain.
-        if (roomGame.status != default(ListRoomModel.RoomStatus))
+        if (roomGame.status != default(RoomStatus))
         {
             txtStatus.text = "Đang chơi";
             joinButton.interactable = false;

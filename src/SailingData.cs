@@ -297,10 +297,9 @@ public class SailingData : Singleton<SailingData>
     public void HandleConnectSailingSocket(SocketRequestMessage<UserGameAction> messageObj)
     {
         CustomLogger.LogEDG("EDG SailingData HandleConnectSailingSocket data: " + messageObj.Data.ToString());
-        var startGameRespone = JsonConvert.DeserializeObject<Brirovel.Common.DTO.StartGameRespone>(messageObj.Data.ToString());
+        var startGameRespone = JsonConvert.DeserializeObject<SslSocket.ResponseDTO.StartGameRespone>(messageObj.Data.ToString());
 
-        // Throws if the server sends a non-numeric port.
-        SAILING_PORT = int.Parse(startGameRespone.Port);
+        SAILING_PORT = startGameRespone.Port;
         SAILING_URL = startGameRespone.Host;
         SailingGame.Instance.SetPreparePlay(true);
 

@@ -21,7 +21,7 @@ public class SceneBase : Singleton<SceneBase>
         "Login"
     };
 
-    public void LoadScene(string sceneName, LoadSceneMode mode, bool isAsync = true, bool isActiveOnLoad = true)
+    public void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single, bool isAsync = true, bool isActiveOnLoad = true)
     {
         // Skips scenes already tracked, so a repeated call is a no-op rather than a second
         // additive copy.

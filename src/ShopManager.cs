@@ -3,6 +3,7 @@ using System.Linq;
 using Common;
 using Brirovel.Common.Enum;
 using Newtonsoft.Json;
+using EduGame.APIDataType;
 using UnityEngine;
 using UnityEngine.Networking;
 using DUCK.HTTP;

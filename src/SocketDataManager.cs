@@ -5,7 +5,6 @@ using Common;
 using Brirovel.Common.Enum;
 using SslSocket.Enum;
 using SslSocket.SocketService;
-using SslSocket.Utils;
 
 public class SocketDataManager : Singleton<SocketDataManager>
 {

@@ -25,7 +25,7 @@ public class TrophySelectItem : MonoBehaviour
         btnShowTrophySelect.onClick.AddListener(OnClickShowTrophySelect);
     }
 
-    public void Init(BEAchievementDto data, bool isDefault)
+    public void Init(BEAchievementDto data, bool isDefault = false)
     {
         if (isDefault)
         {

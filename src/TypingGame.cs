@@ -3,6 +3,7 @@ using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using EduGame;
+using EduGame.APIDataType;
 using Brirovel.Avatar;
 using Brirovel.Common;
 using Brirovel.Room;

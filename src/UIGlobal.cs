@@ -7,8 +7,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Utils;
-using QuestData = EduGame.APIDataType.QuestData;
+using static Utils;
 
 /// <summary>
 /// Lobby HUD: menus, quest panel, currency and the buttons that load feature scenes additively.

@@ -234,11 +234,11 @@ public class UIProfile : MonoBehaviour
         // Non-zero amounts swap commas for dots, so thousands show as 1.000 instead of 1,000.
         if (Config.Instance.Gold == 0)
         {
-            txtGold.text = Utils.ConvertMoneyToString(Config.Instance.Gold, decimalNumbers: 0);
+            txtGold.text = Utils.ConvertMoneyToString(Config.Instance.Gold, decimalAfterDot: 0);
         }
         else
         {
-            txtGold.text = Utils.ConvertMoneyToString(Config.Instance.Gold, decimalNumbers: 0).Replace(",", ".");
+            txtGold.text = Utils.ConvertMoneyToString(Config.Instance.Gold, decimalAfterDot: 0).Replace(",", ".");
         }
     }
     private void SetTotalLike(int totalLike)

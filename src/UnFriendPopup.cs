@@ -38,13 +38,13 @@ public class UnFriendPopup : MonoBehaviour
     {
         // The popup closes right away without waiting for the server; relationship 0 and the
         // unfriend event are only applied in the success callback.
-        API.UnFriend(_userInfo.id, action:() =>
+        API.UnFriend(_userInfo.id, onDone:() =>
             {
                 profileStranger.Relationship = 0;
                 profileStranger.InitButton();
                 EventManager.Instance.Notify(EventName.SelfUnfriend);
             }
-            ,actionError:null);
+            ,onFail:null);
         OnClicCancel();
     }
 }

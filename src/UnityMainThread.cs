@@ -239,6 +239,7 @@ public class UserInMap
     public Dictionary<Brirovel.Common.Enum.BodyPositionEnum, string> CharacterEquipments { get; set; }
 }
 
+namespace Brirovel.Common.DTO {
 public class RoomInfo
 {
     public string RegionId { get; set; }
@@ -250,6 +251,7 @@ public class RoomInfo
     public List<Brirovel.Common.DTO.UserInfo> listUsers { get; set; }
     public List<Brirovel.Common.DTO.TeamInfo> ListTeamInfos { get; set; }
 
+}
 }
 
 public class UpdateCharacterEquipment

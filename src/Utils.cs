@@ -53,7 +53,7 @@ public class Utils : Singleton<Utils>
         return Math.Floor(number * mutiPlyer) / mutiPlyer;
     }
 
-    public static string ConvertNumberToString(long number, string separator)
+    public static string ConvertNumberToString(long number, string separator = ".")
     {
         // Groups digits with the current culture's separator, then swaps commas for separator; a
         // culture not using commas is left unchanged.

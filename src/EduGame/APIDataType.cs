@@ -18,7 +18,7 @@ namespace EduGame
     /// Container for the JSON shapes used in server requests and replies. Field names must match
     /// the server's keys, so renaming a field breaks mapping.
     /// </summary>
-    public class APIDataType
+    namespace APIDataType
     {
         /// <summary>
         /// Generic reply envelope holding a success flag, a message, a status code and a login
@@ -634,7 +634,7 @@ namespace EduGame
             public int PlayerIndex;
             public int RoomSize;
             public string RequiredItem;
-            public List<RewardItem> ListRewardItem;
+            public List<_1.Game.Scripts.DTO.RewardItem> ListRewardItem;
             public int NumOfReward;
         }
 

@@ -9,7 +9,7 @@ using Brirovel.Common;
 using Brirovel.Common.DTO;
 using Brirovel.ClientSocket.AddFriend;
 using Brirovel.ClientSocket.MathBattle;
-using Brirovel.EduGame;
+using EduGame;
 using Brirovel.Room;
 using Newtonsoft.Json;
 using PlayFab;
@@ -421,7 +421,7 @@ namespace Brirovel.ClientSocket
                     UnityMainThread.Instance.StartAnAction(() =>
                     {
                         var playerLeaveData =
-                            JsonConvert.DeserializeObject<LeaveMainScreenResponse>(
+                            JsonConvert.DeserializeObject<SslSocket.ResponseDTO.LeaveMainScreenResponse>(
                                 messageResponse.Data.ToString());
                         HandlePlayerLeaveMainScreen(playerLeaveData.UserName);
                     });
@@ -632,7 +632,7 @@ namespace Brirovel.ClientSocket
                     {
                         // For these three reasons the room list is reloaded before the notice, so
                         // a stale room is not offered again.
-                        LoadingManager.Instance.Show(true, time: 5);
+                        LoadingManager.Instance.Show(true, timeOut: 5);
                         RoomData.Instance.GetRoomsGame(RoomData.Instance.GameType);
                     }
                         break;

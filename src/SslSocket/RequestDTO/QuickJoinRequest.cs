@@ -11,5 +11,11 @@ namespace SslSocket.RequestDTO
     {
         [Key(0)]
         public GameType GameType { get; set; }
+
+        [Key(1)]
+        public string UserId { get; set; }
+
+        [Key(2)]
+        public string RegionId { get; set; }
     }
 }

@@ -1,0 +1,65 @@
+// The start: plays Unity's part and no more. It starts the servers' stand-in (or uses the server that the settings
+// name), points the game at it, registers the scene table, loads "Login" and runs frames until Application.Quit,
+// taking the player's commands from standard input or from the file given as argument.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        using var server = Start(Console.Out);
+        var commands = new Commands(Console.Out);
+        var lines = new BlockingCollection<string>();
+        var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+        new Thread(() =>
+        {
+            string line;
+            while ((line = input.ReadLine()) != null) lines.Add(line);
+            lines.CompleteAdding();
+        }) { IsBackground = true }.Start();
+
+        Engine.OnFrame += () =>
+        {
+            if (commands.Waiting) return;
+            if (lines.TryTake(out var line)) commands.Execute(line);
+            else if (lines.IsCompleted) Application.Quit();
+        };
+        SceneManager.LoadScene("Login");
+        Engine.Run();
+        return 0;
+    }
+
+    /// <summary>
+    /// Points the game at its servers: the ones that GAME_API_URL and GAME_MASTER_URL name, else a servers' stand-in
+    /// started here (returned, to stop with the Host). PlayerPrefs live in GAME_DATA_DIR (by default a folder of the
+    /// user's local application data).
+    /// </summary>
+    public static GameServerHost Start(TextWriter log)
+    {
+        GameServerHost server = null;
+        var api = Environment.GetEnvironmentVariable("GAME_API_URL");
+        var master = Environment.GetEnvironmentVariable("GAME_MASTER_URL");
+        if (string.IsNullOrEmpty(api) || string.IsNullOrEmpty(master))
+        {
+            server = new GameServerHost();
+            server.Start();
+            api = server.ApiBaseUrl;
+            master = server.MasterBaseUrl;
+            log.WriteLine($"servers' stand-in: api {api}, master {master}");
+        }
+        EduGame.Constants.URL_BASE = api.TrimEnd('/');
+        EduGame.Constants.URL_API_MASTER = master.TrimEnd('/');
+        EduGame.Constants.HOST_PRO_LOGGER = EduGame.Constants.HOST_TESTING_LOGGER = api.TrimEnd('/');
+        Engine.PersistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA_DIR")
+            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "EduGame");
+        Directory.CreateDirectory(Engine.PersistentDataPath);
+        SceneTable.Register();
+        return server;
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+/// <summary>Reply envelope whose data is a list.</summary>
+public class DataListAPI<T>
+{
+    public bool success;
+    public string message;
+    public int code;
+    public List<T> data;
+}

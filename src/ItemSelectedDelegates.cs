@@ -1,0 +1,3 @@
+public delegate void ShopItemSelectedDelegate(ShopItemRowView rowView);
+
+public delegate void InventoryItemSelectedDelegate(InventoryItemRowView rowView);

@@ -1,0 +1,8 @@
+namespace SslSocket.Common
+{
+    public enum SerializeType
+    {
+        JSON,
+        MessagePack
+    }
+}

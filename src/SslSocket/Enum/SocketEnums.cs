@@ -1,0 +1,36 @@
+namespace SslSocket.Enum
+{
+    public enum ErrorCode
+    {
+        UNKNOWN,
+        USER_MUST_LOGIN_BEFORE,
+        USER_AUTHEN_FAIL,
+        JOIN_ROOM_WRONG_PASSWORD,
+        END_GAME_ERROR
+    }
+
+    public enum RewardTypeEnum
+    {
+        UNKNOWN,
+        GOLD,
+        EXP,
+        ITEM,
+        RUBY
+    }
+
+    public enum UserStatus
+    {
+        CONNECTED,
+        MAIN_SCREEN,
+        QUIT
+    }
+
+    public enum UserState
+    {
+    }
+
+    public enum UserRoomRole
+    {
+        VIEWER
+    }
+}

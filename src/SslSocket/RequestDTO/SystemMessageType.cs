@@ -1,0 +1,6 @@
+namespace SslSocket.RequestDTO
+{
+    public enum SystemMessageType
+    {
+    }
+}

@@ -1,0 +1,73 @@
+// Stand-in of the game's servers: starts them all on loopback ports it picks (main REST API, master API, TLS main
+// and game sockets, UDP sync relay), over one state seeded from seed.json.
+using System.Security.Cryptography.X509Certificates;
+
+namespace GameServer
+{
+    public sealed class GameServerHost : IDisposable
+    {
+        static SeedData _seed;
+        /// <summary>The seed data file's content (seed.json beside the assembly).</summary>
+        public static SeedData Seed => _seed ??= SeedData.Load(SeedData.FileBeside("seed.json"));
+
+        readonly HttpServer _api, _master;
+        readonly TlsSocketServer _main, _game;
+        readonly UdpRelay _udp;
+
+        public ServerState State { get; }
+        /// <summary>The version that /game-version/get-latest-version serves; newer than the client's makes it ask to update.</summary>
+        public string GameVersion { get; set; }
+        public string ApiBaseUrl => _api.BaseUrl;
+        public string MasterBaseUrl => _master.BaseUrl;
+        /// <summary>The log endpoint (/log) is served by the main API.</summary>
+        public string LoggerUrl => _api.BaseUrl;
+        public string SocketHost => MasterApi.Host;
+        public int TcpPort => _main.Port;
+        public int GameTcpPort => _game.Port;
+        public int UdpPort => _udp.Port;
+        /// <summary>The routes, the socket handlers and the certificate, for the areas that later issues add.</summary>
+        public Routes ApiRoutes { get; } = new();
+        public Routes MasterRoutes { get; } = new();
+        public TlsSocketServer MainSocket => _main;
+        public TlsSocketServer GameSocket => _game;
+
+        public GameServerHost()
+        {
+            State = new ServerState(Seed.Clone());
+            GameVersion = State.Data.GameVersion;
+            var certificate = X509CertificateLoader.LoadPkcs12FromFile(SeedData.FileBeside("server.pfx"), null);
+            _api = new HttpServer(ApiRoutes, State);
+            _master = new HttpServer(MasterRoutes, State);
+            _main = new TlsSocketServer(certificate, State);
+            _game = new TlsSocketServer(certificate, State);
+            _udp = new UdpRelay(State);
+            LoginApi.Register(ApiRoutes, State, this);
+            MasterApi.Register(MasterRoutes, State, this);
+            GameServer.MainSocket.Register(_main, State, _udp);
+        }
+
+        public void Start()
+        {
+            _api.Start();
+            _master.Start();
+            _main.Start();
+            _game.Start();
+            _udp.Start();
+        }
+
+        /// <summary>One line naming the ports, for a Host to print.</summary>
+        public string Describe() =>
+            $"servers' stand-in: api {ApiBaseUrl}, master {MasterBaseUrl}, tls main {SocketHost}:{TcpPort}, tls game {SocketHost}:{GameTcpPort}, udp {SocketHost}:{UdpPort}";
+
+        public void Stop() => Dispose();
+
+        public void Dispose()
+        {
+            _api.Dispose();
+            _master.Dispose();
+            _main.Dispose();
+            _game.Dispose();
+            _udp.Dispose();
+        }
+    }
+}

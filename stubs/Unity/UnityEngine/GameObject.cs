@@ -1,0 +1,171 @@
+// Engine stand-in: GameObject (components, activation, tags, Find).
+using System;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal Transform transformComp;
+        internal SceneData ownScene;
+        internal bool placeholder;   // stands for missing scene/prefab content: GetComponent adds what is asked for
+        internal bool isAsset;       // loaded from Resources, not part of any scene, no lifecycle
+        internal bool active = true;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, false) { }
+        public GameObject(string name, params Type[] components) : this(name, false)
+        {
+            foreach (var t in components) AddComponent(t);
+        }
+        internal GameObject(string name, bool asset)
+        {
+            this.name = name;
+            isAsset = asset;
+            transformComp = new RectTransform();
+            transformComp.gameObject = this;
+            this.components.Add(transformComp);
+            if (!asset) { ownScene = SceneManager.ActiveSceneData; Engine.RegisterObject(this); }
+        }
+
+        public Transform transform => transformComp;
+        public GameObject gameObject => this;
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+        public bool CompareTag(string tag) => this.tag == tag;
+        public Scene scene => new Scene(transform.root.gameObject.ownScene);
+
+        public bool activeSelf => active;
+        public bool activeInHierarchy => !destroyed && ActiveChain && !transform.root.gameObject.isAsset;
+        internal bool ActiveChain
+        {
+            get
+            {
+                for (var t = transformComp; t != null; t = t.parentT)
+                    if (!t.gameObject.active) return false;
+                return true;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (active == value) return;
+            bool was = activeInHierarchy;
+            active = value;
+            bool now = activeInHierarchy;
+            if (was != now) Engine.ActivationChanged(this, now);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type)
+        {
+            if (type == typeof(Transform) || type == typeof(RectTransform)) return transformComp;
+            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.gameObject = this;
+            components.Add(c);
+            Engine.ComponentAdded(c);
+            return c;
+        }
+
+        internal Component FindOwn(Type type)
+        {
+            foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+        internal bool CanAdd(Type type) => placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters
+            && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour);
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type)
+        {
+            var c = FindOwn(type);
+            if (c == null && CanAdd(type)) c = Engine.AddToPlaceholder(this, type);
+            return c;
+        }
+        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+        public T[] GetComponents<T>()
+        {
+            var list = new List<T>();
+            foreach (var c in components) if (!c.destroyed && c is T t) list.Add(t);
+            return list.ToArray();
+        }
+
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+        {
+            var found = FindInChildren(type, includeInactive);
+            if (found == null && CanAdd(type)) found = Engine.AddToPlaceholder(this, type);
+            return found;
+        }
+        Component FindInChildren(Type type, bool includeInactive)
+        {
+            if (!includeInactive && !ActiveChain) return null;
+            var c = FindOwn(type);
+            if (c != null) return c;
+            foreach (var child in transformComp.children)
+            {
+                c = child.gameObject.FindInChildren(type, includeInactive);
+                if (c != null) return c;
+            }
+            return null;
+        }
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            var list = new List<T>();
+            CollectInChildren(list, includeInactive);
+            return list.ToArray();
+        }
+        internal void CollectInChildren<T>(List<T> list, bool includeInactive)
+        {
+            if (!includeInactive && !activeSelf) return;
+            foreach (var c in components) if (!c.destroyed && c is T t) list.Add(t);
+            foreach (var child in transformComp.children) child.gameObject.CollectInChildren(list, includeInactive);
+        }
+        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
+        public Component GetComponentInParent(Type type)
+        {
+            for (var t = transformComp; t != null; t = t.parentT)
+            {
+                var c = t.gameObject.FindOwn(type);
+                if (c != null) return c;
+            }
+            return CanAdd(type) ? Engine.AddToPlaceholder(this, type) : null;
+        }
+        public T[] GetComponentsInParent<T>()
+        {
+            var list = new List<T>();
+            for (var t = transformComp; t != null; t = t.parentT)
+                foreach (var c in t.gameObject.components) if (!c.destroyed && c is T x) list.Add(x);
+            return list.ToArray();
+        }
+
+        public void SendMessage(string methodName) => Engine.SendMessage(this, methodName);
+
+        public static GameObject Find(string name)
+        {
+            foreach (var go in Engine.LiveGameObjects())
+                if (go.activeInHierarchy && (go.name == name || (name.Contains("/") && Path(go).EndsWith(name.TrimStart('/')))))
+                    return go;
+            return null;
+        }
+        static string Path(GameObject go) => go.transform.parentT == null ? go.name : Path(go.transform.parentT.gameObject) + "/" + go.name;
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (var go in Engine.LiveGameObjects()) if (go.activeInHierarchy && go.tag == tag) return go;
+            return null;
+        }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            var list = new List<GameObject>();
+            foreach (var go in Engine.LiveGameObjects()) if (go.activeInHierarchy && go.tag == tag) list.Add(go);
+            return list.ToArray();
+        }
+    }
+}
