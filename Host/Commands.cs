@@ -65,6 +65,8 @@ public sealed class Commands
     static void Click(object target)
     {
         if (target is GameObject go) target = go.GetComponent<Button>() ?? (object)go.GetComponent<Toggle>();
+        if (target is Selectable selectable && (!selectable.gameObject.activeInHierarchy || !selectable.interactable))
+            throw new InvalidOperationException("not shown or not interactable");
         switch (target)
         {
             case Button button: button.onClick.Invoke(); break;

@@ -13,7 +13,8 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        using var server = Start(Console.Out);
+        using var server = Start(Console.Out, Environment.GetEnvironmentVariable("GAME_DATA_DIR")
+            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "EduGame"));
         var commands = new Commands(Console.Out);
         var lines = new BlockingCollection<string>();
         var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
@@ -37,10 +38,9 @@ public static class Program
 
     /// <summary>
     /// Points the game at its servers: the ones that GAME_API_URL and GAME_MASTER_URL name, else a servers' stand-in
-    /// started here (returned, to stop with the Host). PlayerPrefs live in GAME_DATA_DIR (by default a folder of the
-    /// user's local application data).
+    /// started here (returned, to stop with the Host). PlayerPrefs live in dataDir.
     /// </summary>
-    public static GameServerHost Start(TextWriter log)
+    public static GameServerHost Start(TextWriter log, string dataDir)
     {
         GameServerHost server = null;
         var api = Environment.GetEnvironmentVariable("GAME_API_URL");
@@ -51,14 +51,15 @@ public static class Program
             server.Start();
             api = server.ApiBaseUrl;
             master = server.MasterBaseUrl;
-            log.WriteLine($"servers' stand-in: api {api}, master {master}");
+            log.WriteLine(server.Describe());
+            // The client checks the internet by fetching google.com; offline, that check is pointed at the stand-in.
+            Engine.HostAliases["google.com"] = new Uri(api).Authority;
         }
         EduGame.Constants.URL_BASE = api.TrimEnd('/');
         EduGame.Constants.URL_API_MASTER = master.TrimEnd('/');
         EduGame.Constants.HOST_PRO_LOGGER = EduGame.Constants.HOST_TESTING_LOGGER = api.TrimEnd('/');
-        Engine.PersistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA_DIR")
-            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "EduGame");
-        Directory.CreateDirectory(Engine.PersistentDataPath);
+        Engine.PersistentDataPath = dataDir;
+        Directory.CreateDirectory(dataDir);
         SceneTable.Register();
         return server;
     }

@@ -562,7 +562,7 @@ public class UIInventory : MonoBehaviour, IEnhancedScrollerDelegate
 
     public void ShowEffect(RewardTypeEnum type, long bonus)
     {
-        if (type == RewardTypeEnum.Gold)
+        if (type == RewardTypeEnum.GOLD)
         {
             // Gold uses a yellow colour and every other reward type uses a green one.
             txtBonus.color = new Color(255 / 255f, 220 / 255f, 10 / 255f);

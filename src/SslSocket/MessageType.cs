@@ -16,6 +16,9 @@ namespace SslSocket
         R_PRACTICE_ENTER_ROOM,
         R_PRACTICE_LEAVE_ROOM,
         R_GAME_AUTHEN,
-        R_ANSWER_QUESTION
+        R_ANSWER_QUESTION,
+        R_CHAT_GLOBAL,
+        R_CHAT_FRIEND,
+        R_CHAT_ROOM
     }
 }

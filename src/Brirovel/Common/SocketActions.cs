@@ -67,6 +67,7 @@ namespace Brirovel.Common
     {
         START_SUCCESSFULL,
         REJECT_RECONNECT,
+        REQUEST_QUESTION,
         ANSWER_QUESTION
     }
 }

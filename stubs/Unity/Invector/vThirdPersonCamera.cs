@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class vThirdPersonCamera : MonoBehaviour
 {
-    public Transform target;
+    [HideInInspector] public Transform target;
     public float defaultDistance = 2.5f;
     public float height = 1.4f;
     public float xMouseSensitivity = 3f;

@@ -11,8 +11,8 @@ namespace Invector.vCharacterController
         [Serializable]
         public class vMovementSpeed
         {
-            [Tooltip("How fast the movement follows the input")] public float movementSmooth = 6f;
-            [Tooltip("Damp time of the animator's speed parameters")] public float animationSmooth = 0.2f;
+            public float movementSmooth = 6f;
+            public float animationSmooth = 0.2f;
             public float rotationSpeed = 16f;
             public bool walkByDefault = false;
             public bool rotateWithCamera = false;
@@ -28,9 +28,6 @@ namespace Invector.vCharacterController
         public vMovementSpeed freeSpeed = new vMovementSpeed();
         public vMovementSpeed strafeSpeed = new vMovementSpeed();
         public bool useRootMotion = false;
-        public bool rotateByWorld = false;
-        public bool useContinuousSprint = true;
-        public bool sprintOnlyFree = true;
 
         [Header("Jump and ground")]
         public float jumpTimer = 0.3f;

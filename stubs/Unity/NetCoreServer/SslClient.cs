@@ -124,7 +124,7 @@ namespace NetCoreServer
 
         void Receive(int gen, SslStream ssl)
         {
-            var buffer = new byte[8192];
+            var buffer = new byte[65536];
             while (true)
             {
                 int n;

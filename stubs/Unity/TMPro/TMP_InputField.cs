@@ -12,14 +12,17 @@ namespace TMPro
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
+        [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
         [SerializeField] protected string m_Text = "";
         [SerializeField] protected TMP_Text m_TextComponent;
         [SerializeField] protected ContentType m_ContentType;
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         int caret, anchor;
 
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public ContentType contentType { get => m_ContentType; set => m_ContentType = value; }
 
         public string text
@@ -88,7 +91,6 @@ namespace TMPro
         [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] int m_Value;
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
-        bool expanded;
 
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public List<OptionData> options { get => m_Options; set => m_Options = value; }
@@ -103,8 +105,8 @@ namespace TMPro
                 onValueChanged.Invoke(v);
             }
         }
-        public bool IsExpanded => expanded;
-        public void Show() { if (IsActive() && IsInteractable()) expanded = true; }
-        public void Hide() => expanded = false;
+        // Nothing is drawn, so the option list is never open and there is nothing to hide.
+        public bool IsExpanded => false;
+        public void Hide() { }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity UI's controls (UnityEngine.UI): Selectable, Button, Toggle, Slider, Scrollbar, Dropdown, InputField.
-// State and events only: setting a value fires its event as Unity does; a press comes through OnPointerClick.
+// State and events only: setting a value fires its event as Unity does.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -17,24 +17,17 @@ namespace UnityEngine.UI
             get => (m_TargetGraphic != null ? m_TargetGraphic : m_TargetGraphic = GetComponent<Image>()) as Image;
             set => m_TargetGraphic = value;
         }
-        public virtual bool IsInteractable() => m_Interactable;
         public virtual void Select() => EventSystem.current.SetSelectedGameObject(gameObject);
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            onClick.Invoke();
-        }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool m_IsOn;
@@ -49,12 +42,6 @@ namespace UnityEngine.UI
                 m_IsOn = value;
                 onValueChanged.Invoke(value);
             }
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            isOn = !isOn;
         }
     }
 
@@ -129,14 +116,17 @@ namespace UnityEngine.UI
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
+        [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
         [SerializeField] string m_Text = "";
         [SerializeField] Text m_TextComponent;
         [SerializeField] ContentType m_ContentType;
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         int caret, anchor;
 
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         [Obsolete("onValueChange has been renamed to onValueChanged")]
         public OnChangeEvent onValueChange { get => onValueChanged; set => onValueChanged = value; }
         public ContentType contentType { get => m_ContentType; set => m_ContentType = value; }

@@ -16,6 +16,14 @@ namespace UnityEngine
         public static string PersistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
         public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
         public static event Action OnFrame;
+        // Host names that a setting points elsewhere (e.g. at this machine): name -> "host:port".
+        public static readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> HostAliases =
+            new System.Collections.Concurrent.ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        internal static string Redirect(string url)
+        {
+            if (!Uri.TryCreate(url, UriKind.Absolute, out var uri) || !HostAliases.TryGetValue(uri.Host, out var to)) return url;
+            return uri.Scheme + "://" + to + uri.PathAndQuery;
+        }
         public static event Action OnReset;   // stand-in packages (tweens, timers) clear their state here
 
         static readonly List<GameObject> gameObjects = new List<GameObject>();

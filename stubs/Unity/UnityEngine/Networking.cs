@@ -126,7 +126,7 @@ namespace UnityEngine.Networking
                     handler.SslOptions.RemoteCertificateValidationCallback = (s, cert, chain, errors) => cert != null && ch.Validate(cert.GetRawCertData());
                     client = new HttpClient(handler) { Timeout = Timeout.InfiniteTimeSpan };
                 }
-                using (var req = new HttpRequestMessage(new HttpMethod(method ?? "GET"), url))
+                using (var req = new HttpRequestMessage(new HttpMethod(method ?? "GET"), Engine.Redirect(url)))
                 {
                     string contentType = uploadHandler?.contentType;
                     if (uploadHandler?.data != null) req.Content = new ByteArrayContent(uploadHandler.data);

@@ -85,6 +85,7 @@ namespace Brirovel.Common.DTO
     public class InviteTeamResponse
     {
         public string SenderUserName { get; set; }
+        public string TeamId { get; set; }
     }
 
     public class ChangeStatusTeamRequest

@@ -1,0 +1,52 @@
+// A run of the game as the Host starts it: a fresh servers' stand-in, the Host's scene table, and the player's
+// commands given as the Host takes them.
+using System;
+using System.IO;
+using GameServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Play : IDisposable
+{
+    public readonly GameServerHost Server;
+    public readonly StringWriter Output = new StringWriter();
+    public readonly string DataDir;
+    readonly Commands _commands;
+
+    public Play(string dataDir = null, Action<GameServerHost> setup = null)
+    {
+        Engine.Reset();
+        DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "edugame-test-" + Guid.NewGuid().ToString("N"));
+        Server = Program.Start(Output, DataDir);
+        setup?.Invoke(Server);
+        _commands = new Commands(Output);
+        SceneManager.LoadScene("Login");
+        Engine.Step();
+    }
+
+    /// <summary>Runs the commands one after another, letting frames run through each `wait`.</summary>
+    public Play Do(params string[] lines)
+    {
+        foreach (var line in lines)
+        {
+            _commands.Execute(line);
+            while (_commands.Waiting) Engine.Step();
+        }
+        return this;
+    }
+
+    public string Show(string path) => Commands.Show(Commands.Resolve(path));
+
+    public T Get<T>(string path) => (T)Commands.Resolve(path);
+
+    /// <summary>Runs frames until the condition holds; false after the timeout.</summary>
+    public bool Until(Func<bool> done, double seconds = 15) => Engine.RunUntil(done, seconds);
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        Server?.Dispose();
+    }
+}
