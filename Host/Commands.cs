@@ -18,6 +18,9 @@ public sealed class Commands
 
     public Commands(TextWriter output) => _output = output;
 
+    /// <summary>What the last command failed with, if it did.</summary>
+    public Exception LastError { get; private set; }
+
     /// <summary>True while a `wait` is running.</summary>
     public bool Waiting => Time.realtimeSinceStartup < _waitUntil;
 
@@ -28,6 +31,7 @@ public sealed class Commands
         if (line.Length == 0 || line.StartsWith("#")) return true;
         var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         var verb = parts[0];
+        LastError = null;
         try
         {
             switch (verb)
@@ -57,6 +61,7 @@ public sealed class Commands
         }
         catch (Exception e)
         {
+            LastError = e is TargetInvocationException inner ? inner.InnerException : e;
             _output.WriteLine($"{line}: {(e is TargetInvocationException t ? t.InnerException : e).Message}");
             return true;
         }
@@ -111,7 +116,8 @@ public sealed class Commands
         var names = path.Split('.');
         var type = FindType(names[0]) ?? throw new InvalidOperationException($"no type {names[0]}");
         object current = typeof(Object).IsAssignableFrom(type) ? LiveObject(type) : null;
-        if (current == null && names.Length == 1) throw new InvalidOperationException($"no live {names[0]}");
+        if (current == null && typeof(Object).IsAssignableFrom(type) && (names.Length == 1 || !IsStatic(type, names[1])))
+            throw new InvalidOperationException($"no live {names[0]}");
         foreach (var name in names.Skip(1))
             current = Member(current, current == null ? type : current.GetType(), name);
         return current;
@@ -122,6 +128,9 @@ public sealed class Commands
         var all = Object.FindObjectsOfType(type, true);
         return all.FirstOrDefault(o => o is Component c && c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
     }
+
+    static bool IsStatic(Type type, string name) =>
+        type.GetField(name, Members | BindingFlags.FlattenHierarchy)?.IsStatic ?? type.GetProperty(name, Members | BindingFlags.FlattenHierarchy)?.GetMethod.IsStatic ?? false;
 
     static object Member(object owner, Type type, string name)
     {

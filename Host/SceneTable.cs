@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 public static class SceneTable
@@ -16,12 +17,33 @@ public static class SceneTable
         var maps = Place<MapItem>(Live<MapSelection>(), "mapItems", MapIds.Length + 1);
         for (int i = 0; i < maps.Count; i++)
         {
-            Set(maps[i], i < MapIds.Length ? "mapId" : "isRandom", i < MapIds.Length ? MapIds[i] : (object)true);
-            Set(maps[i], "indexMap", i);
+            // The random item shows the first map's population until it picks one.
+            Set(maps[i], "mapId", MapIds[i % MapIds.Length]);
+            Set(maps[i], "indexMap", i % MapIds.Length);
+            Set(maps[i], "isRandom", i == MapIds.Length);
         }
+        // The screens that open later start hidden, and the password starts masked.
+        var login = Live<Login>();
+        foreach (var hidden in new[] { "loginSelectCharater", "mapSelection", "objLoadingSocket", "popupNotice", "continuePanel" })
+            ((Field(login, hidden) as Component)?.gameObject ?? (GameObject)Field(login, hidden)).SetActive(false);
+        ((Toggle)Field(login, "tgPass")).isOn = true;
+        ((InputField)Field(login, "ipfPassword")).contentType = InputField.ContentType.Password;
         var character = Live<LoginSelectCharacter>();
         Place<PartChange>(character, "shopPartChanges", 4);
         Place<LoginSelectItem>(character, "selectItems", 16);
+        foreach (Common.ListImage art in Object.FindObjectsOfType(typeof(Common.ListImage), true)) ItemArt(art);
+        foreach (PartChange part in Object.FindObjectsOfType(typeof(PartChange), true)) ModelArt(part);
+        // The system notices' two lists: category tabs and notices.
+        var notices = Live<LoginNamespace.Notice.NoticeMaintenance>();
+        Prefab<LoginNamespace.Notice.ButtonItem>(Field(notices, "enhanceBtnCategory"), "cellViewPrefab");
+        Prefab<LoginNamespace.Notice.NoticeItem>(Field(notices, "enhance"), "cellViewPrefab");
+        // The register form's message marks its three fields (user name, password, confirmation) with error art.
+        foreach (NoticeRegisterResult notice in Object.FindObjectsOfType(typeof(NoticeRegisterResult), true))
+        {
+            Place<Image>(notice, "bgIpfs", 3);
+            Assets<Sprite>(notice, "bgIpfErrors", 3);
+            Assets<Sprite>(notice, "bgIpfNormals", 3);
+        }
     }
 
     static Component Live<T>() => (Component)Object.FindObjectsOfType(typeof(T), true)[0];
@@ -31,6 +53,39 @@ public static class SceneTable
         var list = (List<T>)Field(owner, field);
         for (int i = 0; i < count; i++) list.Add((T)Engine.Place(typeof(T), owner));
         return list;
+    }
+
+    // A prefab of the scene: an inactive child holding T, that the code instantiates.
+    static void Prefab<T>(object owner, string field) where T : Component
+    {
+        var prefab = Engine.Place(typeof(T), (Component)owner);
+        prefab.gameObject.SetActive(false);
+        Set(owner, field, prefab);
+    }
+
+    // The item sprites: a group of blank sprites for each item type, each as long as the items' indexes go.
+    static void ItemArt(Common.ListImage art)
+    {
+        for (int type = 0; type < 8; type++)
+        {
+            var group = new Common.SpriteGroup();
+            for (int i = 0; i < 128; i++) group.img.Add((Sprite)Activator.CreateInstance(typeof(Sprite), true));
+            art.ImgShopItems.Add(group);
+        }
+    }
+
+    // The character's clothes: a blank mesh and no materials for each item index.
+    static void ModelArt(PartChange part)
+    {
+        var options = (List<MaterialOption>)Field(part, "materialOptions");
+        for (int i = 0; i < 128; i++) options.Add(new MaterialOption { mesh = new Mesh(), materials = new List<Material>() });
+    }
+
+    // Blank art in place of the scene's sprites.
+    static void Assets<T>(Component owner, string field, int count) where T : Object
+    {
+        var list = (List<T>)Field(owner, field);
+        for (int i = 0; i < count; i++) list.Add((T)Activator.CreateInstance(typeof(T), true));
     }
 
     static FieldInfo FieldInfo(object owner, string name) => owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
@@ -43,7 +98,7 @@ public static class SceneTable
         Type mainThread = typeof(UnityMainThread);
 
         // The first scene. LoginGoogle wires the Google button in its own Start; nothing references it.
-        Engine.RegisterScene("Login", LoginContent, mainThread, typeof(Login), typeof(Assets.SimpleGoogleSignIn.LoginGoogle),
+        Engine.RegisterScene("Login", LoginContent, mainThread, typeof(Config), typeof(Login), typeof(Assets.SimpleGoogleSignIn.LoginGoogle),
             typeof(Notice));
         // The world: MapManager loads the map in Awake, LobbyRoomManager spawns the players, NPCSpawn places the NPCs,
         // PlayerPositionSave.Instance is read on map change, logout and kick. UnityMainThread is here too, for the

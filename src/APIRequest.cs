@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Threading.Tasks;
 using EduGame;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -74,7 +75,8 @@ public class APIRequest
 		return await new APIRequest(Constants.URL_BASE, method, url, body).Send();
 	}
 
-	// HTTP 200 hands the raw bytes, then the text, to the callbacks; any other result goes to onFail with the text.
+	// HTTP 200 hands the raw bytes, then the text, to the callbacks; any other result goes to onFail with the
+	// envelope's message (a localisation key, as the register form reads it), or the text when there is none.
 	private static async void Send(string baseUrl, string method, string url, string body,
 		Action<string> onSuccess, Action<byte[]> onResponseData, Action<string> onFail)
 	{
@@ -88,7 +90,19 @@ public class APIRequest
 		else
 		{
 			Debug.LogError("CALL API " + url + " FAIL " + res.ResponseCode);
-			onFail?.Invoke(res.Response);
+			onFail?.Invoke(FailMessage(res.Response));
+		}
+	}
+
+	private static string FailMessage(string text)
+	{
+		try
+		{
+			return JsonConvert.DeserializeObject<EduGame.APIDataType.MessageDetails>(text)?.message ?? text;
+		}
+		catch (JsonException)
+		{
+			return text;
 		}
 	}
 

@@ -137,10 +137,10 @@ public enum Region
 
 public enum RegisterType
 {
-    NONE,
     USER_NAME,
     PASSWORD,
-    CONFIRM_PASSWORD
+    CONFIRM_PASSWORD,
+    NONE
 }
 
 public enum RoomMode

@@ -26,13 +26,14 @@ public sealed class Play : IDisposable
         Engine.Step();
     }
 
-    /// <summary>Runs the commands one after another, letting frames run through each `wait`.</summary>
+    /// <summary>Runs the commands one after another, a frame at least after each, as a player does.</summary>
     public Play Do(params string[] lines)
     {
         foreach (var line in lines)
         {
             _commands.Execute(line);
-            while (_commands.Waiting) Engine.Step();
+            if (_commands.LastError != null) throw new InvalidOperationException(line, _commands.LastError);
+            do Engine.Step(); while (_commands.Waiting);
         }
         return this;
     }

@@ -28,7 +28,20 @@ namespace UnityEngine
             }
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object => new T[0];
+        // Missing art: a folder of blank placeholder files under ResourcesPath gives one blank asset per file, in name order.
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            var dir = Path.Combine(Engine.ResourcesPath, path);
+            if (!typeof(Sprite).IsAssignableFrom(typeof(T)) && !typeof(Texture).IsAssignableFrom(typeof(T)) || !Directory.Exists(dir)) return new T[0];
+            var files = Directory.GetFiles(dir);
+            Array.Sort(files, (a, b) => a.Length != b.Length ? a.Length.CompareTo(b.Length) : string.CompareOrdinal(a, b));
+            return Array.ConvertAll(files, f =>
+            {
+                var asset = (T)Activator.CreateInstance(typeof(T), true);
+                asset.name = Path.GetFileNameWithoutExtension(f);
+                return asset;
+            });
+        }
         public static Object[] LoadAll(string path) => new Object[0];
         public static void UnloadUnusedAssets() { }
 

@@ -105,10 +105,12 @@ namespace UnityEngine
             {
                 if (!Ser.IsStandIn(ft))
                 {
-                    foreach (var p in scene.placed) if (Object.Alive(p) && ft.IsInstanceOfType(p) && !used.Contains(p)) return p;
+                    foreach (var p in scene.placed)
+                        if (Object.Alive(p) && ft.IsInstanceOfType(p) && !used.Contains(p) && Shared(p, owner)) return p;
                     if (SceneManager.IsRootOfOtherScene(ft, scene)) return null;
                 }
-                if (ft.IsAbstract || ft.ContainsGenericParameters) return null;
+                if (ft.IsAbstract) ft = OnlyConcrete(ft);
+                if (ft == null || ft.ContainsGenericParameters) return null;
                 var go = Placeholder(name, owner);
                 var comp = go.AddComponent(ft);
                 if (!Ser.IsStandIn(ft)) scene.placed.Add(comp);
@@ -121,6 +123,34 @@ namespace UnityEngine
             var asset = (Object)Activator.CreateInstance(ft);
             asset.name = name;
             return asset;
+        }
+
+        // A placed object is the one that a reference of its type means when it is a root of the scene, one of the
+        // owner's parents, or of a type that the code reaches as one instance (a static field or property of its type);
+        // any other widget (a message bar, a list item) is the owner's own.
+        static bool Shared(Component placed, Component owner)
+        {
+            if (placed.transform.parent == null || owner.transform.IsChildOf(placed.transform)) return true;
+            for (var t = placed.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var m in t.GetMembers(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    var type = (m as FieldInfo)?.FieldType ?? (m as PropertyInfo)?.PropertyType;
+                    if (type != null && typeof(Component).IsAssignableFrom(type) && type.IsInstanceOfType(placed)) return true;
+                }
+            return false;
+        }
+
+        // An abstract field type takes its one concrete subclass, as the scene's object is of that class.
+        static Type OnlyConcrete(Type abstractType)
+        {
+            Type found = null;
+            foreach (var t in abstractType.Assembly.GetTypes())
+                if (!t.IsAbstract && abstractType.IsAssignableFrom(t))
+                {
+                    if (found != null) return null;
+                    found = t;
+                }
+            return found;
         }
 
         static GameObject Placeholder(string name, Component owner)
