@@ -171,6 +171,7 @@ public class MathBattleResultOffline : MonoBehaviour
     
     private void OnClickContinue()
     {
+        TypingGame.Instance.PlayAgainOffline(_isPassLevel);
     }
 
     private void OnClickBack()

@@ -1,47 +1,13 @@
 using System;
-using TMPro;
-using UnityEngine;
 
 /// <summary>
 /// Counts down the time left for the balloon on show while IsStartCountDown is on, and calls
-/// OnTimeOver once it reaches zero.
+/// OnTimeOver once it reaches zero; the same countdown as the typing game's, shown in whole seconds.
 /// </summary>
-public class MathBattleTimer : MonoBehaviour
+public class MathBattleTimer : TypingTimer
 {
-    [SerializeField] private TextMeshProUGUI txtTime;
-
-    private float _timeLeft;
-
-    public bool IsStartCountDown { get; set; }
-    public Action OnTimeOver { get; set; }
-
-    public void SetTimer(float totalTime)
+    protected override void ShowTime()
     {
-        _timeLeft = Mathf.Max(totalTime, 0f);
-        ShowTime();
-    }
-
-    private void Update()
-    {
-        if (!IsStartCountDown)
-        {
-            return;
-        }
-
-        _timeLeft -= Time.deltaTime;
-        if (_timeLeft <= 0f)
-        {
-            _timeLeft = 0f;
-            IsStartCountDown = false;
-            ShowTime();
-            OnTimeOver?.Invoke();
-            return;
-        }
-        ShowTime();
-    }
-
-    private void ShowTime()
-    {
-        txtTime.text = Mathf.CeilToInt(_timeLeft).ToString();
+        txtTime.text = UnityEngine.Mathf.CeilToInt(TimeLeft).ToString();
     }
 }

@@ -905,7 +905,8 @@ public class TypingGame : MonoBehaviour
         }
         var data = Singleton<TypingGameCollectData>.Instance.RewardTypingOffline;
         resultPanelOffline.gameObject.SetActive(true);
-        resultPanelOffline.Init(_canPassLevel, _numberQuestion, _numberPass, _scoreOffline, (int)WPMOffline(), data.expReward, data.goldReward);
+        var user = Singleton<Config>.Instance.UserInfo;
+        resultPanelOffline.Init(_canPassLevel, _numberQuestion, _numberPass, _scoreOffline, (int)WPMOffline(), data.expReward, data.goldReward, user.totalExp, user.expToNextLevel, user.level);
         Singleton<TypingGameCollectData>.Instance.RewardTypingOffline = null;
     }
     private void SetScoreOffline(int score = 1)

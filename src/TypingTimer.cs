@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class TypingTimer : MonoBehaviour
 {
-    [SerializeField] private TextMeshProUGUI txtTime;
+    [SerializeField] protected TextMeshProUGUI txtTime;
 
     private float _totalTime;
     private float _timeLeft;
@@ -45,7 +45,9 @@ public class TypingTimer : MonoBehaviour
         ShowTime();
     }
 
-    private void ShowTime()
+    protected float TimeLeft => _timeLeft;
+
+    protected virtual void ShowTime()
     {
         txtTime.text = TimeSpan.FromSeconds(Mathf.CeilToInt(_timeLeft)).ToString(@"m\:ss");
     }
