@@ -48,6 +48,7 @@ public static class Program
         if (string.IsNullOrEmpty(api) || string.IsNullOrEmpty(master))
         {
             server = new GameServerHost();
+            server.GameVersion = Environment.GetEnvironmentVariable("GAME_SERVER_VERSION") ?? server.GameVersion;
             server.Start();
             api = server.ApiBaseUrl;
             master = server.MasterBaseUrl;

@@ -7,9 +7,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 /// <summary>
-/// REST client of the main API (Constants.URL_BASE). Same request shape as ApiMasterRequest: JSON
-/// headers, the access token as a bearer header, a body only when one is given. Callbacks run where
-/// the call was made (the main thread), once the request is done.
+/// REST client of the main API (Constants.URL_BASE), shaped as ApiMasterRequest; callbacks run on the calling (main) thread.
 /// </summary>
 public class APIRequest
 {

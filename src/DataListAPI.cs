@@ -4,7 +4,5 @@ using System.Collections.Generic;
 public class DataListAPI<T>
 {
     public bool success;
-    public string message;
-    public int code;
     public List<T> data;
 }

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 /// <summary>Reply envelope whose data is one page of results.</summary>
 public class DataPageAPI<T>
 {
-    public bool success;
-    public string message;
-    public int code;
     public Page data;
 
     public class Page

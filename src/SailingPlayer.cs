@@ -4,9 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A player of a sailing room: the character model (paddle, flag, animations), the name tag with
-/// the local-player and owner icons, the seat state, and a detail popup from which a captain hands
-/// over the flag and a crew member invites a player from the shore.
+/// A player of a sailing room: model, name tag, seat state and the detail popup (swap captain, invite aboard).
 /// </summary>
 public class SailingPlayer : MonoBehaviour
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// The mode the TypingGame scene starts in, chosen in the Master Duong dialog.
+/// The mode the TypingGame scene starts in, chosen in the typing dialog of RoomUI.
 /// </summary>
 public enum TypingGameType
 {

@@ -240,8 +240,9 @@ namespace EduGame
             {
                 bool isSpawned = IsSpawned(syncInputData.PlayerName);
                 bool isLocalUser = syncInputData.PlayerName.Equals(Config.Instance.UserInfo.id);
-                // Skips players already shown, the local user, and users not on the main screen.
-                if (isSpawned || isLocalUser || userInGameDto.Status != SslSocket.Enum.UserStatus.MAIN_SCREEN)
+                // Skips players already shown, the local user, and users whose status is not
+                // GhostState.Normal.
+                if (isSpawned || isLocalUser || userInGameDto.Status != GhostState.Normal)
                 {
                     return;
                 }

@@ -19,17 +19,13 @@ namespace GameServer
         public string GameVersion { get; set; }
         public string ApiBaseUrl => _api.BaseUrl;
         public string MasterBaseUrl => _master.BaseUrl;
-        /// <summary>The log endpoint (/log) is served by the main API.</summary>
-        public string LoggerUrl => _api.BaseUrl;
         public string SocketHost => MasterApi.Host;
         public int TcpPort => _main.Port;
         public int GameTcpPort => _game.Port;
         public int UdpPort => _udp.Port;
-        /// <summary>The routes, the socket handlers and the certificate, for the areas that later issues add.</summary>
+        /// <summary>The route tables, to which the areas of later issues add their endpoints.</summary>
         public Routes ApiRoutes { get; } = new();
         public Routes MasterRoutes { get; } = new();
-        public TlsSocketServer MainSocket => _main;
-        public TlsSocketServer GameSocket => _game;
 
         public GameServerHost()
         {
@@ -58,8 +54,6 @@ namespace GameServer
         /// <summary>One line naming the ports, for a Host to print.</summary>
         public string Describe() =>
             $"servers' stand-in: api {ApiBaseUrl}, master {MasterBaseUrl}, tls main {SocketHost}:{TcpPort}, tls game {SocketHost}:{GameTcpPort}, udp {SocketHost}:{UdpPort}";
-
-        public void Stop() => Dispose();
 
         public void Dispose()
         {

@@ -1,13 +1,11 @@
 // Stand-in of the game's servers: the seed data (seed.json beside the assembly) that each server's state starts from.
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
 namespace GameServer
 {
     public sealed class SeedData
     {
         public string GameVersion;
-        public AesSeed Aes;
         public List<string> Tips = new();
         public List<LevelStep> LevelMapping = new();
         public List<MapSeed> Maps = new();
@@ -15,8 +13,6 @@ namespace GameServer
         public List<ShopItem> ShopItems = new();
         public List<NoticeCategory> Notices = new();
         public List<Account> Accounts = new();
-        // Read by the areas of later issues.
-        public JArray BookCategories, Books, DailyQuests, Achievements, WheelItems, WheelAccumulations;
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
@@ -30,8 +26,6 @@ namespace GameServer
             return File.Exists(path) ? path : Path.Combine(AppContext.BaseDirectory, name);
         }
     }
-
-    public sealed class AesSeed { public string Key, Iv; }
 
     public sealed class LevelStep { public string Id; public int Level; public int Exp; }
 

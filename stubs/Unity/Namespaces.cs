@@ -1,4 +1,4 @@
-// Stand-in for third-party namespaces that the game's files import but use nothing from; each holds one internal
+// Stand-in for engine and third-party namespaces that the game's files import but use nothing from; each holds one internal
 // placeholder type so that the imports compile.
 namespace UniRx { internal static class NamespacePlaceholder { } }
 namespace MEC { internal static class NamespacePlaceholder { } }
@@ -16,3 +16,6 @@ namespace Duck.Http { internal static class NamespacePlaceholder { } }
 namespace Duck.Http.Service { internal static class NamespacePlaceholder { } }
 namespace Duck.Http.Core { internal static class NamespacePlaceholder { } }
 namespace DUCK.HTTP { internal static class NamespacePlaceholder { } }
+namespace UnityEngine.Serialization { internal static class NamespacePlaceholder { } }
+namespace UnityEngine.PlayerLoop { internal static class NamespacePlaceholder { } }
+namespace UnityEngine.SocialPlatforms { internal static class NamespacePlaceholder { } }

@@ -1,5 +1,6 @@
 // The login jobs (J1-J10): from the Login scene to the world, as the player does them through the Host.
 using System.Collections.Generic;
+using System.IO;
 using Assets.SimpleGoogleSignIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -62,6 +63,7 @@ public class LoginJobTests
             first.Do("click Login.tgSavePass");
             LogIn(first, "player01");
             Assert.True(first.Until(() => Shown(first, "Login.mapSelection")));
+            Assert.DoesNotContain(Password, File.ReadAllText(Path.Combine(dataDir, "PlayerPrefs.json")));
         }
 
         using (var second = new Play(dataDir))

@@ -1,4 +1,4 @@
-// Stand-in for the Google sign-in plug-in's GoogleAuth (Assets.SimpleGoogleSignIn). Google's sign-in services are not
+// Stand-in for the sign-in plug-in's GoogleAuth (Assets.SimpleGoogleSignIn). The sign-in service is not
 // rebuilt here: Auth answers for the account that SignedInEmail names (set it, or the GOOGLE_SIGNIN_EMAIL environment
 // variable), and answers failure when none is set. It lives beside LoginGoogle because its callback takes that file's UserInfo.
 using System;

@@ -1,9 +1,8 @@
 namespace Brirovel.Room
 {
-    /// <summary>SINGLEBALLOON shows one board for all; MULTIBALLOON one balloon per seated player.</summary>
+    /// <summary>MULTIBALLOON shows one balloon per seated player.</summary>
     public enum MathBattleGameOption
     {
-        SINGLEBALLOON,
         MULTIBALLOON
     }
 

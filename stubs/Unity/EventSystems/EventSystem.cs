@@ -47,11 +47,6 @@ namespace UnityEngine.EventSystems
     {
         protected readonly EventSystem eventSystem;
         public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-        public GameObject selectedObject
-        {
-            get => eventSystem != null ? eventSystem.currentSelectedGameObject : null;
-            set { if (eventSystem != null) eventSystem.SetSelectedGameObject(value); }
-        }
     }
 
     public class PointerEventData : BaseEventData

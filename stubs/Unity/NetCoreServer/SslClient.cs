@@ -50,7 +50,6 @@ namespace NetCoreServer
         }
 
         public bool IsConnected => connected;
-        public bool IsHandshaked => handshaked;
 
         // Starts connecting on an I/O thread; false when already connected or connecting.
         public bool ConnectAsync()

@@ -10,7 +10,7 @@ namespace TMPro
 {
     public class TMP_InputField : Selectable
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+        public enum ContentType { Standard, Password }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
@@ -42,7 +42,6 @@ namespace TMPro
             if (notify) onValueChanged.Invoke(m_Text);
         }
 
-        public bool isFocused => EventSystem.current.currentSelectedGameObject == gameObject;
         public void ActivateInputField() => Select();
 
         public int caretPosition { get => caret; set { caret = anchor = Mathf.Clamp(value, 0, m_Text.Length); } }
@@ -82,7 +81,6 @@ namespace TMPro
         public class OptionData
         {
             public OptionData() { }
-            public OptionData(string text) { this.text = text; }
             public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
             public string text { get; set; }
             public Sprite image { get; set; }

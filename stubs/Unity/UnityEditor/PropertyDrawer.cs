@@ -20,13 +20,11 @@ namespace UnityEditor
 
     public class SerializedObject
     {
-        public SerializedObject(UnityEngine.Object obj) { targetObject = obj; }
         public UnityEngine.Object targetObject { get; }
     }
 
     public class SerializedProperty
     {
-        internal SerializedProperty(SerializedObject serializedObject) { this.serializedObject = serializedObject; }
         public SerializedObject serializedObject { get; }
     }
 

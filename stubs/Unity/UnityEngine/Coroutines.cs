@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator root;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal int waitFrame;
@@ -55,34 +54,24 @@ namespace UnityEngine
     public sealed class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
     }
     public sealed class WaitWhile : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => predicate();
     }
 
     public class AsyncOperation : YieldInstruction
     {
-        Action<AsyncOperation> completedHandlers;
         public bool isDone { get; private set; }
         public float progress { get; internal set; }
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed
-        {
-            add { if (isDone) value(this); else completedHandlers += value; }
-            remove { completedHandlers -= value; }
-        }
         internal void Complete()
         {
             if (isDone) return;
             progress = 1f;
             isDone = true;
-            completedHandlers?.Invoke(this);
         }
     }
 
@@ -91,7 +80,7 @@ namespace UnityEngine
         static readonly List<Coroutine> running = new List<Coroutine>();
         static readonly List<(MonoBehaviour owner, string method, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (!owner.gameObject.activeInHierarchy)
@@ -99,7 +88,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            var c = new Coroutine { owner = owner, root = routine };
             c.stack.Push(routine);
             running.Add(c);
             Advance(c);
@@ -159,10 +148,6 @@ namespace UnityEngine
         {
             foreach (var c in running.ToArray()) if (c.owner == (object)owner && c.root == routine) Finish(c);
         }
-        internal static void Stop(MonoBehaviour owner, string methodName)
-        {
-            foreach (var c in running.ToArray()) if (c.owner == (object)owner && c.methodName == methodName) Finish(c);
-        }
         internal static void StopAll(MonoBehaviour owner)
         {
             if ((object)owner == null) return;
@@ -173,8 +158,6 @@ namespace UnityEngine
             => invokes.Add((owner, method, Time.time + Math.Max(0f, time), repeat));
         internal static void CancelInvoke(MonoBehaviour owner, string method)
             => invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-            => invokes.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
 
         internal static void RunInvokes()
         {

@@ -70,7 +70,6 @@ namespace UnityEngine
             try { OnFrame?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
             Coroutines.Step(true);
             ProcessDestroys();
-            Input.EndFrame();
         }
 
         public static bool RunUntil(Func<bool> done, double timeoutSeconds)
@@ -123,7 +122,6 @@ namespace UnityEngine
             Resources.ClearCache();
             PlayerPrefs.Unload();
             Time.Reset();
-            Input.Clear();
             quitRequested = false;
             OnReset?.Invoke();
         }
@@ -310,11 +308,6 @@ namespace UnityEngine
                 if (r is IEnumerator e && b is MonoBehaviour mb) mb.StartCoroutine(e);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
-        }
-
-        internal static void SendMessage(GameObject go, string name)
-        {
-            foreach (var c in go.components.ToArray()) if (c is MonoBehaviour b && Alive(b)) Call(b, name);
         }
     }
 

@@ -1,4 +1,4 @@
-// Engine stand-in: GameObject (components, activation, tags, Find).
+// Engine stand-in: GameObject (components, activation, tags).
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
@@ -16,10 +16,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -86,13 +82,6 @@ namespace UnityEngine
             if (c == null && CanAdd(type)) c = Engine.AddToPlaceholder(this, type);
             return c;
         }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (var c in components) if (!c.destroyed && c is T t) list.Add(t);
-            return list.ToArray();
-        }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
@@ -114,7 +103,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
@@ -136,36 +124,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return CanAdd(type) ? Engine.AddToPlaceholder(this, type) : null;
-        }
-        public T[] GetComponentsInParent<T>()
-        {
-            var list = new List<T>();
-            for (var t = transformComp; t != null; t = t.parentT)
-                foreach (var c in t.gameObject.components) if (!c.destroyed && c is T x) list.Add(x);
-            return list.ToArray();
-        }
-
-        public void SendMessage(string methodName) => Engine.SendMessage(this, methodName);
-
-        public static GameObject Find(string name)
-        {
-            foreach (var go in Engine.LiveGameObjects())
-                if (go.activeInHierarchy && (go.name == name || (name.Contains("/") && Path(go).EndsWith(name.TrimStart('/')))))
-                    return go;
-            return null;
-        }
-        static string Path(GameObject go) => go.transform.parentT == null ? go.name : Path(go.transform.parentT.gameObject) + "/" + go.name;
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var go in Engine.LiveGameObjects()) if (go.activeInHierarchy && go.tag == tag) return go;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (var go in Engine.LiveGameObjects()) if (go.activeInHierarchy && go.tag == tag) list.Add(go);
-            return list.ToArray();
         }
     }
 }

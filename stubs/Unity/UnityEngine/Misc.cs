@@ -8,17 +8,15 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
+    public enum CursorLockMode { Locked = 1 }
+    public enum FontStyle { Normal = 0, Bold = 1 }
+    public enum TouchPhase { Began = 0, Ended = 3, Canceled = 4 }
 
     public static class Debug
     {
         static readonly object gate = new object();
-        public static bool isDebugBuild => true;
 
         static void Write(LogType type, string prefix, object message)
         {
@@ -28,14 +26,8 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, "", message);
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, "Warning: ", message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, "Error: ", message);
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception)
         {
             var frames = exception.StackTrace?.Split('\n') ?? new string[0];
@@ -43,8 +35,6 @@ namespace UnityEngine
             for (int i = 0; i < frames.Length && at.Count < 3; i++) if (frames[i].Trim().Length > 0) at.Add(frames[i].Trim());
             Write(LogType.Exception, "Exception: ", exception.GetType().FullName + ": " + exception.Message + (at.Count > 0 ? " | " + string.Join(" | ", at) : ""));
         }
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void Assert(bool condition, object message = null) { if (!condition) Write(LogType.Assert, "Assert: ", message ?? "Assertion failed"); }
     }
 
     public static class Application
@@ -59,22 +49,10 @@ namespace UnityEngine
         }
 
         public static string version { get; set; } = "1.0";     // set by the Host
-        public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "";
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; } = true;
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
-        public static bool isFocused => true;
-        public static RuntimePlatform platform =>
-            OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-        public static string persistentDataPath => Engine.PersistentDataPath;
-        public static string dataPath => AppContext.BaseDirectory;
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static void Quit() => Engine.Quit();
-        public static void Quit(int exitCode) => Engine.Quit();
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
     }
 
@@ -88,7 +66,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
@@ -131,67 +108,35 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
-    // Nothing is pressed unless the stand-in-only hooks (PressKey, SetKey, SetInputString, SetMousePosition) say so.
+    // The Host has no keyboard, mouse or touch screen: nothing is ever pressed.
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), releaseNext = new HashSet<KeyCode>();
-        static string typed = "";
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-
-        public static Vector3 mousePosition { get; private set; }
-        public static string inputString => typed;
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
+        public static Vector3 mousePosition => Vector3.zero;
+        public static string inputString => "";
+        public static bool anyKeyDown => false;
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
-        public static bool touchSupported => false;
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
-        public static bool GetKey(KeyCode key) => held.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool GetButtonDown(string buttonName) => false;
-
-        // stand-in-only hooks
-        public static void PressKey(KeyCode key) { down.Add(key); held.Add(key); releaseNext.Add(key); }
-        public static void SetKey(KeyCode key, bool pressed)
-        {
-            if (pressed && held.Add(key)) down.Add(key);
-            if (!pressed && held.Remove(key)) up.Add(key);
-        }
-        public static void SetInputString(string text) => typed = text ?? "";
-        public static void SetMousePosition(Vector3 position) => mousePosition = position;
-        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
-
-        internal static void EndFrame()
-        {
-            down.Clear(); up.Clear(); typed = "";
-            foreach (var k in releaseNext) { held.Remove(k); up.Add(k); }
-            releaseNext.Clear();
-        }
-        internal static void Clear() { held.Clear(); down.Clear(); up.Clear(); releaseNext.Clear(); axes.Clear(); typed = ""; mousePosition = default; }
+        public static bool GetKey(KeyCode key) => false;
+        public static bool GetKeyDown(KeyCode key) => false;
+        public static bool GetKeyUp(KeyCode key) => false;
+        public static bool GetMouseButton(int button) => false;
+        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButtonUp(int button) => false;
+        public static float GetAxis(string axisName) => 0f;
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
-        public static float dpi => 96f;
-        public static bool fullScreen { get; set; }
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
     public static class Cursor
     {
         public static CursorLockMode lockState { get; set; }
-        public static bool visible { get; set; } = true;
     }
 
     public static class SystemInfo
@@ -207,16 +152,12 @@ namespace UnityEngine
                 return id;
             }
         }
-        public static string deviceModel => "PC";
-        public static string deviceName => Environment.MachineName;
-        public static string operatingSystem => Environment.OSVersion.ToString();
     }
 
     public sealed class Event
     {
         public KeyCode keyCode { get; set; }
         public char character { get; set; }
-        public static Event current { get; set; }
         // Parses Unity's key strings: a single character, or a KeyCode name ("return", "[enter]" for keypad enter, "tab" ...).
         public static Event KeyboardEvent(string key)
         {
@@ -240,9 +181,7 @@ namespace UnityEngine
 
     public class GUIContent
     {
-        public string text { get; set; }
         public GUIContent() { }
-        public GUIContent(string text) { this.text = text; }
     }
 
     // Clipboard helper: Copy puts the text on the stand-in's clipboard.

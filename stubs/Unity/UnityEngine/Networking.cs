@@ -40,7 +40,6 @@ namespace UnityEngine.Networking
     {
         Texture2D texture;
         public DownloadHandlerTexture() { }
-        public DownloadHandlerTexture(bool readable) { }
         public Texture2D GetTexture()
         {
             if (texture == null && received != null) { texture = new Texture2D(2, 2); texture.LoadImage(received); }
@@ -56,12 +55,11 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbDELETE = "DELETE";
-        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
+        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3 }
+        public const string kHttpVerbGET = "GET";
 
         static readonly HttpClient sharedClient = new HttpClient(new SocketsHttpHandler { UseCookies = false }) { Timeout = Timeout.InfiniteTimeSpan };
         readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
-        Dictionary<string, string> responseHeaders;
         CancellationTokenSource abort;
         UnityWebRequestAsyncOperation operation;
 
@@ -78,10 +76,6 @@ namespace UnityEngine.Networking
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
         public long responseCode { get; private set; }
-        public float downloadProgress => isDone ? 1f : 0f;
-        public float uploadProgress => isDone ? 1f : 0f;
-        public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
 
         public UnityWebRequest() { }
         public UnityWebRequest(string url) { this.url = url; }
@@ -89,17 +83,11 @@ namespace UnityEngine.Networking
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         { this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler; }
 
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-
         public void SetRequestHeader(string name, string value)
         {
             headers.RemoveAll(h => string.Equals(h.Key, name, StringComparison.OrdinalIgnoreCase));
             headers.Add(new KeyValuePair<string, string>(name, value));
         }
-        public string GetRequestHeader(string name) => headers.Find(h => string.Equals(h.Key, name, StringComparison.OrdinalIgnoreCase)).Value;
-        public string GetResponseHeader(string name)
-            => responseHeaders != null && responseHeaders.TryGetValue(name.ToLowerInvariant(), out var v) ? v : null;
-        public Dictionary<string, string> GetResponseHeaders() => responseHeaders;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -110,12 +98,9 @@ namespace UnityEngine.Networking
             return operation;
         }
 
-        public void Abort() { try { abort?.Cancel(); } catch (ObjectDisposedException) { } }
-
         async Task Perform()
         {
             long code = 0; string err = null; Result res; byte[] body = null;
-            var respHeaders = new Dictionary<string, string>();
             HttpClient client = sharedClient;
             try
             {
@@ -140,8 +125,6 @@ namespace UnityEngine.Networking
                     {
                         code = (long)resp.StatusCode;
                         body = await resp.Content.ReadAsByteArrayAsync(abort.Token).ConfigureAwait(false);
-                        foreach (var h in resp.Headers) respHeaders[h.Key.ToLowerInvariant()] = string.Join(", ", h.Value);
-                        foreach (var h in resp.Content.Headers) respHeaders[h.Key.ToLowerInvariant()] = string.Join(", ", h.Value);
                         res = code >= 400 ? Result.ProtocolError : Result.Success;
                         if (code >= 400) err = "HTTP/1.1 " + code + " " + resp.ReasonPhrase;
                     }
@@ -171,7 +154,6 @@ namespace UnityEngine.Networking
                 responseCode = code;
                 result = res;
                 error = err;
-                responseHeaders = respHeaders;
                 if (downloadHandler != null) { downloadHandler.received = body ?? new byte[0]; downloadHandler.isDone = true; }
                 isDone = true;
                 operation.Complete();
@@ -190,6 +172,5 @@ namespace UnityEngine.Networking
     public static class UnityWebRequestTexture
     {
         public static UnityWebRequest GetTexture(string uri) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(), null);
-        public static UnityWebRequest GetTexture(string uri, bool nonReadable) => GetTexture(uri);
     }
 }

@@ -46,12 +46,10 @@ namespace UnityEngine
         public static void SetString(string key, string value) => Set(key, new JValue(value ?? ""));
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Get(key, JTokenType.Integer)?.Value<int>() ?? defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
         public static float GetFloat(string key, float defaultValue) => Get(key, JTokenType.Float)?.Value<float>() ?? defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Get(key, JTokenType.String)?.Value<string>() ?? defaultValue;
         public static bool HasKey(string key) { lock (gate) return Prefs.ContainsKey(key); }
         public static void DeleteKey(string key) { lock (gate) Prefs.Remove(key); Save(); }
-        public static void DeleteAll() { lock (gate) Prefs.RemoveAll(); Save(); }
     }
 }

@@ -42,8 +42,6 @@ namespace UnityEngine
                 return asset;
             });
         }
-        public static Object[] LoadAll(string path) => new Object[0];
-        public static void UnloadUnusedAssets() { }
 
         static string FindFile(string path, params string[] extensions)
         {

@@ -9,8 +9,6 @@ namespace UnityEngine.SceneManagement
 
     internal sealed class SceneData
     {
-        static int nextHandle;
-        public readonly int handle = ++nextHandle;
         public string name;
         public int buildIndex = -1;
         public bool isLoaded = true;
@@ -25,8 +23,6 @@ namespace UnityEngine.SceneManagement
         public string name => data?.name;
         public int buildIndex => data?.buildIndex ?? -1;
         public bool isLoaded => data != null && data.isLoaded;
-        public int handle => data?.handle ?? 0;
-        public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects()
         {
             var list = new List<GameObject>();
@@ -34,10 +30,6 @@ namespace UnityEngine.SceneManagement
                 if (go.transform.parentT == null && go.ownScene == data) list.Add(go);
             return list.ToArray();
         }
-        public static bool operator ==(Scene a, Scene b) => a.data == b.data;
-        public static bool operator !=(Scene a, Scene b) => a.data != b.data;
-        public override bool Equals(object o) => o is Scene s && s.data == data;
-        public override int GetHashCode() => data?.handle ?? 0;
     }
 
     public static class SceneManager
@@ -79,13 +71,6 @@ namespace UnityEngine.SceneManagement
         public static int sceneCount => loaded.Count;
         public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
         public static Scene GetActiveScene() => new Scene(active);
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.data == null || !loaded.Contains(scene.data)) return false;
-            var old = active; active = scene.data;
-            if (old != active) activeSceneChanged?.Invoke(new Scene(old), scene);
-            return true;
-        }
         public static Scene GetSceneByName(string name)
         {
             foreach (var s in loaded) if (s.name == name) return new Scene(s);
@@ -98,7 +83,6 @@ namespace UnityEngine.SceneManagement
             Check(sceneName);
             pending.Add((sceneName, mode, null, 0));
         }
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             if (!Check(sceneName)) return null;

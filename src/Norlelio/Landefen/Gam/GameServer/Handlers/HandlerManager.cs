@@ -50,7 +50,7 @@ namespace Norlelio.Landefen.Gam.GameServer.Handlers
         }
 
         /// <summary>
-        /// Runs on the socket's thread; the handlers move their Unity work to the main thread.
+        /// Runs on the socket's thread; the handlers move their scene work to the main thread.
         /// </summary>
         public async Task HandleCommand(NotifyMessage message, BaseSocketClient client)
         {
