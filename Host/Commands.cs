@@ -165,6 +165,7 @@ public sealed class Commands
             case GameObject go: return go.activeInHierarchy ? "active" : "inactive";
             case Component component: return component.gameObject.activeInHierarchy ? "active" : "inactive";
             case string s: return s;
+            case Enum e: return e.ToString();
             default:
                 return JsonConvert.SerializeObject(value, new JsonSerializerSettings
                 {

@@ -15,7 +15,13 @@ namespace UnityEngine
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
+        // A placeholder's children stand for the missing prefab's: asking for one that isn't there makes it, blank.
+        public Transform GetChild(int index)
+        {
+            while (gameObject.placeholder && index >= children.Count)
+                new GameObject("child " + children.Count, root.gameObject.isAsset) { placeholder = true }.transform.SetParent(this, false);
+            return children[index];
+        }
         public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
