@@ -97,7 +97,8 @@ public static class SceneTable
         // UnityMainThread keeps itself across loads; a later copy destroys itself.
         Type mainThread = typeof(UnityMainThread);
 
-        // The first scene. LoginGoogle wires the Google button in its own Start; nothing references it.
+        // The first scene. Config comes first, so that its Start (the certificate, the avatar art) runs before Login's;
+        // Notice holds the popup's panel and buttons; LoginGoogle wires the Google button in its own Start.
         Engine.RegisterScene("Login", LoginContent, mainThread, typeof(Config), typeof(Login), typeof(Assets.SimpleGoogleSignIn.LoginGoogle),
             typeof(Notice));
         // The world: MapManager loads the map in Awake, LobbyRoomManager spawns the players, NPCSpawn places the NPCs,
