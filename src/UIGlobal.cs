@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static Utils;
+using QuestData = EduGame.APIDataType.QuestData;
 
 /// <summary>
 /// Lobby HUD: menus, quest panel, currency and the buttons that load feature scenes additively.
