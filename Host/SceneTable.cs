@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
-public static class SceneTable
+public static partial class SceneTable
 {
     // The Login scene's lists: one map item for each of the servers' maps and the "random" one; the character
     // creation's four part changers (head, upper body, lower body, foot) and its sixteen starter items.

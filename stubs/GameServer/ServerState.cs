@@ -37,6 +37,19 @@ namespace GameServer
             return token;
         }
 
+        /// <summary>Pushes a notification to the account's main socket, when it is online.</summary>
+        public void Notify(Account a, NotifyType type, object data)
+        {
+            if (a != null && Online.TryGetValue(a.Id, out var session)) session.Send(type, data);
+        }
+
+        /// <summary>Adds a reward's gold and exp to the account.</summary>
+        public void Grant(Account a, int gold, int exp)
+        {
+            a.Gold += gold;
+            a.Exp += exp;
+        }
+
         public List<SocketSession> InMap(string mapId) => Online.Values.Where(s => s.MapId == mapId).ToList();
 
         public int ExpToNextLevel(Account a)

@@ -11,14 +11,24 @@ using Newtonsoft.Json.Linq;
 
 namespace GameServer
 {
-    /// <summary>The client's MessageType values that the login jobs send (the client sends the int value).</summary>
-    public enum RequestType { R_Hello = 1, R_COMMON_IDENTIFY_CONNECT = 2, R_COMMON_END_CONNECT = 4 }
+    /// <summary>The client's MessageType values (the client sends the int value).</summary>
+    public enum RequestType
+    {
+        R_None, R_Hello, R_COMMON_IDENTIFY_CONNECT, R_COMMON_RECONNECT, R_COMMON_END_CONNECT, R_GAME_JOIN_ROOM,
+        R_GAME_QUICK_JOIN_ROOM, R_GAME_READY_TO_PLAY, R_GAME_START, R_GAME_LEAVE_ROOM, R_PRACTICE_ENTER_ROOM,
+        R_PRACTICE_LEAVE_ROOM, R_GAME_AUTHEN, R_ANSWER_QUESTION, R_CHAT_GLOBAL, R_CHAT_FRIEND, R_CHAT_ROOM
+    }
 
     /// <summary>The notifications pushed to the client; sent by name, which the client parses.</summary>
     public enum NotifyType
     {
-        N_ERROR, N_COMMON_JOIN_MAP, N_COMMON_LEAVE_MAP, N_COMMON_UPDATE_EQUIPMENT, N_COMMON_UPDATE_USER_STATUS_IN_MAP,
-        N_COMMON_HAS_OTHER_LOGIN
+        N_ERROR, N_COMMON_JOIN_MAP, N_COMMON_LEAVE_MAP, N_COMMON_LIST_USER_IN_MAP, N_COMMON_UPDATE_EQUIPMENT,
+        N_COMMON_UPDATE_USER_STATUS_IN_MAP, N_COMMON_LEVEL_UP, N_COMMON_BE_KICK, N_COMMON_END_CONNECT, N_COMMON_HAS_OTHER_LOGIN,
+        N_LEVELUP_REWARD, N_LOGIN_GIFT_RECEIVED, N_CHAT_GLOBAL, N_CHAT_FRIEND, N_CHAT_ROOM, N_NEW_REQUEST_ADD_FRIEND,
+        N_ACCEPT_REQUEST_ADD_FRIEND, N_CANCEL_REQUEST_ADD_FRIEND, N_DECLINE_REQUEST_ADD_FRIEND, N_UNFRIEND, N_NEW_GIFT,
+        N_GAME_INVITE_JOIN_ROOM, N_GAME_ROOM_USERS, N_GAME_JOIN_ROOM, N_GAME_LEAVE_ROOM, N_GAME_READY_TO_PLAY, N_GAME_BE_KICK,
+        N_GAME_START_SUCCESS, N_GAME_LIST_PLAYER, N_GAME_QUESTION, N_ANSWER_QUESTION, N_GAME_END, N_GAME_RECONNECT,
+        N_GAME_RECONNECT_ROOM, N_GAME_RECONNECT_PRACTICING
     }
 
     /// <summary>One client connection to a TLS socket.</summary>

@@ -38,6 +38,15 @@ public sealed class Play : IDisposable
         return this;
     }
 
+    /// <summary>Logs in and enters the world on the first map, as J7 does; true once the world's scenes are loaded.</summary>
+    public bool EnterWorld(string userName = "player01", string password = "Matkhau@123")
+    {
+        Do($"type Login.ipfUserName {userName}", $"type Login.ipfPassword {password}", "click Login.btnLogin");
+        if (!Until(() => Show("Login.mapSelection") == "active")) return false;
+        Do("call MapItem.OnClickJoinGame");
+        return Until(() => SceneManager.GetSceneByName("UIGlobal").isLoaded, 30);
+    }
+
     public string Show(string path) => Commands.Show(Commands.Resolve(path));
 
     public T Get<T>(string path) => (T)Commands.Resolve(path);
