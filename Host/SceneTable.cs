@@ -122,7 +122,7 @@ public static partial class SceneTable
         // CloseLibrary wires the close button in its own OnEnable.
         Engine.RegisterScene("Library", typeof(Library.LibraryControl), typeof(Library.CloseLibrary));
         Engine.RegisterScene("RoomUI", typeof(RoomUI));
-        Engine.RegisterScene("TypingGame", typeof(TypingGame));
+        Engine.RegisterScene("TypingGame", TypingContent, typeof(TypingGame));
         // ViewerControlUI wires the viewer's exit button in its own Start.
         Engine.RegisterScene("MathBattleGame", typeof(MathBattleGame), typeof(ViewerControlUI));
         Engine.RegisterScene("SailingGame", typeof(SailingGame));

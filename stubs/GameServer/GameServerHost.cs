@@ -38,6 +38,7 @@ namespace GameServer
             _game = new TlsSocketServer(certificate, State);
             _udp = new UdpRelay(State);
             LoginApi.Register(ApiRoutes, State, this);
+            TypingApi.Register(ApiRoutes, _main, State);
             MasterApi.Register(MasterRoutes, State, this);
             GameServer.MainSocket.Register(_main, State, _udp);
         }

@@ -6,6 +6,8 @@ namespace GameServer
     public sealed class SeedData
     {
         public string GameVersion;
+        /// <summary>The AES key of the typing content, the one the client's AesCrypto resource holds.</summary>
+        public AesKey Aes;
         public List<string> Tips = new();
         public List<LevelStep> LevelMapping = new();
         public List<MapSeed> Maps = new();
@@ -13,6 +15,7 @@ namespace GameServer
         public List<ShopItem> ShopItems = new();
         public List<NoticeCategory> Notices = new();
         public List<Account> Accounts = new();
+        public TypingSeed Typing = new();
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
@@ -84,5 +87,30 @@ namespace GameServer
         public string DeviceId, SessionId;
         public string LastSelectedMapId;
         public float PositionX, PositionY, PositionZ;
+        /// <summary>The practice level to play next (the levels passed), and the official certificate exams taken.</summary>
+        public int TypingLevel, CertificateAttempts;
+    }
+
+    public sealed class AesKey { public string Key, Iv; }
+
+    /// <summary>A practice level served by the API (the levels from the client's MAX_LEVEL_TYPING_OFFLINE up).</summary>
+    public sealed class TypingArea
+    {
+        public int Level, Time, NumberOfQuestion, NumberOfCorrectWordsToPass;
+        public List<string> Words = new();
+    }
+
+    public sealed class Reward { public int Gold, Exp; }
+
+    /// <summary>The typing area: practice levels and rewards, the certificate's window, attempts, questions and rewards by rank.</summary>
+    public sealed class TypingSeed
+    {
+        public Reward PerWord = new(), LevelPassed = new();
+        public List<TypingArea> Areas = new();
+        public string ContestStart, ContestEnd;
+        public int ContestAttempts, TimeSetting, QuestionsPerBatch;
+        public List<string> Questions = new();
+        /// <summary>Official exam rewards by rank, 0 the best.</summary>
+        public List<Reward> RankRewards = new();
     }
 }

@@ -39,7 +39,16 @@ namespace UnityEngine
             floats[id] = dampTime <= 0f ? value : Mathf.Lerp(cur, value, deltaTime / dampTime);
         }
         public float GetFloat(int id) => floats.TryGetValue(id, out var v) ? v : 0f;
-        public void SetTrigger(string name) => triggers.Add(StringToHash(name));
+        // The clips' animation events, as the controller asset holds them: the clip that a trigger starts calls that
+        // function on the animator's object (on each component that has it) once it has played that long.
+        public static readonly Dictionary<string, (float Time, string Function)> ClipEvents = new Dictionary<string, (float, string)>();
+        public void SetTrigger(string name)
+        {
+            triggers.Add(StringToHash(name));
+            if (ClipEvents.TryGetValue(name, out var e))
+                foreach (var c in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
+                    if (c.gameObject == gameObject) c.Invoke(e.Function, e.Time);
+        }
         // No clips here: a state counts as one second long.
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
             => new AnimatorStateInfo { nameHash = stateHash, length = 1f, normalizedTime = (Time.time - stateStart) * speed };

@@ -1,0 +1,68 @@
+// The typing jobs (J24-J25): from the typing-practice NPC's "Master Duong" dialog into the TypingGame scene and back.
+using System;
+using GameServer;
+using TMPro;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class TypingJobTests
+{
+    /// <summary>False too while the object's scene is not loaded yet.</summary>
+    static bool Shown(Play play, string path)
+    {
+        try { return play.Show(path) == "active"; }
+        catch (InvalidOperationException) { return false; }
+    }
+
+    static void OpenMasterDuong(Play play)
+    {
+        play.Do("call PopupRoot.Instance.ShowRoomUI {\"dialogType\":\"TYPING_OFFLINE\",\"dialogAvatarName\":\"Duong\"}");
+        Assert.True(play.Until(() => Shown(play, "RoomUI.masterDuongDialog")));
+    }
+
+    /// <summary>Waits for the next balloon, types what answer makes of its word, and shoots.</summary>
+    static void Shoot(Play play, Func<string, string> answer)
+    {
+        Assert.True(play.Until(() => play.Get<Button>("TypingGame.btnShoot").interactable
+            && play.Get<TMP_InputField>("TypingGame.ipfContent").interactable));
+        play.Do($"type TypingGame.ipfContent {answer(play.Show("TypingGame._curWord"))}", "click TypingGame.btnShoot");
+    }
+
+    [Fact]
+    public void J24_a_level_passed_with_a_word_missed_earns_its_reward_and_opens_the_next_a_failed_one_does_not()
+    {
+        using var play = new Play();
+        Assert.True(play.EnterWorld("player01"));
+        using var other = new OtherPlayer(play.Server, "player02").Enter("map-1");
+        var me = play.Server.State.FindByUserName("player01");
+        var gold = me.Gold;
+
+        OpenMasterDuong(play);
+        play.Do("click RoomUI.masterDuongDialog.btnYes");
+        Assert.True(play.Until(() => Shown(play, "TypingGame.objIntro")));
+        Assert.NotNull(other.WaitFor("N_COMMON_UPDATE_USER_STATUS_IN_MAP", d => (string)d["Status"] == "CONNECTED"));
+
+        play.Do("click TypingGame.btnReadyOff");
+        Shoot(play, word => "x" + word);
+        for (int i = 0; i < 4; i++) Shoot(play, word => word);
+        Assert.True(play.Until(() => Shown(play, "TypingGame.resultPanelOffline"), 20));
+        Assert.Equal("4/5", play.Show("TypingGame.resultPanelOffline.txtNumberCorrect"));
+        Assert.Equal("+ 28", play.Show("TypingGame.resultPanelOffline.txtExpBonus"));
+        Assert.Equal("+ 14", play.Show("TypingGame.resultPanelOffline.txtGoldBonus"));
+        Assert.Equal(gold + 14, me.Gold);
+        Assert.Equal(1, me.TypingLevel);
+
+        play.Do("click TypingGame.resultPanelOffline.btnContinue");
+        Assert.Equal(1, Singleton<TypingGameCollectData>.Instance.LastestLevel);
+        for (int i = 0; i < 5; i++) Shoot(play, word => "x" + word);
+        Assert.True(play.Until(() => Shown(play, "TypingGame.resultPanelOffline"), 20));
+        Assert.Equal("Chơi lại", play.Show("TypingGame.resultPanelOffline.txtBtnContinue"));
+        Assert.Equal("+ 0", play.Show("TypingGame.resultPanelOffline.txtGoldBonus"));
+        Assert.Equal(1, me.TypingLevel);
+
+        play.Do("click TypingGame.resultPanelOffline.btnBack");
+        Assert.True(play.Until(() => SceneManager.GetSceneByName("UIGlobal").isLoaded && !SceneManager.GetSceneByName("TypingGame").isLoaded));
+        Assert.NotNull(other.WaitFor("N_COMMON_UPDATE_USER_STATUS_IN_MAP", d => (string)d["Status"] == "MAIN_SCREEN"));
+    }
+}
