@@ -1,7 +1,9 @@
 // The typing jobs (J24-J25): from the typing-practice NPC's "Master Duong" dialog into the TypingGame scene and back.
 using System;
+using System.Collections.Generic;
 using GameServer;
 using TMPro;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -21,10 +23,10 @@ public class TypingJobTests
         Assert.True(play.Until(() => Shown(play, "RoomUI.masterDuongDialog")));
     }
 
-    /// <summary>Waits for the next balloon, types what answer makes of its word, and shoots.</summary>
+    /// <summary>Waits for a balloon to reach its place, types what answer makes of its word, and shoots.</summary>
     static void Shoot(Play play, Func<string, string> answer)
     {
-        Assert.True(play.Until(() => play.Get<Button>("TypingGame.btnShoot").interactable
+        Assert.True(play.Until(() => play.Show("TypingGame._curWord") != "null" && play.Get<Button>("TypingGame.btnShoot").interactable
             && play.Get<TMP_InputField>("TypingGame.ipfContent").interactable));
         play.Do($"type TypingGame.ipfContent {answer(play.Show("TypingGame._curWord"))}", "click TypingGame.btnShoot");
     }
@@ -64,5 +66,38 @@ public class TypingJobTests
         play.Do("click TypingGame.resultPanelOffline.btnBack");
         Assert.True(play.Until(() => SceneManager.GetSceneByName("UIGlobal").isLoaded && !SceneManager.GetSceneByName("TypingGame").isLoaded));
         Assert.NotNull(other.WaitFor("N_COMMON_UPDATE_USER_STATUS_IN_MAP", d => (string)d["Status"] == "MAIN_SCREEN"));
+    }
+
+    [Fact]
+    public void J25_the_official_exam_marks_the_answers_ranks_them_counts_the_attempt_and_stays_closed_with_none_left()
+    {
+        using var play = new Play(setup: server =>
+        {
+            server.State.Data.Typing.TimeSetting = 10;
+            server.State.FindByUserName("player01").CertificateAttempts = 1;
+        });
+        Assert.True(play.EnterWorld("player01"));
+        var me = play.Server.State.FindByUserName("player01");
+        var gold = me.Gold;
+
+        OpenMasterDuong(play);
+        play.Do("click RoomUI.masterDuongDialog.btnCertificateCompetition");
+        Assert.True(play.Until(() => Shown(play, "TypingGame.btnStartCertificate")));
+        play.Do("click TypingGame.btnStartCertificate");
+        Shoot(play, word => "x" + word);
+        for (int i = 0; i < 4; i++) Shoot(play, word => word);
+        Assert.True(play.Until(() => Shown(play, "TypingGame.resultCertificate"), 20));
+        // 4 of 5 right in 10 seconds: 80%, 24 words a minute, the fifth rank's reward.
+        Assert.Equal("<b>80%</b>", play.Show("TypingGame.resultCertificate.txtAccuracy"));
+        Assert.Equal("<b>24</b> <i>từ/phút</i>", play.Show("TypingGame.resultCertificate.txtWpm"));
+        Assert.True(play.Get<List<GameObject>>("TypingGame.resultCertificate.iconRanks")[4].activeSelf);
+        Assert.Equal("+ 20", play.Show("TypingGame.resultCertificate.tmpGoldBonus"));
+        Assert.Equal(gold + 20, me.Gold);
+        Assert.Equal(2, me.CertificateAttempts);
+
+        play.Do("click TypingGame.resultCertificate.btnBack");
+        Assert.True(play.Until(() => SceneManager.GetSceneByName("UIGlobal").isLoaded && !SceneManager.GetSceneByName("TypingGame").isLoaded));
+        OpenMasterDuong(play);
+        Assert.False(Shown(play, "RoomUI.masterDuongDialog.btnCertificateCompetition"));
     }
 }
