@@ -51,6 +51,10 @@ public sealed class Commands
                 case "call":
                     Call(parts[1], parts.Length > 2 ? parts[2].Split(' ') : new string[0]);
                     return true;
+                case "key":
+                    Input.Hold((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true),
+                        parts.Length > 2 ? float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture) : 0f);
+                    return true;
                 case "show":
                     _output.WriteLine($"{parts[1]} = {Show(Resolve(parts[1]))}");
                     return true;
@@ -141,6 +145,7 @@ public sealed class Commands
             var property = t.GetProperty(name, Members | BindingFlags.DeclaredOnly);
             if (property != null) return property.GetValue(property.GetMethod.IsStatic ? null : owner);
         }
+        if (owner is System.Collections.IList list && int.TryParse(name, out var index)) return list[index];
         if (owner is GameObject go && FindType(name) is Type component) return go.GetComponent(component);
         throw new InvalidOperationException($"no member {name} on {type.Name}");
     }

@@ -104,10 +104,10 @@ public static partial class SceneTable
         // The world: MapManager loads the map in Awake, LobbyRoomManager spawns the players, NPCSpawn places the NPCs,
         // PlayerPositionSave.Instance is read on map change, logout and kick. UnityMainThread is here too, for the
         // socket threads, should the scene be loaded without Login before it.
-        Engine.RegisterScene("MainGame", mainThread, typeof(MainGame), typeof(MapManager), typeof(EduGame.LobbyRoomManager),
+        Engine.RegisterScene("MainGame", MainGameContent, mainThread, typeof(MainGame), typeof(MapManager), typeof(EduGame.LobbyRoomManager),
             typeof(NPCSpawn), typeof(PlayerPositionSave));
         // The HUD: the quest list and the mini chat run their own Start and reach nothing through UIGlobal's fields.
-        Engine.RegisterScene("UIGlobal", typeof(UIGlobal), typeof(QuestMini), typeof(UIChatMini));
+        Engine.RegisterScene("UIGlobal", UIGlobalContent, typeof(UIGlobal), typeof(QuestMini), typeof(UIChatMini));
         Engine.RegisterScene("Shop", typeof(Shop.UIShop));
         Engine.RegisterScene("Inventory", typeof(UIInventory));
         Engine.RegisterScene("Friend", typeof(UIFriend));

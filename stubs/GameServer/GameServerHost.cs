@@ -40,6 +40,7 @@ namespace GameServer
             LoginApi.Register(ApiRoutes, State, this);
             MasterApi.Register(MasterRoutes, State, this);
             GameServer.MainSocket.Register(_main, State, _udp);
+            WorldApi.Register(ApiRoutes, State);
         }
 
         public void Start()

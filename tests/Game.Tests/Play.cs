@@ -59,4 +59,19 @@ public sealed class Play : IDisposable
         Engine.Reset();
         Server?.Dispose();
     }
+
+    /// <summary>
+    /// In the world: walks the player to the seeded NPC whose dialog is of that type, as J12 does (the mini-map's NPC
+    /// list), and waits until RoomUI shows that dialog; false if it does not.
+    /// </summary>
+    public bool OpenNpcDialog(DialogType dialog)
+    {
+        var detail = typeof(NPC).GetField("detail", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        var npc = System.Linq.Enumerable.First(UnityEngine.Object.FindObjectsOfType<NPC>(), n => ((RoomDetail)detail.GetValue(n)).dialogType == dialog);
+        var index = -1;
+        if (!Until(() => (index = Get<System.Collections.Generic.List<NpcInMapUI>>("NpcInMap.lstNpcItem").FindIndex(i => i.IdNpc == npc.Id)) >= 0)) return false;
+        Do("click UIGlobal.btnMiniMap", $"click NpcInMap.lstNpcItem.{index}.btnItem");
+        return Until(() => RoomUI.Instance && Show("RoomUI.currentRoomDetail.dialogType") == dialog.ToString()
+            && Show(dialog == DialogType.TYPING_OFFLINE ? "RoomUI.masterDuongDialog" : "RoomUI.dialog") == "active");
+    }
 }

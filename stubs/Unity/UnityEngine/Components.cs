@@ -107,8 +107,16 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        // The world box that Triggers tests for overlap (rotation and scale are not applied).
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
-    public class BoxCollider : Collider { }
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        public override Bounds bounds => new Bounds(transform.position + center, size);
+    }
     public class Collider2D : Behaviour { }
 
     public class Collision

@@ -54,6 +54,7 @@ namespace UnityEngine
         {
             EnsureMainThread();
             Time.BeginFrame();
+            Input.NextFrame();
             SceneManager.ProcessPending();
             foreach (var b in Snapshot())
                 if (!b.started && b.awoken && b.enableCalled && Alive(b) && b.isActiveAndEnabled)
@@ -62,6 +63,7 @@ namespace UnityEngine
                     Call(b, "Start");
                 }
             Send("FixedUpdate");
+            Triggers.Step();
             Send("Update");
             context.Pump();
             Send("LateUpdate");
@@ -122,6 +124,8 @@ namespace UnityEngine
             Resources.ClearCache();
             PlayerPrefs.Unload();
             Time.Reset();
+            Input.Reset();
+            Triggers.Reset();
             quitRequested = false;
             OnReset?.Invoke();
         }

@@ -110,7 +110,8 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    // The Host has no keyboard, mouse or touch screen: nothing is ever pressed.
+    // The Host has no mouse or touch screen. Its keys come from the Host's `key` command: a key is held from the next
+    // frame for the seconds given (at least a frame), then released; the axes read the arrow and WASD keys.
     public static class Input
     {
         public static Vector3 mousePosition => Vector3.zero;
@@ -119,13 +120,31 @@ namespace UnityEngine
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
-        public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
+        public static bool GetKey(KeyCode key) => held.TryGetValue(key, out var k) && k.down <= Time.frameCount;
+        public static bool GetKeyDown(KeyCode key) => held.TryGetValue(key, out var k) && k.down == Time.frameCount;
+        public static bool GetKeyUp(KeyCode key) => released.Contains(key);
         public static bool GetMouseButton(int button) => false;
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;
-        public static float GetAxis(string axisName) => 0f;
+        public static float GetAxis(string axisName) =>
+            axisName == "Horizontal" ? Axis(KeyCode.D, KeyCode.RightArrow) - Axis(KeyCode.A, KeyCode.LeftArrow)
+            : axisName == "Vertical" ? Axis(KeyCode.W, KeyCode.UpArrow) - Axis(KeyCode.S, KeyCode.DownArrow) : 0f;
+
+        static float Axis(KeyCode key, KeyCode arrow) => GetKey(key) || GetKey(arrow) ? 1f : 0f;
+        static readonly Dictionary<KeyCode, (int down, float until)> held = new Dictionary<KeyCode, (int, float)>();
+        static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
+
+        // Stand-in only: the Host's `key` command.
+        public static void Hold(KeyCode key, float seconds) => held[key] = (Time.frameCount + 1, Time.time + seconds);
+
+        internal static void NextFrame()
+        {
+            released.Clear();
+            foreach (var pair in new List<KeyValuePair<KeyCode, (int down, float until)>>(held))
+                if (pair.Value.down < Time.frameCount && Time.time >= pair.Value.until) { held.Remove(pair.Key); released.Add(pair.Key); }
+        }
+
+        internal static void Reset() { held.Clear(); released.Clear(); }
     }
 
     public static class Screen
