@@ -110,17 +110,31 @@ public sealed class Commands
         return JsonConvert.DeserializeObject(text, type);
     }
 
-    /// <summary>`Type.field.field`: the live object of that type (or its static members), then each member in turn.</summary>
+    /// <summary>`Type.field.field`: the live object of that type (or its static members), then each member in turn.
+    /// `Type[n]` is the n-th shown object of that type (from 0), as a list shows them; `field[n]` a list's n-th element.</summary>
     public static object Resolve(string path)
     {
         var names = path.Split('.');
-        var type = FindType(names[0]) ?? throw new InvalidOperationException($"no type {names[0]}");
-        object current = typeof(Object).IsAssignableFrom(type) ? LiveObject(type) : null;
+        var first = Indexed(names[0], out var index);
+        var type = FindType(first) ?? throw new InvalidOperationException($"no type {first}");
+        object current = !typeof(Object).IsAssignableFrom(type) ? null
+            : index < 0 ? LiveObject(type)
+            : Object.FindObjectsOfType(type, false).ElementAtOrDefault(index);
         if (current == null && typeof(Object).IsAssignableFrom(type) && (names.Length == 1 || !IsStatic(type, names[1])))
             throw new InvalidOperationException($"no live {names[0]}");
         foreach (var name in names.Skip(1))
-            current = Member(current, current == null ? type : current.GetType(), name);
+        {
+            current = Member(current, current == null ? type : current.GetType(), Indexed(name, out index));
+            if (index >= 0) current = ((System.Collections.IList)current)[index];
+        }
         return current;
+    }
+
+    static string Indexed(string name, out int index)
+    {
+        var open = name.IndexOf('[');
+        index = open < 0 ? -1 : int.Parse(name.Substring(open + 1, name.Length - open - 2));
+        return open < 0 ? name : name.Substring(0, open);
     }
 
     static object LiveObject(Type type)
