@@ -70,7 +70,7 @@ public sealed class Play : IDisposable
         var npc = System.Linq.Enumerable.First(UnityEngine.Object.FindObjectsOfType<NPC>(), n => ((RoomDetail)detail.GetValue(n)).dialogType == dialog);
         var index = -1;
         if (!Until(() => (index = Get<System.Collections.Generic.List<NpcInMapUI>>("NpcInMap.lstNpcItem").FindIndex(i => i.IdNpc == npc.Id)) >= 0)) return false;
-        Do("click UIGlobal.btnMiniMap", $"click NpcInMap.lstNpcItem.{index}.btnItem");
+        Do("click UIGlobal.btnMiniMap", $"click NpcInMap.lstNpcItem[{index}].btnItem");
         return Until(() => RoomUI.Instance && Show("RoomUI.currentRoomDetail.dialogType") == dialog.ToString()
             && Show(dialog == DialogType.TYPING_OFFLINE ? "RoomUI.masterDuongDialog" : "RoomUI.dialog") == "active");
     }
