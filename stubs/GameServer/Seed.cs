@@ -13,6 +13,8 @@ namespace GameServer
         public List<ShopItem> ShopItems = new();
         public List<NoticeCategory> Notices = new();
         public List<Account> Accounts = new();
+        public List<BookCategorySeed> BookCategories = new();
+        public List<BookSeed> Books = new();
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
@@ -66,6 +68,15 @@ namespace GameServer
         public List<NoticeItem> Items = new();
     }
 
+    public sealed class BookCategorySeed { public string Id, Name; }
+
+    public sealed class BookSeed
+    {
+        public string Id, Title, Author, CoverUrl, CategoryId;
+        public int TotalPage;
+        public long Gold;
+    }
+
     public sealed class OwnedItem { public string ItemId; public int Amount; }
 
     /// <summary>A player account; the state keeps these, seeded from the data file and added by register/quick login.</summary>
@@ -84,5 +95,9 @@ namespace GameServer
         public string DeviceId, SessionId;
         public string LastSelectedMapId;
         public float PositionX, PositionY, PositionZ;
+        /// <summary>The books bought or read, with the last page read.</summary>
+        public Dictionary<string, int> Books = new();
+        /// <summary>The figures that the leaderboards rank by, beside level and gold.</summary>
+        public long BestWpm, AchievementPoints, GoldUsed;
     }
 }
