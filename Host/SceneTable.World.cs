@@ -20,6 +20,8 @@ public static partial class SceneTable
     };
 
     // The NPCs' mini-map entries: assets that NPCSpawn (MainGame) fills and NpcInMap (UIGlobal) lists.
+    static readonly Vector3 SquarePosition = new Vector3(0, 0, -4);
+
     static NpcInmapInfo NpcInfo(string name) => Resources.Load<NpcInmapInfo>("NpcInMap/" + name);
 
     static void MainGameContent(UnityEngine.SceneManagement.Scene scene)
@@ -45,6 +47,9 @@ public static partial class SceneTable
         sailing.gameObject.SetActive(false);
         Object.Destroy(sailing.gameObject);
         Set(spawn, "objSailingGame", null);
+        // Each map's prefab: its spawn point (the reset position) on the square.
+        foreach (var mapName in Config.MapNames)
+            ((Transform)Field(Resources.Load<Map>("Map/" + mapName), "defaultPosition")).localPosition = SquarePosition;
         // The player's prefab: its controller, input, nav mesh walk and body.
         var player = Resources.Load<WorldPlayer>("WorldPlayer");
         player.GetComponent<vThirdPersonController>();
@@ -77,7 +82,7 @@ public static partial class SceneTable
             art.SetActive(false);
             maps.Add(art);
             var main = Resources.Load<AreaInmapInfoMain>("AreaInfoMain/" + mapName);
-            main.LstAreaMapInfo = new List<AreaInMapInfo> { Area("Quảng trường", new Vector3(0, 0, -4)), Area("Bến cảng", new Vector3(-12, 0, 10)) };
+            main.LstAreaMapInfo = new List<AreaInMapInfo> { Area("Quảng trường", SquarePosition), Area("Bến cảng", new Vector3(-12, 0, 10)) };
             areas.Add(main);
             ((List<Vector2>)Field(miniMap, "lstPosCamZoomMin")).Add(new Vector2(-40, -40));
             ((List<Vector2>)Field(miniMap, "lstPosCamZoomMax")).Add(new Vector2(40, 40));

@@ -35,4 +35,41 @@ public class WorldJobTests
         Assert.False(SceneManager.GetSceneByName("RoomUI").isLoaded);
         Assert.Empty(errors);
     }
+
+    static Vector3 Position(Play play) => play.Get<WorldPlayer>("Config.MyPlayer").transform.position;
+
+    static bool Near(Play play, float x, float z) => Mathf.Abs(Position(play).x - x) < 0.1f && Mathf.Abs(Position(play).z - z) < 0.1f;
+
+    [Fact]
+    public void J12_the_mini_map_walks_to_an_area_and_to_the_ranking_npc_and_a_key_on_the_way_takes_the_walk_back()
+    {
+        using var play = new Play();
+        Assert.True(play.EnterWorld());
+        play.Do("click UIGlobal.btnMiniMap");
+        Assert.Equal("active", play.Show("MiniMap.miniMapZoomed"));
+        play.Do("click AreaInMap.btnArea", "click AreaInMap._lstAreaItem[1].btnItem");
+        Assert.True(play.Until(() => Near(play, -12, 10)));
+
+        // A walking key pressed on the way stops the walk where the player is.
+        play.Do("click BtnMoveToNpcRanking.btn", "wait 1", "key W", "wait 6");
+        Assert.Equal(StateMove.Normal, play.Get<StateMove>("Config.MyPlayer.NavMesh.StateMove"));
+        Assert.False(RoomUI.Instance);
+        play.Do("click BtnMoveToNpcRanking.btn");
+        Assert.True(play.Until(() => RoomUI.Instance && play.Show("RoomUI.currentRoomDetail.dialogType") == "RANKING"));
+        Assert.True(Vector3.Distance(Position(play), new Vector3(8, 0, 6)) < 1.5f);
+        play.Do("click MiniMap.exitButton");
+        Assert.Equal("inactive", play.Show("MiniMap.miniMapZoomed"));
+    }
+
+    [Fact]
+    public void J15_reset_position_puts_the_player_back_on_the_maps_spawn_point()
+    {
+        using var play = new Play();
+        Assert.True(play.EnterWorld());
+        play.Do("key D 1", "wait 1.5");
+        Assert.True(Position(play).x > 2);
+        play.Do("key Escape", "wait 1", "click Setting.btnChangePosition", "wait 0.5");
+        Assert.True(Near(play, 0, -4));
+        Assert.False(SceneManager.GetSceneByName("Setting").isLoaded);
+    }
 }
