@@ -108,8 +108,8 @@ public static partial class SceneTable
             typeof(NPCSpawn), typeof(PlayerPositionSave));
         // The HUD: the quest list and the mini chat run their own Start and reach nothing through UIGlobal's fields.
         Engine.RegisterScene("UIGlobal", typeof(UIGlobal), typeof(QuestMini), typeof(UIChatMini));
-        Engine.RegisterScene("Shop", typeof(Shop.UIShop));
-        Engine.RegisterScene("Inventory", typeof(UIInventory));
+        Engine.RegisterScene("Shop", ShopContent, typeof(Shop.UIShop));
+        Engine.RegisterScene("Inventory", InventoryContent, typeof(UIInventory));
         Engine.RegisterScene("Friend", typeof(UIFriend));
         Engine.RegisterScene("Chat", typeof(UIChat));
         Engine.RegisterScene("Setting", typeof(Setting));

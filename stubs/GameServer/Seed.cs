@@ -55,6 +55,11 @@ namespace GameServer
         public int Level;
         public List<string> ItemSources = new();
         public string ClothesSetName;
+        /// <summary>The item's stats (ItemLuckyPoint, ...), as the client's customAttribute.</summary>
+        public Dictionary<string, int> CustomAttribute = new();
+        /// <summary>A consumable's reward for one use: GOLD or EXP, and how much.</summary>
+        public string RewardType;
+        public int RewardAmount;
     }
 
     public sealed class NoticeItem { public string Id, Title, Description, CreatedAt; }

@@ -69,7 +69,7 @@ namespace GameServer
                 categoryType = item.CategoryType, itemType = item.ItemType, itemTier = item.ItemTier,
                 received = owner != null && owner.Inventory.Any(i => i.ItemId == item.ItemId),
                 isHot = item.IsHot, isNew = item.IsNew, receivedDate = (string)null, level = item.Level, amount,
-                itemSources = item.ItemSources, customAttribute = new JObject(), clothesSetName = item.ClothesSetName,
+                itemSources = item.ItemSources, customAttribute = item.CustomAttribute, clothesSetName = item.ClothesSetName,
             });
             return o;
         }
