@@ -94,6 +94,10 @@ namespace GameServer
                 var a = req.User;
                 if (a == null) return Envelope.Unauthorized();
                 var body = req.BodyAs<JObject>() ?? new JObject();
+                // The character's creation is given its starter items; after it, only owned items can be worn.
+                if (a.Equipment.Count > 0 && body["equimentItems"] is JObject wanted
+                    && wanted.Properties().Any(p => (string)p.Value is { } id && s.Item(id) != null && a.Inventory.All(o => o.ItemId != id)))
+                    return Envelope.Fail(400, ShopApi.NotOwned);
                 var name = (string)body["displayName"];
                 if (!string.IsNullOrEmpty(name))
                 {

@@ -135,6 +135,7 @@ public class ShopJobTests
         Assert.True(play.Until(() => Player01(play).Equipment["HEAD"] == "hat-02"));
         Assert.NotNull(other.WaitFor("N_COMMON_UPDATE_EQUIPMENT", d => (string)d["CharacterEquipments"]["HEAD"] == "hat-02"));
         using var same = new OtherPlayer(play.Server, "player01");
+        Assert.False((bool)same.Api("PUT", "/equipment", new { equimentItems = new { HEAD = "hat-05" } })["success"]); // not owned
         Assert.Equal("hat-02", (string)same.Api("GET", "/account/user-info?isGetEquipment=true")["data"]["equipment"][0]["itemId"]);
     }
 
