@@ -40,6 +40,7 @@ namespace GameServer
             LoginApi.Register(ApiRoutes, State, this);
             MasterApi.Register(MasterRoutes, State, this);
             LibraryApi.Register(ApiRoutes, State, this);
+            ShopApi.Register(ApiRoutes, State);
             GameServer.MainSocket.Register(_main, State, _udp);
             WorldApi.Register(ApiRoutes, State);
         }
