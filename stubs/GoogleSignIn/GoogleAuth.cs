@@ -1,6 +1,6 @@
 // Stand-in for the sign-in plug-in's GoogleAuth (Assets.SimpleGoogleSignIn). The sign-in service is not
 // rebuilt here: Auth answers for the account that SignedInEmail names (set it, or the GOOGLE_SIGNIN_EMAIL environment
-// variable), and answers failure when none is set. It lives beside LoginGoogle because its callback takes that file's UserInfo.
+// variable), and answers failure when none is set. Its callback takes LoginGoogle's UserInfo, so src/Game.csproj compiles it into the game.
 using System;
 using System.Threading;
 
