@@ -114,7 +114,7 @@ public static partial class SceneTable
         Engine.RegisterScene("Chat", typeof(UIChat));
         Engine.RegisterScene("Setting", typeof(Setting));
         Engine.RegisterScene("Quest", typeof(DailyQuest));
-        Engine.RegisterScene("Profile", typeof(UIProfile));
+        Engine.RegisterScene("Profile", ProfileContent, typeof(UIProfile));
         // FortuneWheel and FortuneWheelConfig are reached through their Instance only; PopupWheelSpin wires its own button.
         Engine.RegisterScene("DailyBenefit", typeof(UIDailyBenefit), typeof(FortuneWheel), typeof(FortuneWheelConfig),
             typeof(PopupWheelSpin));

@@ -60,7 +60,7 @@ namespace GameServer
                 if (account == null)
                     return string.IsNullOrEmpty(userId) ? Envelope.Unauthorized() : Envelope.Fail(404, "User not found", 404);
                 var withEquipment = string.Equals(req.Q("isGetEquipment"), "true", StringComparison.OrdinalIgnoreCase);
-                return Envelope.Ok(s.UserInfo(account, withEquipment));
+                return Envelope.Ok(s.UserInfo(account, withEquipment, req.User));
             });
 
             r.Add("GET", "/configuration/get-competitive", req =>

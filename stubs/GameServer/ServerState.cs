@@ -98,7 +98,7 @@ namespace GameServer
             return o;
         }
 
-        public JObject UserInfo(Account a, bool withEquipment) => new JObject
+        public JObject UserInfo(Account a, bool withEquipment, Account viewer = null) => new JObject
         {
             ["id"] = a.Id, ["userName"] = a.UserName, ["email"] = a.Email, ["totalStar"] = a.Gold,
             ["totalExp"] = a.Exp, ["level"] = a.Level, ["firstName"] = a.FirstName, ["lastName"] = a.LastName,
@@ -107,7 +107,7 @@ namespace GameServer
             ["expToNextLevel"] = ExpToNextLevel(a),
             ["playerPositionX"] = a.PositionX, ["playerPositionY"] = a.PositionY, ["playerPositionZ"] = a.PositionZ,
             ["equipment"] = withEquipment ? FittingUsers(a) : null,
-            ["isLiked"] = false, ["totalLike"] = a.TotalLike, ["indexAvatarFrame"] = a.IndexAvatarFrame,
+            ["isLiked"] = viewer != null && a.LikedBy.Contains(viewer.Id), ["totalLike"] = a.TotalLike, ["indexAvatarFrame"] = a.IndexAvatarFrame,
             ["lastSelectedMapId"] = a.LastSelectedMapId,
         };
 
