@@ -41,6 +41,7 @@ namespace GameServer
             MasterApi.Register(MasterRoutes, State, this);
             LibraryApi.Register(ApiRoutes, State, this);
             ShopApi.Register(ApiRoutes, State);
+            ProfileApi.Register(ApiRoutes, State);
             GameServer.MainSocket.Register(_main, State, _udp);
             WorldApi.Register(ApiRoutes, State);
         }
