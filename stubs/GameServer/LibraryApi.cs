@@ -116,7 +116,7 @@ namespace GameServer
             "LEVEL" => a.Level * 1_000_000L + a.Exp,
             "RICH" => a.Gold,
             "TYPING_WPM" => a.BestWpm,
-            "ACHIEVEMENT" => a.AchievementPoints,
+            "ACHIEVEMENT" => a.AchievementPoints.Values.Sum(),
             _ => a.GoldUsed,
         };
 
