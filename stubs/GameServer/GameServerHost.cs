@@ -40,7 +40,11 @@ namespace GameServer
             LoginApi.Register(ApiRoutes, State, this);
             TypingApi.Register(ApiRoutes, _main, State);
             MasterApi.Register(MasterRoutes, State, this);
+            LibraryApi.Register(ApiRoutes, State, this);
+            ShopApi.Register(ApiRoutes, State);
+            ProfileApi.Register(ApiRoutes, State);
             GameServer.MainSocket.Register(_main, State, _udp);
+            WorldApi.Register(ApiRoutes, State);
         }
 
         public void Start()

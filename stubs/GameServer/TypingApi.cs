@@ -68,12 +68,13 @@ namespace GameServer
         }
 
         /// <summary>A practice round: exp and gold for each correct word, and for a level passed the first time, which
-        /// opens the next one.</summary>
+        /// opens the next one; the speed counts for the leaderboard.</summary>
         static HttpResponse Practice(ServerState s, Account a, JObject body)
         {
             var t = s.Data.Typing;
             var level = (int?)body["level"] ?? 0;
             var correct = Math.Max(0, (int?)body["correctWords"] ?? 0);
+            a.BestWpm = Math.Max(a.BestWpm, (int?)body["wpm"] ?? 0);
             var gold = correct * t.PerWord.Gold;
             var exp = correct * t.PerWord.Exp;
             if ((bool?)body["pass"] == true && level >= a.TypingLevel)
@@ -103,6 +104,7 @@ namespace GameServer
             var correct = answers.Count(x => x.Answer == x.Question);
             var accuracy = answers.Count == 0 ? 0 : (int)Math.Round(100.0 * correct / answers.Count);
             var wpm = (int)Math.Round(correct * 60.0 / t.TimeSetting);
+            a.BestWpm = Math.Max(a.BestWpm, wpm);
             var reward = official ? t.RankRewards[Rank(accuracy, wpm)] : new Reward();
             return Rewarded(s, a, reward.Gold, reward.Exp, new { wpm, accuracy });
         }

@@ -1,9 +1,7 @@
 // The typing jobs (J24-J25): from the typing-practice NPC's "Master Duong" dialog into the TypingGame scene and back.
 using System;
-using System.Collections.Generic;
 using GameServer;
 using TMPro;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -17,11 +15,7 @@ public class TypingJobTests
         catch (InvalidOperationException) { return false; }
     }
 
-    static void OpenMasterDuong(Play play)
-    {
-        play.Do("call PopupRoot.Instance.ShowRoomUI {\"dialogType\":\"TYPING_OFFLINE\",\"dialogAvatarName\":\"Duong\"}");
-        Assert.True(play.Until(() => Shown(play, "RoomUI.masterDuongDialog")));
-    }
+    static void OpenMasterDuong(Play play) => Assert.True(play.OpenNpcDialog(DialogType.TYPING_OFFLINE));
 
     /// <summary>Waits for a balloon to reach its place, types what answer makes of its word, and shoots.</summary>
     static void Shoot(Play play, Func<string, string> answer)
@@ -90,7 +84,7 @@ public class TypingJobTests
         // 4 of 5 right in 10 seconds: 80%, 24 words a minute, the fifth rank's reward.
         Assert.Equal("<b>80%</b>", play.Show("TypingGame.resultCertificate.txtAccuracy"));
         Assert.Equal("<b>24</b> <i>từ/phút</i>", play.Show("TypingGame.resultCertificate.txtWpm"));
-        Assert.True(play.Get<List<GameObject>>("TypingGame.resultCertificate.iconRanks")[4].activeSelf);
+        Assert.Equal("active", play.Show("TypingGame.resultCertificate.iconRanks[4]"));
         Assert.Equal("+ 20", play.Show("TypingGame.resultCertificate.tmpGoldBonus"));
         Assert.Equal(gold + 20, me.Gold);
         Assert.Equal(2, me.CertificateAttempts);
