@@ -11,20 +11,11 @@ public class LibraryJobTests
 {
     static bool Shown(Play play, string path) => play.Show(path) == "active";
 
-    // TODO: the world's walk to an NPC, once it lands.
-    static void TalkTo(Play play, DialogType type)
-    {
-        var detail = (RoomDetail)ScriptableObject.CreateInstance(typeof(RoomDetail));
-        detail.dialogType = type;
-        Singleton<PopupRoot>.Instance.ShowRoomUI(detail);
-        Assert.True(play.Until(() => RoomUI.Instance && Shown(play, "RoomDialog")));
-    }
-
     static Play OpenLibrary()
     {
         var play = new Play();
         Assert.True(play.EnterWorld());
-        TalkTo(play, DialogType.LIBRARY);
+        Assert.True(play.OpenNpcDialog(DialogType.LIBRARY));
         play.Do("click RoomDialog.btnYes");
         Assert.True(play.Until(() => LibraryControl.Instance && play.Show("LibraryControl.pageText") == "1/2"));
         return play;
@@ -98,7 +89,7 @@ public class LibraryJobTests
 
         play.Do("call CloseLibrary.CloseLib");
         Assert.True(play.Until(() => !SceneManager.GetSceneByName("Library").isLoaded));
-        TalkTo(play, DialogType.LIBRARY);
+        Assert.True(play.OpenNpcDialog(DialogType.LIBRARY));
         play.Do("click RoomDialog.btnYes");
         Assert.True(play.Until(() => LibraryControl.Instance && play.Show("Book.bookName") == "Tấm Cám"));
         play.Do("click Book.ReadBnt");
@@ -110,7 +101,7 @@ public class LibraryJobTests
     {
         using var play = new Play();
         Assert.True(play.EnterWorld());
-        TalkTo(play, DialogType.RANKING);
+        Assert.True(play.OpenNpcDialog(DialogType.RANKING));
         play.Do("click RoomDialog.btnYes");
         Assert.True(play.Until(() => SceneManager.GetSceneByName("Ranking").isLoaded && play.Show("PopupRanking.btnWPM.txtName") != ""));
         play.Do("call PopupRanking.btnWPM.onClick.Invoke");
