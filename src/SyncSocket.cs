@@ -97,9 +97,9 @@ public class SyncSocket : Singleton<SyncSocket>
             if (client != null)
             {
                 CustomLogger.LogErrorOfOther("Close UDP Socket");
-                // Cleared first so the receive loop stops on its next check.
+                // Cleared first so the receive loop stops on its next check: closing the client below ends its
+                // blocked Receive (Thread.Abort, which stopped it under Unity, throws on .NET and skipped the close).
                 isConnectToServer = false;
-                t.Abort();
                 lock (client)
                 {
                     client.Close();

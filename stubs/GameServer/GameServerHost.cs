@@ -42,6 +42,7 @@ namespace GameServer
             LibraryApi.Register(ApiRoutes, State, this);
             GameServer.MainSocket.Register(_main, State, _udp);
             WorldApi.Register(ApiRoutes, State);
+            WorldApi.RegisterMaster(MasterRoutes, State, this);
         }
 
         public void Start()

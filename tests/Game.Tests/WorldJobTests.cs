@@ -72,4 +72,23 @@ public class WorldJobTests
         Assert.True(Near(play, 0, -4));
         Assert.False(SceneManager.GetSceneByName("Setting").isLoaded);
     }
+
+    [Fact]
+    public void J13_change_map_saves_the_position_enters_map_2_and_the_players_left_on_map_1_see_the_player_go()
+    {
+        using var play = new Play();
+        Assert.True(play.EnterWorld());
+        using var other = new OtherPlayer(play.Server, "player02").Enter("map-1");
+        var me = play.Server.State.FindByUserName("player01");
+        play.Do("key D 1", "wait 1.5", "click UIGlobal.btnChangeMap");
+        Assert.True(play.Until(() => Login.Instance && play.Show("Login.mapSelection") == "active"));
+        Assert.Equal("map-1", me.LastSelectedMapId);
+        Assert.Equal(Position(play).x, me.PositionX, 1);
+
+        play.Do("call MapItem[1].OnClickJoinGame");
+        Assert.True(play.Until(() => SceneManager.GetSceneByName("UIGlobal").isLoaded && play.Show("Config.MapId") == "map-2", 30));
+        Assert.Equal("Nông thôn", play.Show("UIGlobal.txtMap"));
+        Assert.NotNull(other.WaitFor("N_COMMON_LEAVE_MAP", d => (string)d["UserId"] == me.Id));
+        Assert.True(play.Until(() => Near(play, 10, -5)));
+    }
 }
