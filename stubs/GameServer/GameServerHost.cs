@@ -44,6 +44,7 @@ namespace GameServer
             ProfileApi.Register(ApiRoutes, State);
             GameServer.MainSocket.Register(_main, State, _udp);
             WorldApi.Register(ApiRoutes, State);
+            WorldApi.RegisterMaster(MasterRoutes, State, this);
         }
 
         public void Start()
