@@ -113,6 +113,8 @@ public static partial class SceneTable
         Engine.RegisterScene("Friend", typeof(UIFriend));
         Engine.RegisterScene("Chat", typeof(UIChat));
         Engine.RegisterScene("Setting", typeof(Setting));
+        // The popups of the rewards that the servers push (login gift, level up) are Resources prefabs.
+        RewardPopupsContent();
         Engine.RegisterScene("Quest", typeof(DailyQuest));
         Engine.RegisterScene("Profile", typeof(UIProfile));
         // FortuneWheel and FortuneWheelConfig are reached through their Instance only; PopupWheelSpin wires its own button.

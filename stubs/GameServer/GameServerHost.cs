@@ -40,10 +40,30 @@ namespace GameServer
             LoginApi.Register(ApiRoutes, State, this);
             MasterApi.Register(MasterRoutes, State, this);
             GameServer.MainSocket.Register(_main, State, _udp);
+            SettingsApi.Register(ApiRoutes, _main, State, this);
+        }
+
+        /// <summary>The last host started, for the Host's commands (`call GameServerHost.Running.DropMainSocket player01`).</summary>
+        public static GameServerHost Running { get; private set; }
+        /// <summary>While set, the client's internet check fails, as when the network is down.</summary>
+        public bool Offline { get; set; }
+
+        /// <summary>Closes the player's main socket from the servers' side, as a dropped connection does; forget also drops
+        /// its connect keys, so that its reconnect fails.</summary>
+        public void DropMainSocket(string userName, bool forget = false)
+        {
+            lock (State.Gate)
+            {
+                var a = State.FindByUserName(userName);
+                if (a == null || !State.Online.TryGetValue(a.Id, out var session)) return;
+                if (forget) foreach (var key in State.ConnectKeys.Where(k => k.Value.Account == a).Select(k => k.Key).ToList()) State.ConnectKeys.Remove(key);
+                session.Close();
+            }
         }
 
         public void Start()
         {
+            Running = this;
             _api.Start();
             _master.Start();
             _main.Start();

@@ -12,7 +12,6 @@ namespace GameServer
 
         public static void Register(Routes r, ServerState s, GameServerHost host)
         {
-            r.Add("GET", "/", _ => Envelope.Ok(null)); // the client's internet check, which the Host points here
             r.Add("GET", "/game-version/get-latest-version", _ => Envelope.Ok(host.GameVersion));
             r.Add("GET", "/configuration/tipsandtricks", _ => Envelope.Ok(s.Data.Tips));
 

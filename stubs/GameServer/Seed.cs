@@ -13,6 +13,9 @@ namespace GameServer
         public List<ShopItem> ShopItems = new();
         public List<NoticeCategory> Notices = new();
         public List<Account> Accounts = new();
+        /// <summary>The daily login gift and each level's level-up reward (GOLD or EXP).</summary>
+        public List<GiftSeed> LoginGift = new();
+        public List<LevelReward> LevelUpRewards = new();
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
@@ -28,6 +31,10 @@ namespace GameServer
     }
 
     public sealed class LevelStep { public string Id; public int Level; public int Exp; }
+
+    public sealed class GiftSeed { public string RewardType, ItemId; public long Amount; }
+
+    public sealed class LevelReward { public int Level; public List<GiftSeed> Rewards = new(); }
 
     public sealed class Position { public float PlayerPositionX, PlayerPositionY, PlayerPositionZ; }
 
@@ -84,5 +91,7 @@ namespace GameServer
         public string DeviceId, SessionId;
         public string LastSelectedMapId;
         public float PositionX, PositionY, PositionZ;
+        /// <summary>The day (yyyy-MM-dd) of the last daily login gift.</summary>
+        public string LoginGiftDay;
     }
 }

@@ -43,12 +43,32 @@ namespace GameServer
             if (a != null && Online.TryGetValue(a.Id, out var session)) session.Send(type, data);
         }
 
-        /// <summary>Adds a reward's gold and exp to the account.</summary>
+        /// <summary>
+        /// Adds a reward's gold and exp to the account. The exp counts within the level: each level of the level mapping
+        /// that it crosses raises the level (its map is told, N_COMMON_LEVEL_UP) and gives the player that level's
+        /// reward (N_LEVELUP_REWARD). The mapping's last level is the highest.
+        /// </summary>
         public void Grant(Account a, int gold, int exp)
         {
             a.Gold += gold;
             a.Exp += exp;
+            while (a.Level < Data.LevelMapping.Count && a.Exp >= ExpToNextLevel(a))
+            {
+                a.Exp -= ExpToNextLevel(a);
+                a.Level++;
+                var rewards = Data.LevelUpRewards.FirstOrDefault(l => l.Level == a.Level)?.Rewards ?? new List<GiftSeed>();
+                foreach (var r in rewards)
+                    if (r.RewardType == "GOLD") a.Gold += r.Amount;
+                    else if (r.RewardType == "EXP") a.Exp += (int)r.Amount;
+                var up = new { UserId = a.Id, NewLevel = a.Level };
+                if (Online.TryGetValue(a.Id, out var me)) foreach (var player in InMap(me.MapId)) player.Send(NotifyType.N_COMMON_LEVEL_UP, up);
+                Notify(a, NotifyType.N_LEVELUP_REWARD, new { Level = a.Level, ListItemRewardLevelUp = rewards.Select(RewardView), TotalExp = a.Exp });
+            }
         }
+
+        /// <summary>A reward as the socket's RewardItemDTO; the reward popups read gold as type UNKNOWN (ItemReward, AddGoldAndExp).</summary>
+        public static object RewardView(GiftSeed r) =>
+            new { RewardType = r.RewardType == "GOLD" ? "UNKNOWN" : r.RewardType, r.ItemId, r.Amount };
 
         public List<SocketSession> InMap(string mapId) => Online.Values.Where(s => s.MapId == mapId).ToList();
 
