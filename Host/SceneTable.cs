@@ -104,25 +104,25 @@ public static partial class SceneTable
         // The world: MapManager loads the map in Awake, LobbyRoomManager spawns the players, NPCSpawn places the NPCs,
         // PlayerPositionSave.Instance is read on map change, logout and kick. UnityMainThread is here too, for the
         // socket threads, should the scene be loaded without Login before it.
-        Engine.RegisterScene("MainGame", mainThread, typeof(MainGame), typeof(MapManager), typeof(EduGame.LobbyRoomManager),
+        Engine.RegisterScene("MainGame", MainGameContent, mainThread, typeof(MainGame), typeof(MapManager), typeof(EduGame.LobbyRoomManager),
             typeof(NPCSpawn), typeof(PlayerPositionSave));
         // The HUD: the quest list and the mini chat run their own Start and reach nothing through UIGlobal's fields.
-        Engine.RegisterScene("UIGlobal", typeof(UIGlobal), typeof(QuestMini), typeof(UIChatMini));
-        Engine.RegisterScene("Shop", typeof(Shop.UIShop));
-        Engine.RegisterScene("Inventory", typeof(UIInventory));
+        Engine.RegisterScene("UIGlobal", UIGlobalContent, typeof(UIGlobal), typeof(QuestMini), typeof(UIChatMini));
+        Engine.RegisterScene("Shop", ShopContent, typeof(Shop.UIShop));
+        Engine.RegisterScene("Inventory", InventoryContent, typeof(UIInventory));
         Engine.RegisterScene("Friend", typeof(UIFriend));
         Engine.RegisterScene("Chat", typeof(UIChat));
         Engine.RegisterScene("Setting", typeof(Setting));
         // The popups of the rewards that the servers push (login gift, level up) are Resources prefabs.
         RewardPopupsContent();
         Engine.RegisterScene("Quest", typeof(DailyQuest));
-        Engine.RegisterScene("Profile", typeof(UIProfile));
+        Engine.RegisterScene("Profile", ProfileContent, typeof(UIProfile));
         // FortuneWheel and FortuneWheelConfig are reached through their Instance only; PopupWheelSpin wires its own button.
         Engine.RegisterScene("DailyBenefit", typeof(UIDailyBenefit), typeof(FortuneWheel), typeof(FortuneWheelConfig),
             typeof(PopupWheelSpin));
         Engine.RegisterScene("Ranking", typeof(Ranking.PopupRanking));
         // CloseLibrary wires the close button in its own OnEnable.
-        Engine.RegisterScene("Library", typeof(Library.LibraryControl), typeof(Library.CloseLibrary));
+        Engine.RegisterScene("Library", LibraryContent, typeof(Library.LibraryControl), typeof(Library.CloseLibrary));
         Engine.RegisterScene("RoomUI", typeof(RoomUI));
         Engine.RegisterScene("TypingGame", typeof(TypingGame));
         // ViewerControlUI wires the viewer's exit button in its own Start.

@@ -39,8 +39,12 @@ namespace GameServer
             _udp = new UdpRelay(State);
             LoginApi.Register(ApiRoutes, State, this);
             MasterApi.Register(MasterRoutes, State, this);
+            LibraryApi.Register(ApiRoutes, State, this);
+            ShopApi.Register(ApiRoutes, State);
+            ProfileApi.Register(ApiRoutes, State);
             GameServer.MainSocket.Register(_main, State, _udp);
             SettingsApi.Register(ApiRoutes, _main, State, this);
+            WorldApi.Register(ApiRoutes, State);
         }
 
         /// <summary>The last host started, for the Host's commands (`call GameServerHost.Running.DropMainSocket player01`).</summary>
