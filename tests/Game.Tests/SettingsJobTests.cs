@@ -45,6 +45,10 @@ public class SettingsJobTests
         {
             dataDir = play.DataDir;
             Assert.True(play.EnterWorld());
+            play.Do("key Escape");
+            Assert.True(play.Until(() => Shown(play, "Setting")));
+            play.Do("wait 0.2", "click Setting.btnBack");
+            Assert.True(play.Until(() => !Shown(play, "Setting")));
             OpenSettings(play);
             play.Do("click Setting.btnSoundSetting", "call Setting.OnVolumeChange 0");
             Assert.True(Shown(play, "Setting.soundPanel"));
