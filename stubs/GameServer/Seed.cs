@@ -13,6 +13,9 @@ namespace GameServer
         public List<ShopItem> ShopItems = new();
         public List<NoticeCategory> Notices = new();
         public List<Account> Accounts = new();
+        public List<BookCategorySeed> BookCategories = new();
+        public List<BookSeed> Books = new();
+        public List<AchievementSeed> Achievements = new();
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
@@ -71,6 +74,15 @@ namespace GameServer
         public List<NoticeItem> Items = new();
     }
 
+    public sealed class BookCategorySeed { public string Id, Name; }
+
+    public sealed class BookSeed
+    {
+        public string Id, Title, Author, CoverUrl, CategoryId;
+        public int TotalPage;
+        public long Gold;
+    }
+
     public sealed class OwnedItem { public string ItemId; public int Amount; }
 
     /// <summary>A player account; the state keeps these, seeded from the data file and added by register/quick login.</summary>
@@ -89,5 +101,29 @@ namespace GameServer
         public string DeviceId, SessionId;
         public string LastSelectedMapId;
         public float PositionX, PositionY, PositionZ;
+        /// <summary>The books bought or read, with the last page read.</summary>
+        public Dictionary<string, int> Books = new();
+        /// <summary>The figures that the leaderboards rank by, beside level and gold.</summary>
+        public long BestWpm, AchievementPoints, GoldUsed;
+        /// <summary>Achievement id to the points counted so far (a LEVEL achievement counts the level instead).</summary>
+        public Dictionary<string, long> AchievementPoints = new();
+        /// <summary>Achievement id to the milestone levels whose reward was claimed.</summary>
+        public Dictionary<string, List<bool>> AchievementsClaimed = new();
+        /// <summary>The achievements worn as badges, at most five.</summary>
+        public List<string> Badges = new();
+        public List<ActionReport> ActionReports = new();
+        /// <summary>The ids of the players who like this one.</summary>
+        public List<string> LikedBy = new();
+    }
+
+    /// <summary>An achievement: a limit, a gold and an exp reward for each of its milestone levels.</summary>
+    public sealed class AchievementSeed
+    {
+        public string AchievementId, AchievementName, AchievementType, Description, ImageIndex, BgImageIndex;
+        public List<int> Milestone = new(), GoldReward = new(), ExpReward = new();
+    /// <summary>An entry of a player's activity history; Type is an ActionReportTypeEnum name.</summary>
+    public sealed class ActionReport
+        public string Type, Description, CreatedAt;
+        public int GoldReceived, ExpReceived;
     }
 }
