@@ -88,8 +88,9 @@ public class ShopJobTests
             Assert.False((bool)same.Api("POST", "/shopping/buy-item", new { marketPlaceItemId = "shop-hat-05", amount = 1 })["success"]);
         Assert.Equal(1500, Player01(play).Gold);
 
-        play.Do("click UIShop.shopPopup.btnClose", $"click {Slot(play, "UIShop", "Mũ phi công")}.btnChangeItem", "click UIShop.btnShowInfo",
-            "click UIShop.tryItemInfo.btnBuy", "click UIShop.shopPopup.btnBuy");
+        play.Do("key Return"); // closes the popup that has no Buy
+        Assert.Equal("inactive", play.Show("UIShop.shopPopup"));
+        play.Do($"click {Slot(play, "UIShop", "Mũ phi công")}.btnChangeItem", "click UIShop.btnShowInfo", "click UIShop.tryItemInfo.btnBuy", "key Return");
         Assert.True(play.Until(() => play.Show("UIShop.shopPopup.txtContent") == ShopManager.BUY_SUCCESS));
         Assert.Equal("1100", play.Show("UIShop.txtGold"));
         Assert.Equal(1100, Player01(play).Gold);
