@@ -57,6 +57,8 @@ public class ShopJobTests
         using var play = InWorld();
         OpenShop(play);
         Assert.Throws<InvalidOperationException>(() => Slot(play, "UIShop", "Mũ len đỏ")); // owned: not for sale
+        play.Do("click UIShop.categories[1].gameObject"); // the caps
+        Assert.Throws<InvalidOperationException>(() => Slot(play, "UIShop", "Áo len xanh"));
 
         play.Do($"click {Slot(play, "UIShop", "Nón lá")}.btnChangeItem", "click UIShop.btnShowInfo");
         Assert.Equal("hat-03", ShopManager.Instance.SkinShopCurrent[BodyPositionEnum.HEAD]);
