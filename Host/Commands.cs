@@ -55,6 +55,10 @@ public sealed class Commands
                     Input.Hold((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true),
                         parts.Length > 2 ? float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture) : 0f);
                     return true;
+                case "mouse":
+                    Input.Click(new Vector3(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture),
+                        float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture), 0));
+                    return true;
                 case "show":
                     _output.WriteLine($"{parts[1]} = {Show(Resolve(parts[1]))}");
                     return true;

@@ -16,6 +16,12 @@ public static partial class SceneTable
         foreach (var preview in Place<ProfilePreviewItem>(profile, "previewItems", 4))
             for (int i = 0; i < 6; i++) ((List<GameObject>)Field(preview, "bgEffects")).Add(Engine.Place(typeof(Image), preview).gameObject);
         Place<PartChange>(profile, "partChanges", 4);
+        // The profile's add-friend popup has no stranger card to update: that card is the UIGlobal scene's.
+        var addFriend = (Component)Field(profile, "addFriendPopup");
+        var card = ((Component)Field(addFriend, "profileStranger")).gameObject;
+        card.SetActive(false);
+        Object.Destroy(card);
+        Set(addFriend, "profileStranger", null);
         var info = Live<ProfileInfo>();
         Place<TrophySelectItem>(info, "tropySelectItems", 5);
         PrefabAsset<ProfileInventoryItem>(info, "profileInventoryItem");
@@ -36,6 +42,24 @@ public static partial class SceneTable
             if (art.gameObject.scene.name == scene.name) ItemArt(art);
         foreach (PartChange part in Object.FindObjectsOfType(typeof(PartChange), true))
             if (part.gameObject.scene.name == scene.name) ModelArt(part);
+    }
+
+    // The UIGlobal scene's stranger card (after its three player buttons are placed): each button is that player's
+    // entry, hidden until a click fills it, with the player's avatar in it and a level mark; one friend button for each
+    // relationship (0 none, 1 sent, 2 received, 3 friends). Its info popup starts hidden.
+    static void StrangerContent()
+    {
+        var card = Live<ProfileStranger>();
+        var entries = (List<GameObject>)Field(card, "gameObjects");
+        foreach (var button in (List<Button>)Field(card, "lstBtnStranger"))
+        {
+            entries.Add(button.gameObject);
+            ((List<AvatarDisplay>)Field(card, "lstAvatar")).Add((AvatarDisplay)Engine.Place(typeof(AvatarDisplay), button));
+            ((List<GameObject>)Field(card, "lstLevelOb")).Add(Engine.Place(typeof(Image), button).gameObject);
+            button.gameObject.SetActive(false);
+        }
+        Place<Button>(card, "lstBtnSttFr", 4);
+        ((GameObject)Field(card, "strangerInfoPopup")).SetActive(false);
     }
 
     // A prefab asset in place of the blank child that the field was given: instantiated, it becomes part of the scene.

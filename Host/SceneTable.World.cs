@@ -65,6 +65,7 @@ public static partial class SceneTable
     {
         // The three players' buttons of the stranger card.
         Place<Button>(Live<ProfileStranger>(), "lstBtnStranger", 3);
+        StrangerContent();
 
         // The mini-map: each map's art, areas and camera bounds; its area list is the map panel's (the scene's one).
         var miniMap = Live<MiniMap>();

@@ -6,9 +6,10 @@ using UnityEngine;
 
 /// <summary>
 /// A player in the world, the own one (Config.MyPlayer) or another one seen through the sync
-/// socket: its identity, outfit, camera, target arrow and nav mesh walking.
+/// socket: its identity, outfit, camera, target arrow and nav mesh walking. A click on another
+/// player (BaseSelectable) adds that player to the stranger card, up to three.
 /// </summary>
-public class WorldPlayer : MonoBehaviour
+public class WorldPlayer : BaseSelectable
 {
     [SerializeField] private GameObject arrow;
     [SerializeField] private TMP_Text txtName;
@@ -26,6 +27,12 @@ public class WorldPlayer : MonoBehaviour
     public vThirdPersonController VThirdPersonController => _controller ? _controller : (_controller = GetComponent<vThirdPersonController>());
     public vThirdPersonCamera VThirdPersonCamera => tpCamera;
     public PlayerNavMesh NavMesh => _navMesh ? _navMesh : (_navMesh = GetComponent<PlayerNavMesh>());
+
+    public override void OnMouseDown()
+    {
+        ProfileManager.Instance.LstIdOtherInfo.Add(UserId);
+        API.GetUserInfoOther(UserId, () => UIGlobal.Instance.ShowProfileOther(true, Mathf.Min(ProfileManager.Instance.LstOtherInfo.Count, 3)));
+    }
 
     public void Init(UserInGame user)
     {

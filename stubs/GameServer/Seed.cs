@@ -106,7 +106,7 @@ namespace GameServer
         /// <summary>The figures that the leaderboards rank by, beside level and gold.</summary>
         public long BestWpm, AchievementPoints, GoldUsed;
         /// <summary>Achievement id to the points counted so far (a LEVEL achievement counts the level instead).</summary>
-        public Dictionary<string, long> AchievementPoints = new();
+        public Dictionary<string, long> AchievementProgress = new();
         /// <summary>Achievement id to the milestone levels whose reward was claimed.</summary>
         public Dictionary<string, List<bool>> AchievementsClaimed = new();
         /// <summary>The achievements worn as badges, at most five.</summary>
@@ -121,8 +121,11 @@ namespace GameServer
     {
         public string AchievementId, AchievementName, AchievementType, Description, ImageIndex, BgImageIndex;
         public List<int> Milestone = new(), GoldReward = new(), ExpReward = new();
+    }
+
     /// <summary>An entry of a player's activity history; Type is an ActionReportTypeEnum name.</summary>
     public sealed class ActionReport
+    {
         public string Type, Description, CreatedAt;
         public int GoldReceived, ExpReceived;
     }

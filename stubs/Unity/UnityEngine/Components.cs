@@ -137,13 +137,43 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Transform transform => collider?.transform;
+        public float distance { get; internal set; }
     }
 
-    // No physics world: rays hit nothing.
+    // No physics world: Raycast hits nothing; RaycastAll hits the live colliders whose bounds the ray crosses within
+    // maxDistance, nearest first.
     public static class Physics
     {
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => new RaycastHit[0];
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (Collider c in Engine.LiveObjects(typeof(Collider), false))
+                if (c.enabled && Crosses(ray, c.bounds, out var distance) && distance <= maxDistance)
+                    hits.Add(new RaycastHit { collider = c, distance = distance });
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
+
+        // The slab test: where the ray enters the box, if it does.
+        static bool Crosses(Ray ray, Bounds box, out float distance)
+        {
+            float near = 0f, far = float.MaxValue;
+            var o = ray.origin; var d = ray.direction; var min = box.min; var max = box.max;
+            foreach (var (origin, dir, lo, hi) in new[] { (o.x, d.x, min.x, max.x), (o.y, d.y, min.y, max.y), (o.z, d.z, min.z, max.z) })
+            {
+                if (Math.Abs(dir) < 1e-6f)
+                {
+                    if (origin < lo || origin > hi) { distance = 0f; return false; }
+                    continue;
+                }
+                float t1 = (lo - origin) / dir, t2 = (hi - origin) / dir;
+                near = Math.Max(near, Math.Min(t1, t2));
+                far = Math.Min(far, Math.Max(t1, t2));
+            }
+            distance = near;
+            return near <= far;
+        }
     }
 
     public class Renderer : Component

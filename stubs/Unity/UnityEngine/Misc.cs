@@ -110,11 +110,13 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    // The Host has no mouse or touch screen. Its keys come from the Host's `key` command: a key is held from the next
-    // frame for the seconds given (at least a frame), then released; the axes read the arrow and WASD keys.
+    // The Host has no touch screen. Its keys come from the Host's `key` command: a key is held from the next frame for
+    // the seconds given (at least a frame), then released; the axes read the arrow and WASD keys. Its `mouse x y`
+    // command (Click) puts the mouse at that screen point and presses the left button on the next frame, releasing it
+    // on the one after.
     public static class Input
     {
-        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector3 mousePosition { get; private set; }
         public static string inputString => "";
         public static bool anyKeyDown => false;
         public static int touchCount => 0;
@@ -123,9 +125,9 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.TryGetValue(key, out var k) && k.down <= Time.frameCount;
         public static bool GetKeyDown(KeyCode key) => held.TryGetValue(key, out var k) && k.down == Time.frameCount;
         public static bool GetKeyUp(KeyCode key) => released.Contains(key);
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
+        public static bool GetMouseButton(int button) => button == 0 && Time.frameCount == mouseDown;
+        public static bool GetMouseButtonDown(int button) => button == 0 && Time.frameCount == mouseDown;
+        public static bool GetMouseButtonUp(int button) => button == 0 && Time.frameCount == mouseDown + 1;
         public static float GetAxis(string axisName) =>
             axisName == "Horizontal" ? Axis(KeyCode.D, KeyCode.RightArrow) - Axis(KeyCode.A, KeyCode.LeftArrow)
             : axisName == "Vertical" ? Axis(KeyCode.W, KeyCode.UpArrow) - Axis(KeyCode.S, KeyCode.DownArrow) : 0f;
@@ -133,9 +135,16 @@ namespace UnityEngine
         static float Axis(KeyCode key, KeyCode arrow) => GetKey(key) || GetKey(arrow) ? 1f : 0f;
         static readonly Dictionary<KeyCode, (int down, float until)> held = new Dictionary<KeyCode, (int, float)>();
         static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
+        static int mouseDown = -2;
 
-        // Stand-in only: the Host's `key` command.
+        // Stand-in only: the Host's `key` and `mouse` commands.
         public static void Hold(KeyCode key, float seconds) => held[key] = (Time.frameCount + 1, Time.time + seconds);
+
+        public static void Click(Vector3 position)
+        {
+            mousePosition = position;
+            mouseDown = Time.frameCount + 1;
+        }
 
         internal static void NextFrame()
         {
@@ -144,7 +153,7 @@ namespace UnityEngine
                 if (pair.Value.down < Time.frameCount && Time.time >= pair.Value.until) { held.Remove(pair.Key); released.Add(pair.Key); }
         }
 
-        internal static void Reset() { held.Clear(); released.Clear(); }
+        internal static void Reset() { held.Clear(); released.Clear(); mouseDown = -2; }
     }
 
     public static class Screen

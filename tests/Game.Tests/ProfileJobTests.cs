@@ -1,0 +1,122 @@
+// The profile jobs (J32-J36): my profile, its description, badges, achievement claims, another player's card.
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class ProfileJobTests
+{
+    const string Player01 = "7d9a1c2e-0b1f-4c52-9a51-2f7e1c0a0001";
+
+    static bool Shown(Play play, string path) => play.Show(path) == "active";
+
+    static Play OpenMyProfile(System.Action<GameServerHost> setup = null)
+    {
+        var play = new Play(setup: setup);
+        Assert.True(play.EnterWorld("player01"));
+        play.Do("call UIGlobal.OnclickMyProfile");
+        Assert.True(play.Until(() => SceneManager.GetSceneByName("Profile").isLoaded && play.Show("ProfileInfo.txtId") == Player01, 30));
+        return play;
+    }
+
+    static Account Account(Play play, string userName) => play.Server.State.FindByUserName(userName);
+
+    [Fact]
+    public void J32_my_profile_shows_my_info_achievements_and_history_and_goes_back()
+    {
+        using var play = OpenMyProfile();
+        Assert.Equal("player01", play.Show("ProfileInfo.txtUserName"));
+        Assert.Equal("Mình thích gõ phím.", play.Show("ProfileInfo.ipfDes"));
+        Assert.Equal("1500", play.Show("UIProfile.txtGold"));
+        play.Do("click ProfileInfo.btnCopyId");
+        Assert.Equal(Player01, TextEditor.clipboard);
+
+        play.Do("click UIProfile.btnAchievement");
+        Assert.True(play.Until(() => play.Show("ProfileAchievement.txtTotalAchievement") == "Thành tích đạt được (1)"));
+        Assert.Equal(3, Singleton<ProfileManager>.Instance.ProfileAchivements.Count);
+        play.Do("click UIProfile.btnActionHistory");
+        Assert.Equal("Khoảnh khắc của tôi (2)", play.Show("ProfileActionHistory.txtTotalPost"));
+        Assert.Equal("Luyện gõ phím cấp 1", play.Show("ActionPost[0].txtContent"));
+
+        play.Do("click UIProfile.btnBack");
+        Assert.True(play.Until(() => !SceneManager.GetSceneByName("Profile").isLoaded));
+    }
+
+    [Fact]
+    public void J33_a_saved_description_is_kept_and_a_cancelled_one_is_not()
+    {
+        using var play = OpenMyProfile();
+        play.Do("click ProfileInfo.btnEditDes", "type ProfileInfo.ipfDes Không lưu", "click ProfileInfo.btnCancelDes");
+        Assert.Equal("Mình thích gõ phím.", play.Show("ProfileInfo.ipfDes"));
+
+        play.Do("click ProfileInfo.btnEditDes", "type ProfileInfo.ipfDes Hôm nay mình học gõ phím", "click ProfileInfo.btnSaveDes");
+        Assert.True(play.Until(() => Account(play, "player01").Description == "Hôm nay mình học gõ phím"));
+
+        play.Do("click UIProfile.btnBack", "call UIGlobal.OnclickMyProfile");
+        Assert.True(play.Until(() => SceneManager.GetSceneByName("Profile").isLoaded && play.Show("ProfileInfo.txtId") == Player01, 30));
+        Assert.Equal("Hôm nay mình học gõ phím", play.Show("ProfileInfo.ipfDes"));
+    }
+
+    [Fact]
+    public void J34_a_sixth_badge_is_refused_and_one_taken_off_makes_room()
+    {
+        // Four more achievements claimed and worn: five badges in all, and "Thăng cấp" claimed but not worn.
+        using var play = OpenMyProfile(server =>
+        {
+            var data = server.State.Data;
+            var me = data.Accounts.First(a => a.UserName == "player01");
+            for (int i = 1; i <= 4; i++)
+            {
+                data.Achievements.Add(new AchievementSeed
+                {
+                    AchievementId = "extra-" + i, AchievementName = "Thêm " + i, AchievementType = "NUMBER_ADD_FRIEND",
+                    Description = "{0}", ImageIndex = "ach3", BgImageIndex = "bgach3", Milestone = { 1 }, GoldReward = { 0 }, ExpReward = { 0 },
+                });
+                me.AchievementsClaimed["extra-" + i] = new() { true };
+                me.Badges.Add("extra-" + i);
+            }
+            me.AchievementsClaimed["ach-2"] = new() { true, false, false };
+        });
+        play.Do("click TrophySelectItem.btnShowTrophySelect");
+        Assert.True(Shown(play, "UITrophySelect"));
+        var items = Singleton<ProfileManager>.Instance.ProfileAchivements.Where(a => a.Milestone != 0).Select(a => a.AchievementId).ToList();
+        var levelUp = items.IndexOf("ach-2");
+
+        play.Do($"click UITrophySelect.tropyItems[{levelUp}].btnSelected", "click UITrophySelect.btnSelect");
+        Assert.Equal("Bạn đã đeo đủ 5 danh hiệu", play.Show("Notice.txtContent"));
+        play.Do("click Notice.btnCancel");
+        Assert.DoesNotContain("ach-2", Account(play, "player01").Badges);
+
+        play.Do($"click UITrophySelect.tropyItems[{items.IndexOf("extra-1")}].btnSelected", "click UITrophySelect.btnCancel");
+        Assert.True(play.Until(() => Singleton<ProfileManager>.Instance.ListTrophy.Count == 4));
+        play.Do($"click UITrophySelect.tropyItems[{levelUp}].btnSelected", "click UITrophySelect.btnSelect");
+        Assert.True(play.Until(() => Singleton<ProfileManager>.Instance.ListTrophy.Count == 5));
+        Assert.Equal(new[] { "ach-1", "extra-2", "extra-3", "extra-4", "ach-2" }, Account(play, "player01").Badges);
+        play.Do("click UITrophySelect.btnClose");
+        Assert.False(Shown(play, "ProfileInfo.tropySelectItems[4].iconAdd"));
+    }
+
+    [Fact]
+    public void J35_a_reached_milestone_is_claimed_once_and_one_not_reached_cannot_be()
+    {
+        using var play = OpenMyProfile();
+        play.Do("click UIProfile.btnAchievement");
+        Assert.True(play.Until(() => Shown(play, "ProfileAchievement._achievementItems[1]")));
+        play.Do("click ProfileAchievement._achievementItems[1].btnShowInfo");
+        Assert.Equal("Thăng cấp", play.Show("ProfileAchievementInfo.txtName"));
+        Assert.Equal("3/5", play.Show("ProfileAchievementItemInfo[1].txtProcess"));
+        Assert.Throws<System.InvalidOperationException>(() => play.Do("click ProfileAchievementItemInfo[1].btnClaim"));
+
+        play.Do("click ProfileAchievementItemInfo[0].btnClaim");
+        Assert.True(play.Until(() => Config.Instance.UserInfo.totalStar == 1600));
+        Assert.True(play.Until(() => Shown(play, "ProfileAchievementItemInfo[0].objCompleted")));
+        Assert.Throws<System.InvalidOperationException>(() => play.Do("click ProfileAchievementItemInfo[0].btnClaim"));
+
+        // The stand-in refuses the same claim, and one not reached, sent by hand.
+        using var again = new OtherPlayer(play.Server, "player01");
+        Assert.False((bool)again.Api("PUT", "/achievement", new { achievementId = "ach-2", index = 0 })["success"]);
+        Assert.False((bool)again.Api("PUT", "/achievement", new { achievementId = "ach-2", index = 1 })["success"]);
+        Assert.Equal(1600, Account(play, "player01").Gold);
+    }
+}
