@@ -104,7 +104,7 @@ namespace GameServer
         /// <summary>The books bought or read, with the last page read.</summary>
         public Dictionary<string, int> Books = new();
         /// <summary>The figures that the leaderboards rank by, beside level and gold.</summary>
-        public long BestWpm, AchievementPoints, GoldUsed;
+        public long BestWpm, GoldUsed;
         /// <summary>Achievement id to the points counted so far (a LEVEL achievement counts the level instead).</summary>
         public Dictionary<string, long> AchievementProgress = new();
         /// <summary>Achievement id to the milestone levels whose reward was claimed.</summary>
