@@ -130,7 +130,7 @@ namespace GameServer
         }
 
         static long Points(Account a, AchievementSeed d) =>
-            d.AchievementType == "LEVEL" ? a.Level : a.AchievementProgress.TryGetValue(d.AchievementId, out var p) ? p : 0;
+            d.AchievementType == "LEVEL" ? a.Level : a.AchievementPoints.TryGetValue(d.AchievementId, out var p) ? p : 0;
 
         static List<bool> Claimed(Account a, AchievementSeed d)
         {

@@ -106,7 +106,7 @@ namespace GameServer
         /// <summary>The figures that the leaderboards rank by, beside level and gold.</summary>
         public long BestWpm, GoldUsed;
         /// <summary>Achievement id to the points counted so far (a LEVEL achievement counts the level instead).</summary>
-        public Dictionary<string, long> AchievementProgress = new();
+        public Dictionary<string, long> AchievementPoints = new();
         /// <summary>Achievement id to the milestone levels whose reward was claimed.</summary>
         public Dictionary<string, List<bool>> AchievementsClaimed = new();
         /// <summary>The achievements worn as badges, at most five.</summary>
