@@ -44,6 +44,15 @@ public static partial class SceneTable
             if (part.gameObject.scene.name == scene.name) ModelArt(part);
     }
 
+    // The player prefab's third-person camera is a camera tagged MainCamera: Camera.main, through which a click picks a
+    // player in the world.
+    static void PlayerCamera(WorldPlayer player)
+    {
+        var camera = player.VThirdPersonCamera.gameObject;
+        camera.GetComponent<Camera>();
+        camera.tag = "MainCamera";
+    }
+
     // The UIGlobal scene's stranger card (after its three player buttons are placed): each button is that player's
     // entry, hidden until a click fills it, with the player's avatar in it and a level mark; one friend button for each
     // relationship (0 none, 1 sent, 2 received, 3 friends). Its info popup starts hidden.

@@ -59,6 +59,7 @@ public static partial class SceneTable
         var body = player.GetComponent<BoxCollider>();
         body.center = new Vector3(0, 0.9f, 0);
         body.size = new Vector3(0.6f, 1.8f, 0.6f);
+        PlayerCamera(player);
     }
 
     static void UIGlobalContent(UnityEngine.SceneManagement.Scene scene)

@@ -141,7 +141,8 @@ namespace UnityEngine
     }
 
     // No physics world: Raycast hits nothing; RaycastAll hits the live colliders whose bounds the ray crosses within
-    // maxDistance, nearest first.
+    // maxDistance, nearest first. Trigger colliders are not hit: here they are the NPCs' areas, scene placeholders on
+    // which a GetComponent of the hit (a click asks for WorldPlayer) would add the component asked for.
     public static class Physics
     {
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
@@ -149,7 +150,7 @@ namespace UnityEngine
         {
             var hits = new List<RaycastHit>();
             foreach (Collider c in Engine.LiveObjects(typeof(Collider), false))
-                if (c.enabled && Crosses(ray, c.bounds, out var distance) && distance <= maxDistance)
+                if (c.enabled && !c.isTrigger && Crosses(ray, c.bounds, out var distance) && distance <= maxDistance)
                     hits.Add(new RaycastHit { collider = c, distance = distance });
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();
