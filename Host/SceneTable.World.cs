@@ -59,12 +59,14 @@ public static partial class SceneTable
         var body = player.GetComponent<BoxCollider>();
         body.center = new Vector3(0, 0.9f, 0);
         body.size = new Vector3(0.6f, 1.8f, 0.6f);
+        PlayerCamera(player);
     }
 
     static void UIGlobalContent(UnityEngine.SceneManagement.Scene scene)
     {
         // The three players' buttons of the stranger card.
         Place<Button>(Live<ProfileStranger>(), "lstBtnStranger", 3);
+        StrangerContent();
 
         // The mini-map: each map's art, areas and camera bounds; its area list is the map panel's (the scene's one).
         var miniMap = Live<MiniMap>();
@@ -109,5 +111,16 @@ public static partial class SceneTable
         area.nameArea = name;
         area.posInMap = position;
         return area;
+    }
+
+    // The NPC dialogs' scene: the ticket room form's reward and required items hold a blank sprite for each ticket
+    // index (from 101).
+    static void RoomUIContent(UnityEngine.SceneManagement.Scene scene)
+    {
+        foreach (RoomCreateTicket form in Object.FindObjectsOfType(typeof(RoomCreateTicket), true))
+        {
+            Assets<Sprite>(((GameObject)Field(form, "rewardItemPrefab")).GetComponent<RewardItemUI>(), "ticketImages", 8);
+            Assets<Sprite>(((GameObject)Field(form, "requireItemPrefab")).GetComponent<RequireItem>(), "ticketImages", 8);
+        }
     }
 }

@@ -113,6 +113,8 @@ public static partial class SceneTable
         Engine.RegisterScene("Friend", typeof(UIFriend));
         Engine.RegisterScene("Chat", typeof(UIChat));
         Engine.RegisterScene("Setting", typeof(Setting));
+        // The popups of the rewards that the servers push (login gift, level up) are Resources prefabs.
+        RewardPopupsContent();
         Engine.RegisterScene("Quest", typeof(DailyQuest));
         Engine.RegisterScene("Profile", ProfileContent, typeof(UIProfile));
         // FortuneWheel and FortuneWheelConfig are reached through their Instance only; PopupWheelSpin wires its own button.
@@ -121,7 +123,7 @@ public static partial class SceneTable
         Engine.RegisterScene("Ranking", typeof(Ranking.PopupRanking));
         // CloseLibrary wires the close button in its own OnEnable.
         Engine.RegisterScene("Library", LibraryContent, typeof(Library.LibraryControl), typeof(Library.CloseLibrary));
-        Engine.RegisterScene("RoomUI", typeof(RoomUI));
+        Engine.RegisterScene("RoomUI", RoomUIContent, typeof(RoomUI));
         Engine.RegisterScene("TypingGame", TypingContent, typeof(TypingGame));
         // ViewerControlUI wires the viewer's exit button in its own Start.
         Engine.RegisterScene("MathBattleGame", typeof(MathBattleGame), typeof(ViewerControlUI));

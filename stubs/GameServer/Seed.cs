@@ -19,6 +19,9 @@ namespace GameServer
         public List<BookCategorySeed> BookCategories = new();
         public List<BookSeed> Books = new();
         public List<AchievementSeed> Achievements = new();
+        /// <summary>The daily login gift and each level's level-up reward (GOLD or EXP).</summary>
+        public List<GiftSeed> LoginGift = new();
+        public List<LevelReward> LevelUpRewards = new();
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
@@ -34,6 +37,10 @@ namespace GameServer
     }
 
     public sealed class LevelStep { public string Id; public int Level; public int Exp; }
+
+    public sealed class GiftSeed { public string RewardType, ItemId; public long Amount; }
+
+    public sealed class LevelReward { public int Level; public List<GiftSeed> Rewards = new(); }
 
     public sealed class Position { public float PlayerPositionX, PlayerPositionY, PlayerPositionZ; }
 
@@ -117,6 +124,8 @@ namespace GameServer
         public List<ActionReport> ActionReports = new();
         /// <summary>The ids of the players who like this one.</summary>
         public List<string> LikedBy = new();
+        /// <summary>The day (yyyy-MM-dd) of the last daily login gift.</summary>
+        public string LoginGiftDay;
         /// <summary>The practice level to play next (the levels passed), and the official certificate exams taken.</summary>
         public int TypingLevel, CertificateAttempts;
     }
