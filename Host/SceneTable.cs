@@ -110,7 +110,7 @@ public static partial class SceneTable
         Engine.RegisterScene("UIGlobal", typeof(UIGlobal), typeof(QuestMini), typeof(UIChatMini));
         Engine.RegisterScene("Shop", typeof(Shop.UIShop));
         Engine.RegisterScene("Inventory", typeof(UIInventory));
-        Engine.RegisterScene("Friend", typeof(UIFriend));
+        Engine.RegisterScene("Friend", FriendContent, typeof(UIFriend));
         Engine.RegisterScene("Chat", typeof(UIChat));
         Engine.RegisterScene("Setting", typeof(Setting));
         Engine.RegisterScene("Quest", typeof(DailyQuest));
@@ -126,7 +126,7 @@ public static partial class SceneTable
         // ViewerControlUI wires the viewer's exit button in its own Start.
         Engine.RegisterScene("MathBattleGame", typeof(MathBattleGame), typeof(ViewerControlUI));
         Engine.RegisterScene("SailingGame", typeof(SailingGame));
-        Engine.RegisterScene("SendGift", typeof(SendGiftManager));
+        Engine.RegisterScene("SendGift", SendGiftContent, typeof(SendGiftManager));
         Engine.RegisterScene("ReceiveGift", typeof(ReceiveGiftPopupManager));
     }
 }

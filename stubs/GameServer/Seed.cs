@@ -13,6 +13,7 @@ namespace GameServer
         public List<ShopItem> ShopItems = new();
         public List<NoticeCategory> Notices = new();
         public List<Account> Accounts = new();
+        public List<GiftSeed> Gifts = new();
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
@@ -84,5 +85,19 @@ namespace GameServer
         public string DeviceId, SessionId;
         public string LastSelectedMapId;
         public float PositionX, PositionY, PositionZ;
+        /// <summary>Friends' ids; requests received (sender id to message); gifts waiting; the day a gift went to each friend.</summary>
+        public List<string> Friends = new();
+        public Dictionary<string, string> FriendRequests = new();
+        public List<ReceivedGift> GiftsReceived = new();
+        public Dictionary<string, string> GiftsSent = new();
     }
+
+    /// <summary>A gift that friends can send: GiftType is GOLD or EXP.</summary>
+    public sealed class GiftSeed
+    {
+        public string Id, GiftType;
+        public int Amount, Index, RequireLevel, Closeness;
+    }
+
+    public sealed class ReceivedGift { public string FromId, GiftType; public int Amount; }
 }

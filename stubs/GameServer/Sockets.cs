@@ -148,6 +148,7 @@ namespace GameServer
 
         public void Dispose()
         {
+            Closed = null; // a server that stops tells no one that its players left
             _listener.Stop();
             lock (_sessions) foreach (var s in _sessions.ToList()) s.Close();
         }
