@@ -1,4 +1,6 @@
 // The scene table's friends area: the Friend scene's row prefab and the SendGift scene's gift prefab, with their blank art.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -14,6 +16,22 @@ public static partial class SceneTable
         var row = (UIFriendRowView)Field(Field(friends, "cellPrefab"), "row");
         Assets<Sprite>(row, "avatarBtnGifts", 3);
         Assets<Sprite>(row, "listIconStatus", 2);
+        RewardPopupContent();
+    }
+
+    // The reward popup (a Resources prefab, shown for the gifts received): its reward slot is a prefab of its own, in
+    // place of the blank one filled in the popup, with one background per ItemTier (blank children of the slot).
+    static void RewardPopupContent()
+    {
+        var popup = Resources.Load<UIPopupReward>("UIPopupReward");
+        var slot = Resources.Load<ItemReward>("ItemReward");
+        if (Field(popup, "itemReward") == (object)slot) return;
+        if (Field(popup, "itemReward") is Component blank) Object.Destroy(blank.gameObject);
+        var backgrounds = new List<GameObject>();
+        for (int i = 0; i < Enum.GetValues(typeof(Brirovel.Common.Enum.ItemTier)).Length; i++)
+            backgrounds.Add(slot.transform.GetChild(slot.transform.childCount).gameObject);
+        Set(slot, "backgrounds", backgrounds);
+        Set(popup, "itemReward", slot);
     }
 
     // The SendGift scene: the gift prefab of its two boards (an asset, so that its copies are shown, in place of the

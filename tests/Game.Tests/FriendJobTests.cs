@@ -147,8 +147,9 @@ public class FriendJobTests
         Assert.True(play.Get<bool>("UIFriend.btnQuickReceiveGift.interactable"));
 
         play.Do("click UIFriendRowView.btnSendGift");
-        Assert.True(play.Until(() => Is(play, "UIPopupReward", "active")));
+        Assert.True(play.Until(() => Is(play, "UIPopupReward", "active") && play.Show("ItemReward.txtAmount") == "x20"));
         Assert.True(play.Until(() => play.Show("UIFriendRowView._status") == "RECEIVEDNOTSENT"));
+        Assert.True(play.Until(() => play.Show("Config.UserInfo.totalExp") == "60"));
         var me = play.Server.State.FindById(Player01);
         Assert.Equal(60, me.Exp);
 
