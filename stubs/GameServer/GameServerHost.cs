@@ -42,6 +42,7 @@ namespace GameServer
             LibraryApi.Register(ApiRoutes, State, this);
             ShopApi.Register(ApiRoutes, State);
             ProfileApi.Register(ApiRoutes, State);
+            FriendApi.Register(ApiRoutes, State);
             GameServer.MainSocket.Register(_main, State, _udp);
             SettingsApi.Register(ApiRoutes, _main, State, this);
             WorldApi.Register(ApiRoutes, State);

@@ -19,6 +19,7 @@ namespace GameServer
         /// <summary>The daily login gift and each level's level-up reward (GOLD or EXP).</summary>
         public List<GiftSeed> LoginGift = new();
         public List<LevelReward> LevelUpRewards = new();
+        public List<FriendGiftSeed> Gifts = new();
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
@@ -123,6 +124,11 @@ namespace GameServer
         public List<string> LikedBy = new();
         /// <summary>The day (yyyy-MM-dd) of the last daily login gift.</summary>
         public string LoginGiftDay;
+        /// <summary>Friends' ids; requests received (sender id to message); gifts waiting; the day a gift went to each friend.</summary>
+        public List<string> Friends = new();
+        public Dictionary<string, string> FriendRequests = new();
+        public List<ReceivedGift> GiftsReceived = new();
+        public Dictionary<string, string> GiftsSent = new();
     }
 
     /// <summary>An achievement: a limit, a gold and an exp reward for each of its milestone levels.</summary>
@@ -138,4 +144,13 @@ namespace GameServer
         public string Type, Description, CreatedAt;
         public int GoldReceived, ExpReceived;
     }
+
+    /// <summary>A gift that friends can send: GiftType is GOLD or EXP.</summary>
+    public sealed class FriendGiftSeed
+    {
+        public string Id, GiftType;
+        public int Amount, Index, RequireLevel, Closeness;
+    }
+
+    public sealed class ReceivedGift { public string FromId, GiftType; public int Amount; }
 }
