@@ -107,7 +107,7 @@ public static partial class SceneTable
         Engine.RegisterScene("MainGame", mainThread, typeof(MainGame), typeof(MapManager), typeof(EduGame.LobbyRoomManager),
             typeof(NPCSpawn), typeof(PlayerPositionSave));
         // The HUD: the quest list and the mini chat run their own Start and reach nothing through UIGlobal's fields.
-        Engine.RegisterScene("UIGlobal", typeof(UIGlobal), typeof(QuestMini), typeof(UIChatMini));
+        Engine.RegisterScene("UIGlobal", QuestHudContent, typeof(UIGlobal), typeof(QuestMini), typeof(UIChatMini));
         Engine.RegisterScene("Shop", typeof(Shop.UIShop));
         Engine.RegisterScene("Inventory", typeof(UIInventory));
         Engine.RegisterScene("Friend", typeof(UIFriend));
@@ -116,7 +116,7 @@ public static partial class SceneTable
         Engine.RegisterScene("Quest", typeof(DailyQuest));
         Engine.RegisterScene("Profile", typeof(UIProfile));
         // FortuneWheel and FortuneWheelConfig are reached through their Instance only; PopupWheelSpin wires its own button.
-        Engine.RegisterScene("DailyBenefit", typeof(UIDailyBenefit), typeof(FortuneWheel), typeof(FortuneWheelConfig),
+        Engine.RegisterScene("DailyBenefit", DailyBenefitContent, typeof(UIDailyBenefit), typeof(FortuneWheel), typeof(FortuneWheelConfig),
             typeof(PopupWheelSpin));
         Engine.RegisterScene("Ranking", typeof(Ranking.PopupRanking));
         // CloseLibrary wires the close button in its own OnEnable.

@@ -95,10 +95,11 @@ public enum EQuestType
     Achievement
 }
 
-/// <summary>Cast from the quest's int type sent by the server.</summary>
+/// <summary>Cast from the quest's int type sent by the server; 1-based, as the type is also the quest's
+/// 1-based icon index (BESingleDailyQuest.indexIcon, DailyQuest.ToDataForInit).</summary>
 public enum ETypeQuest
 {
-    VisitMap,
+    VisitMap = 1,
     MathBattle,
     ShootScore,
     GiftFriend

@@ -39,6 +39,7 @@ namespace GameServer
             _udp = new UdpRelay(State);
             LoginApi.Register(ApiRoutes, State, this);
             MasterApi.Register(MasterRoutes, State, this);
+            QuestApi.Register(ApiRoutes, State);
             GameServer.MainSocket.Register(_main, State, _udp);
         }
 

@@ -13,6 +13,11 @@ namespace GameServer
         public List<ShopItem> ShopItems = new();
         public List<NoticeCategory> Notices = new();
         public List<Account> Accounts = new();
+        public List<DailyQuestSeed> DailyQuests = new();
+        public List<RewardSeed> WheelItems = new();
+        public List<RewardSeed> WheelAccumulations = new();
+        public List<RewardSeed> CheckInDays = new();
+        public List<RewardSeed> CheckInAccumulations = new();
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
@@ -66,6 +71,24 @@ namespace GameServer
         public List<NoticeItem> Items = new();
     }
 
+    /// <summary>A daily quest; a "visit" quest (type 1) names the NPC of the map to reach.</summary>
+    public sealed class DailyQuestSeed
+    {
+        public int Id, Type, Value, Exp, Gold;
+        public string Name, Description, MapId, NpcId;
+    }
+
+    /// <summary>A reward of the wheel, of a check-in day, or of a milestone (NumberToArchive spins, TargetValue days).</summary>
+    public sealed class RewardSeed
+    {
+        public int Id, Rate, NumberToArchive, TargetValue;
+        public string RewardType, ItemId;
+        public long Amount;
+    }
+
+    /// <summary>An account's progress on a daily quest of that type, today.</summary>
+    public sealed class QuestProgress { public int Type, Actual; public bool Received; }
+
     public sealed class OwnedItem { public string ItemId; public int Amount; }
 
     /// <summary>A player account; the state keeps these, seeded from the data file and added by register/quick login.</summary>
@@ -84,5 +107,15 @@ namespace GameServer
         public string DeviceId, SessionId;
         public string LastSelectedMapId;
         public float PositionX, PositionY, PositionZ;
+        /// <summary>The daily quests' progress and the day it is of (null: seeded, taken as today's).</summary>
+        public string QuestDay;
+        public List<QuestProgress> Quests = new();
+        /// <summary>Days checked in, the date of the last check-in, the check-in milestones received.</summary>
+        public int CheckInDays;
+        public string LastCheckIn;
+        public List<int> CheckInPrizes = new();
+        /// <summary>Wheel tickets, spins in all, spins of the milestone rounds completed, this round's milestones received.</summary>
+        public int WheelTickets, WheelSpins, WheelArchived;
+        public List<int> WheelPrizes = new();
     }
 }

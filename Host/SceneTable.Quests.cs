@@ -1,0 +1,68 @@
+// The scene table's content for the quests area: the Quest scene (daily quests and achievements) and the
+// DailyBenefit scene (check-in and lucky wheel), as their scene files would hold it.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class SceneTable
+{
+    // The check-in milestones (7, 14 and 21 days), the wheel's slots and its milestones, as many as the servers' seed has.
+    const int CheckInPrizes = 3, WheelSlots = 12, WheelPrizes = 2;
+
+    // The HUD's quest list (UIGlobal): its row prefab.
+    static void QuestHudContent(UnityEngine.SceneManagement.Scene scene)
+    {
+        Prefab<QuestMiniCellView>(Live<QuestMini>(), "cellViewPrefab");
+    }
+
+    static void DailyBenefitContent(UnityEngine.SceneManagement.Scene scene)
+    {
+        var benefit = Live<UIDailyBenefit>();
+        var popup = Live<PopupWheelSpin>();
+        // The wheel's tutorial popup is PopupWheelSpin's object, and its "don't show again" toggle is the one the
+        // screen listens to.
+        Set(benefit, "popupWheelSpin", popup.gameObject);
+        Set(benefit, "notice", Field(popup, "notice"));
+        ItemArt((Common.ListImage)Field(benefit, "listImageItem"));
+        var checkIn = (Component)Field(benefit, "uiCheckIn");
+        Place<CheckInAccumulationPrize>(checkIn, "listAccumuationPrize", CheckInPrizes);
+        // A day's claim button is off until the day is today's.
+        var date = (DateItem)AssetPrefab<DateItem>(checkIn, "dateItem");
+        ((Button)Field(date, "btnClaim")).interactable = false;
+        Place<WheelAccumulationPrize>((Component)Field(benefit, "uiLuckySpin"), "wheelAccumulationPrizes", WheelPrizes);
+        foreach (var part in Place<WheelPart>(Live<FortuneWheel>(), "wheelParts", WheelSlots))
+            ItemArt((Common.ListImage)Field(part, "imgItems"));
+        var config = (FortuneWheelConfig)Live<FortuneWheelConfig>();
+        config.SpeedMultiplier = 3;
+        config.Duration = 2;
+        config.AnimationCurve = new AnimationCurve { keys = new[] { new Keyframe { time = 0, value = 0 }, new Keyframe { time = 1, value = 1 } } };
+        RewardPopupContent();
+    }
+
+    // A prefab that the code instantiates into the scene: an active object, kept under an inactive holder so that it is
+    // not itself part of the scene.
+    static Component AssetPrefab<T>(Component owner, string field) where T : Component
+    {
+        var holder = new GameObject("prefabs");
+        holder.transform.SetParent(owner.transform, false);
+        holder.SetActive(false);
+        var prefab = Engine.Place(typeof(T), holder.transform);
+        Set(owner, field, prefab);
+        return prefab;
+    }
+
+    // The reward popup (a Resources prefab): each reward's backgrounds, one for each item tier, and its item art.
+    static void RewardPopupContent()
+    {
+        var item = (Component)Field(Resources.Load<UIPopupReward>("UIPopupReward"), "itemReward");
+        var backgrounds = (List<GameObject>)Field(item, "backgrounds");
+        if (backgrounds.Count > 0) return;
+        for (int tier = 0; tier < 6; tier++)
+        {
+            var bg = new GameObject("background" + tier);
+            bg.transform.SetParent(item.transform, false);
+            backgrounds.Add(bg);
+        }
+        ItemArt((Common.ListImage)Field(item, "listImage"));
+    }
+}

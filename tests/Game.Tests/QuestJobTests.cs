@@ -1,0 +1,129 @@
+// The quests area's jobs (J46-J55): daily quests and achievements, the daily check-in and the lucky wheel, as the
+// player does them through the Host from the world.
+using System.Collections.Generic;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class QuestJobTests
+{
+    static Account Me(Play play) => play.Server.State.FindByUserName("player01");
+
+    static bool Shown(Play play, string path) => play.Show(path) == "active";
+
+    static bool RewardShown() => Singleton<PopupRewardManager>.Instance.PopupReward is { } popup && popup.gameObject.activeInHierarchy;
+
+    static Play OpenDailyBenefit()
+    {
+        var play = new Play();
+        Assert.True(play.EnterWorld());
+        play.Do("call UIGlobal.OnClickDailyBenefit");
+        Assert.True(play.Until(() => Days().Count == 21));
+        play.Do("wait 0.5");
+        return play;
+    }
+
+    static List<DateItem> Days() => Object.FindObjectsOfType(typeof(UiCheckIn), true).Length == 0 ? new List<DateItem>()
+        : (List<DateItem>)Commands.Resolve("UiCheckIn._listDate");
+
+
+    [Fact]
+    public void J51_daily_benefits_open_on_check_in_and_the_wheel_tutorial_can_be_left_unshown()
+    {
+        using var play = OpenDailyBenefit();
+        Assert.Equal("PHÚC LỢI", play.Show("UIDailyBenefit.txtScene"));
+        Assert.True(Shown(play, "UiCheckIn"));
+        Assert.Equal(6, Singleton<DailyBenefitManager>.Instance.CheckInAccumulation);
+
+        play.Do("click UIDailyBenefit.btnTabLuckySpin");
+        Assert.True(Shown(play, "PopupWheelSpin"));
+        Assert.False(Shown(play, "UiCheckIn"));
+        Assert.Equal("6", play.Show("UILuckySpin.txtNumberTicket"));
+        play.Do("click PopupWheelSpin.notice", "click PopupWheelSpin.btnHide");
+        Assert.Equal(1, PlayerPrefs.GetInt(Me(play).Id));
+        play.Do("click UIDailyBenefit.btnTabCheckIn", "click UIDailyBenefit.btnTabLuckySpin");
+        Assert.False(Shown(play, "PopupWheelSpin"));
+
+        play.Do("click UIDailyBenefit.btnBack");
+        Assert.True(play.Until(() => !SceneManager.GetSceneByName("DailyBenefit").isLoaded));
+    }
+
+    [Fact]
+    public void J52_todays_check_in_gives_the_days_reward_once()
+    {
+        using var play = OpenDailyBenefit();
+        Assert.False(play.Get<Button>("UiCheckIn._listDate[7].btnClaim").interactable);
+
+        play.Do("click UiCheckIn._listDate[6].btnClaim");
+        Assert.True(play.Until(() => Me(play).CheckInDays == 7 && RewardShown()));
+        Assert.Equal(3, Me(play).Inventory.Single(i => i.ItemId == "ticket-01").Amount);
+        Assert.False(play.Get<Button>("UiCheckIn._listDate[6].btnClaim").interactable);
+
+        play.Do("click UiCheckIn.btnCheckIn", "wait 1");
+        Assert.Equal(7, Me(play).CheckInDays);
+        Assert.Equal(3, Me(play).Inventory.Single(i => i.ItemId == "ticket-01").Amount);
+    }
+
+    [Fact]
+    public void J53_the_seven_day_prize_is_given_once_the_seventh_day_is_checked_in()
+    {
+        using var play = OpenDailyBenefit();
+        var gold = Me(play).Gold;
+        play.Do("click CheckInAccumulationPrize.btnClaim", "wait 1");
+        Assert.Equal(gold, Me(play).Gold);
+
+        play.Do("click UiCheckIn.btnCheckIn");
+        Assert.True(play.Until(() => Me(play).CheckInDays == 7));
+        play.Do("click CheckInAccumulationPrize.btnClaim");
+        Assert.True(play.Until(() => Me(play).CheckInPrizes.Contains(1) && RewardShown()));
+        Assert.Equal(gold + 300, Me(play).Gold);
+        Assert.False(play.Get<Button>("CheckInAccumulationPrize.btnClaim").interactable);
+    }
+
+    [Fact]
+    public void J54_five_spins_take_five_tickets_and_give_their_prizes_then_too_few_tickets_are_refused()
+    {
+        using var play = OpenDailyBenefit();
+        play.Do("click UIDailyBenefit.btnTabLuckySpin", "click PopupWheelSpin.btnHide");
+        var me = Me(play);
+        var before = (me.Gold, me.Exp);
+
+        play.Do("click FortuneWheel.spinButton2");
+        Assert.True(play.Until(() => RewardShown()));
+        Assert.Equal((1, 9), (me.WheelTickets, me.WheelSpins));
+        Assert.Equal("1", play.Show("UILuckySpin.txtNumberTicket"));
+        Assert.Equal("9", play.Show("UILuckySpin.txtProgress"));
+        Assert.True(me.Gold > before.Gold || me.Exp > before.Exp || me.Inventory.Count > 6);
+        play.Do("call PopupRewardManager.HideReward");
+
+        play.Do("click FortuneWheel.spinButton2");
+        Assert.True(Shown(play, "Notice.panel"));
+        Assert.Equal("Bạn không đủ vé", play.Show("Notice.txtContent"));
+        Assert.Equal(1, me.WheelTickets);
+    }
+
+    [Fact]
+    public void J55_wheel_milestones_are_given_when_reached_and_the_last_one_starts_a_new_round()
+    {
+        using var play = OpenDailyBenefit();
+        play.Do("click UIDailyBenefit.btnTabLuckySpin", "click PopupWheelSpin.btnHide", "click FortuneWheel.spinButton2");
+        var me = Me(play);
+        Assert.True(play.Until(() => RewardShown()));
+
+        play.Do("click WheelAccumulationPrize[1].btnClaim", "wait 1");
+        Assert.DoesNotContain(me.Inventory, i => i.ItemId == "hat-05");
+        play.Do("click WheelAccumulationPrize[0].btnClaim");
+        Assert.True(play.Until(() => me.WheelPrizes.Contains(1) && !play.Get<Button>("WheelAccumulationPrize[0].btnClaim").interactable));
+
+        play.Do("call PopupRewardManager.HideReward", "click FortuneWheel.spinButton");
+        Assert.True(play.Until(() => me.WheelSpins == 10));
+        play.Do("click WheelAccumulationPrize[1].btnClaim");
+        Assert.True(play.Until(() => me.Inventory.Any(i => i.ItemId == "hat-05")));
+        Assert.True(play.Until(() => Singleton<DailyBenefitManager>.Instance.TimesOfArchied == 10));
+        Assert.Equal(0, Singleton<DailyBenefitManager>.Instance.TimesOfSpinned);
+    }
+}
