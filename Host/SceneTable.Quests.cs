@@ -9,6 +9,53 @@ public static partial class SceneTable
     // The check-in milestones (7, 14 and 21 days), the wheel's slots and its milestones, as many as the servers' seed has.
     const int CheckInPrizes = 3, WheelSlots = 12, WheelPrizes = 2;
 
+    // The Quest scene: a page of five rows in each list (daily quests, achievements), its art, the milestone bar's
+    // four gifts, and the description tooltip.
+    static void QuestContent(UnityEngine.SceneManagement.Scene scene)
+    {
+        var quest = Live<DailyQuest>();
+        Assets<Sprite>(quest, "sprBgs", 5);
+        Set(quest, "dailySprIcons", Blank<Sprite>(4));
+        Set(quest, "achieSprIcons", Blank<Sprite>(8));
+        Set(quest, "velocity", 3000f);
+        QuestPage<QuestItem>(quest, Field(quest, "scrollQuest"));
+        foreach (AchievementItem row in QuestPage<AchievementItem>(quest, Field(quest, "scrollAchivement")))
+        {
+            Set(row, "sprBg", Blank<Sprite>(5));
+            Set(row, "sprIcon", Blank<Sprite>(8));
+            var stars = (Component)Field(row, "starDisplay");
+            Set(stars, "onStarImages", Blank<Image>(5, stars));
+            Set(stars, "offStarImages", Blank<Image>(5, stars));
+        }
+        var gifts = (Component)Field(quest, "sliderGift");
+        Place<TMPro.TMP_Text>(gifts, "txtLimitGifts", 4);
+        Place<SelectableElement>(gifts, "btn_Gifts", 4);
+    }
+
+    // A list of pages side by side, one page in view: the page prefab holds five rows of type T.
+    static List<BaseQuestItem> QuestPage<T>(Component owner, object scroll) where T : BaseQuestItem
+    {
+        var page = Engine.Place(typeof(GroupQuestItem), owner);
+        page.gameObject.SetActive(false);
+        Set(scroll, "cellViewPrefab", page);
+        var scroller = (EnhancedUI.EnhancedScroller.EnhancedScroller)Field(scroll, "scroller");
+        scroller.scrollDirection = EnhancedUI.EnhancedScroller.EnhancedScroller.ScrollDirectionEnum.Horizontal;
+        foreach (var view in new Component[] { page, scroller }) view.GetComponent<RectTransform>().sizeDelta = new Vector2(900, 500);
+        var rows = (List<BaseQuestItem>)Field(page, "items");
+        for (int i = 0; i < 5; i++) rows.Add((BaseQuestItem)Engine.Place(typeof(T), page));
+        // Each row's progress bar shows its count.
+        foreach (var row in rows) Set(Field(row, "imgSliderTarget"), "hasText", true);
+        return rows;
+    }
+
+    static T[] Blank<T>(int count, Component owner = null) where T : Object
+    {
+        var list = new T[count];
+        for (int i = 0; i < count; i++)
+            list[i] = owner == null ? (T)System.Activator.CreateInstance(typeof(T), true) : (T)(Object)Engine.Place(typeof(T), owner);
+        return list;
+    }
+
     // The HUD's quest list (UIGlobal): its row prefab.
     static void QuestHudContent(UnityEngine.SceneManagement.Scene scene)
     {

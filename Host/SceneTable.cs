@@ -113,7 +113,8 @@ public static partial class SceneTable
         Engine.RegisterScene("Friend", typeof(UIFriend));
         Engine.RegisterScene("Chat", typeof(UIChat));
         Engine.RegisterScene("Setting", typeof(Setting));
-        Engine.RegisterScene("Quest", typeof(DailyQuest));
+        // QuestDescribe is the rows' description tooltip, which the achievements tab hides.
+        Engine.RegisterScene("Quest", QuestContent, typeof(DailyQuest), typeof(QuestAchievement.QuestDescribe));
         Engine.RegisterScene("Profile", typeof(UIProfile));
         // FortuneWheel and FortuneWheelConfig are reached through their Instance only; PopupWheelSpin wires its own button.
         Engine.RegisterScene("DailyBenefit", DailyBenefitContent, typeof(UIDailyBenefit), typeof(FortuneWheel), typeof(FortuneWheelConfig),

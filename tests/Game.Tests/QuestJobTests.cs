@@ -31,6 +31,48 @@ public class QuestJobTests
         : (List<DateItem>)Commands.Resolve("UiCheckIn._listDate");
 
 
+    static Play OpenQuests()
+    {
+        var play = new Play();
+        Assert.True(play.EnterWorld());
+        play.Do("call UIGlobal.OnClickQuest");
+        Assert.True(play.Until(() => Object.FindObjectsOfType(typeof(DailyQuest), false).Length > 0
+            && play.Show("DailyQuest.txtDescribe") == "Danh sách nhiệm vụ (4)"));
+        return play;
+    }
+
+    [Fact]
+    public void J46_the_daily_quests_show_with_their_progress_on_one_page_and_the_screen_closes()
+    {
+        using var play = OpenQuests();
+        Assert.Equal(new[] { "Ghé thăm Thư viện", "Đấu trường toán", "Gõ phím trực tuyến", "Tặng quà" },
+            Enumerable.Range(0, 4).Select(i => play.Show($"QuestItem[{i}].txtContent")));
+        Assert.Equal("Đến", play.Show("QuestItem[0].txtBtn"));
+        Assert.Equal("Nhận", play.Show("QuestItem[1].txtBtn"));
+        Assert.Equal("0/2", play.Show("QuestItem[2].imgSliderTarget.counterText"));
+        Assert.False(play.Get<bool>("DailyQuest.btnScrollNext.button.interactable"));
+
+        play.Do("click DailyQuest.btnExit1");
+        Assert.True(play.Until(() => !SceneManager.GetSceneByName("Quest").isLoaded));
+    }
+
+    [Fact]
+    public void J47_a_completed_quest_gives_its_reward_once_and_one_not_completed_gives_none()
+    {
+        using var play = OpenQuests();
+        var me = Me(play);
+        var (gold, exp) = (me.Gold, me.Exp);
+        play.Do("click QuestItem[1].btnClaim");
+        Assert.True(play.Until(() => play.Show("QuestItem[3].txtBtn") == "Đã nhận" && play.Show("Config.UserInfo.totalStar") == $"{gold + 100}"));
+        Assert.Equal((gold + 100, exp + 50), (me.Gold, me.Exp));
+        Assert.False(play.Get<Button>("QuestItem[3].btnClaim").interactable);
+
+        using var again = new OtherPlayer(play.Server, "player01");
+        Assert.Equal("reward_already_received", (string)again.Api("POST", "/dailyquest/receive-reward?type=2")["message"]);
+        Assert.Equal("quest_not_completed", (string)again.Api("POST", "/dailyquest/receive-reward?type=1")["message"]);
+        Assert.Equal(gold + 100, me.Gold);
+    }
+
     [Fact]
     public void J51_daily_benefits_open_on_check_in_and_the_wheel_tutorial_can_be_left_unshown()
     {
