@@ -56,8 +56,8 @@ public static partial class SceneTable
         return list;
     }
 
-    // The HUD's quest list (UIGlobal): its row prefab.
-    static void QuestHudContent(UnityEngine.SceneManagement.Scene scene)
+    // The HUD's quest list (UIGlobal, whose content calls this): its row prefab.
+    static void QuestHudContent()
     {
         Prefab<QuestMiniCellView>(Live<QuestMini>(), "cellViewPrefab");
     }

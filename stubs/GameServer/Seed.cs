@@ -13,6 +13,9 @@ namespace GameServer
         public List<ShopItem> ShopItems = new();
         public List<NoticeCategory> Notices = new();
         public List<Account> Accounts = new();
+        public List<BookCategorySeed> BookCategories = new();
+        public List<BookSeed> Books = new();
+        public List<AchievementSeed> Achievements = new();
         public List<DailyQuestSeed> DailyQuests = new();
         public List<RewardSeed> WheelItems = new();
         public List<RewardSeed> WheelAccumulations = new();
@@ -60,6 +63,11 @@ namespace GameServer
         public int Level;
         public List<string> ItemSources = new();
         public string ClothesSetName;
+        /// <summary>The item's stats (ItemLuckyPoint, ...), as the client's customAttribute.</summary>
+        public Dictionary<string, int> CustomAttribute = new();
+        /// <summary>A consumable's reward for one use: GOLD or EXP, and how much.</summary>
+        public string RewardType;
+        public int RewardAmount;
     }
 
     public sealed class NoticeItem { public string Id, Title, Description, CreatedAt; }
@@ -69,6 +77,15 @@ namespace GameServer
         public string Id, Category;
         public int CategoryOrderBy;
         public List<NoticeItem> Items = new();
+    }
+
+    public sealed class BookCategorySeed { public string Id, Name; }
+
+    public sealed class BookSeed
+    {
+        public string Id, Title, Author, CoverUrl, CategoryId;
+        public int TotalPage;
+        public long Gold;
     }
 
     /// <summary>A daily quest; a "visit" quest (type 1) names the NPC of the map to reach.</summary>
@@ -107,6 +124,19 @@ namespace GameServer
         public string DeviceId, SessionId;
         public string LastSelectedMapId;
         public float PositionX, PositionY, PositionZ;
+        /// <summary>The books bought or read, with the last page read.</summary>
+        public Dictionary<string, int> Books = new();
+        /// <summary>The figures that the leaderboards rank by, beside level and gold.</summary>
+        public long BestWpm, GoldUsed;
+        /// <summary>Achievement id to the points counted so far (a LEVEL achievement counts the level instead).</summary>
+        public Dictionary<string, long> AchievementPoints = new();
+        /// <summary>Achievement id to the milestone levels whose reward was claimed.</summary>
+        public Dictionary<string, List<bool>> AchievementsClaimed = new();
+        /// <summary>The achievements worn as badges, at most five.</summary>
+        public List<string> Badges = new();
+        public List<ActionReport> ActionReports = new();
+        /// <summary>The ids of the players who like this one.</summary>
+        public List<string> LikedBy = new();
         /// <summary>The daily quests' progress and the day it is of (null: seeded, taken as today's).</summary>
         public string QuestDay;
         public List<QuestProgress> Quests = new();
@@ -117,5 +147,19 @@ namespace GameServer
         /// <summary>Wheel tickets, spins in all, spins of the milestone rounds completed, this round's milestones received.</summary>
         public int WheelTickets, WheelSpins, WheelArchived;
         public List<int> WheelPrizes = new();
+    }
+
+    /// <summary>An achievement: a limit, a gold and an exp reward for each of its milestone levels.</summary>
+    public sealed class AchievementSeed
+    {
+        public string AchievementId, AchievementName, AchievementType, Description, ImageIndex, BgImageIndex;
+        public List<int> Milestone = new(), GoldReward = new(), ExpReward = new();
+    }
+
+    /// <summary>An entry of a player's activity history; Type is an ActionReportTypeEnum name.</summary>
+    public sealed class ActionReport
+    {
+        public string Type, Description, CreatedAt;
+        public int GoldReceived, ExpReceived;
     }
 }
