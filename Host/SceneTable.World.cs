@@ -103,6 +103,7 @@ public static partial class SceneTable
         foreach (var npc in WorldNpcs) npcs.Add(NpcInfo(npc.Info));
         // The mini-map's button that walks to the ranking NPC.
         Set(Engine.Place(typeof(BtnMoveToNpcRanking), miniMap), "npcRanking", NpcInfo("soRankTyping"));
+        QuestHudContent();
     }
 
     static AreaInMapInfo Area(string name, Vector3 position)

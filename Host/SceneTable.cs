@@ -115,10 +115,11 @@ public static partial class SceneTable
         Engine.RegisterScene("Setting", typeof(Setting));
         // The popups of the rewards that the servers push (login gift, level up) are Resources prefabs.
         RewardPopupsContent();
-        Engine.RegisterScene("Quest", typeof(DailyQuest));
+        Engine.RegisterScene("Quest", QuestContent, typeof(DailyQuest), typeof(QuestAchievement.QuestDescribe));
+        // QuestDescribe is the rows' description tooltip, which the achievements tab hides.
         Engine.RegisterScene("Profile", ProfileContent, typeof(UIProfile));
         // FortuneWheel and FortuneWheelConfig are reached through their Instance only; PopupWheelSpin wires its own button.
-        Engine.RegisterScene("DailyBenefit", typeof(UIDailyBenefit), typeof(FortuneWheel), typeof(FortuneWheelConfig),
+        Engine.RegisterScene("DailyBenefit", DailyBenefitContent, typeof(UIDailyBenefit), typeof(FortuneWheel), typeof(FortuneWheelConfig),
             typeof(PopupWheelSpin));
         Engine.RegisterScene("Ranking", typeof(Ranking.PopupRanking));
         // CloseLibrary wires the close button in its own OnEnable.

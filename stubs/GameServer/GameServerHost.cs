@@ -43,6 +43,7 @@ namespace GameServer
             ShopApi.Register(ApiRoutes, State);
             ProfileApi.Register(ApiRoutes, State);
             FriendApi.Register(ApiRoutes, State);
+            QuestApi.Register(ApiRoutes, State);
             GameServer.MainSocket.Register(_main, State, _udp);
             SettingsApi.Register(ApiRoutes, _main, State, this);
             WorldApi.Register(ApiRoutes, State);
