@@ -121,10 +121,10 @@ public static partial class SceneTable
         Engine.RegisterScene("Ranking", typeof(Ranking.PopupRanking));
         // CloseLibrary wires the close button in its own OnEnable.
         Engine.RegisterScene("Library", typeof(Library.LibraryControl), typeof(Library.CloseLibrary));
-        Engine.RegisterScene("RoomUI", typeof(RoomUI));
+        Engine.RegisterScene("RoomUI", RoomUIContent, typeof(RoomUI));
         Engine.RegisterScene("TypingGame", typeof(TypingGame));
         // ViewerControlUI wires the viewer's exit button in its own Start.
-        Engine.RegisterScene("MathBattleGame", typeof(MathBattleGame), typeof(ViewerControlUI));
+        Engine.RegisterScene("MathBattleGame", MathBattleGameContent, typeof(MathBattleGame), typeof(ViewerControlUI));
         Engine.RegisterScene("SailingGame", typeof(SailingGame));
         Engine.RegisterScene("SendGift", typeof(SendGiftManager));
         Engine.RegisterScene("ReceiveGift", typeof(ReceiveGiftPopupManager));

@@ -40,6 +40,7 @@ namespace GameServer
             LoginApi.Register(ApiRoutes, State, this);
             MasterApi.Register(MasterRoutes, State, this);
             GameServer.MainSocket.Register(_main, State, _udp);
+            RoomApi.Register(MasterRoutes, ApiRoutes, _main, _game, State);
         }
 
         public void Start()

@@ -13,6 +13,8 @@ namespace GameServer
         public List<ShopItem> ShopItems = new();
         public List<NoticeCategory> Notices = new();
         public List<Account> Accounts = new();
+        /// <summary>The words that a Typing battle asks.</summary>
+        public List<string> TypingWords = new();
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 

@@ -109,4 +109,42 @@ public sealed class OtherPlayer : IDisposable
         _tcp?.Dispose();
         _http.Dispose();
     }
+
+    SslStream _game;
+
+    /// <summary>Connects to the game socket that N_GAME_START_SUCCESS (or N_GAME_RECONNECT) names and sends R_GAME_AUTHEN,
+    /// as the client does; its notifications join the main socket's in Received.</summary>
+    public void EnterGame(JToken start)
+    {
+        _game = new SslStream(new TcpClient((string)start["Host"], (int)start["Port"]).GetStream(), false, (_, _, _, _) => true);
+        _game.AuthenticateAsClient("localhost");
+        new Thread(() =>
+        {
+            try
+            {
+                var head = new byte[4];
+                while (true)
+                {
+                    _game.ReadExactly(head);
+                    var body = new byte[BitConverter.ToInt32(head, 0)];
+                    _game.ReadExactly(body);
+                    var envelope = JObject.Parse(Encoding.UTF8.GetString(body));
+                    Received.Add(((string)envelope["Type"], JToken.Parse(Encoding.UTF8.GetString(Convert.FromBase64String((string)envelope["Data"])))));
+                }
+            }
+            catch (Exception) { }
+        }) { IsBackground = true }.Start();
+        SendGame(RequestType.R_GAME_AUTHEN, new { UserId, GameId = (string)start["GameId"] });
+    }
+
+    public void SendGame(RequestType type, object data)
+    {
+        var envelope = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { Type = (int)type, Data = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(data)) }));
+        lock (this)
+        {
+            _game.Write(BitConverter.GetBytes(envelope.Length));
+            _game.Write(envelope);
+            _game.Flush();
+        }
+    }
 }

@@ -29,8 +29,10 @@ namespace SslSocket.Enum
     {
     }
 
+    /// <summary>A room member's role; the servers send its name (a player, or a viewer who only watches).</summary>
     public enum UserRoomRole
     {
+        PLAYER,
         VIEWER
     }
 }

@@ -1,0 +1,128 @@
+// The online rooms' jobs (J16, J17, J19-J22): Math Battle and Typing battle, from the NPC's room list to a match's end.
+// The other player (Lan, player02) plays through the wire format.
+using System.Linq;
+using GameServer;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class RoomJobTests
+{
+    // A value the Host's `show` prints, or null while its screen is not there yet.
+    static string Show(Play play, string path)
+    {
+        try { return play.Show(path); }
+        catch (System.InvalidOperationException) { return null; }
+    }
+
+    static bool Shown(Play play, string path) => Show(play, path) == "active";
+
+    // Runs frames until the condition holds, and one frame more (a screen's buttons are wired in its Start).
+    static void Until(Play play, System.Func<bool> done, double seconds = 15)
+    {
+        Assert.True(play.Until(done, seconds));
+        play.Do("wait 0.1");
+    }
+
+    // What the NPC of that dialog does when the player walks into it: the room dialog, and the game type it stands for.
+    static void OpenNpc(Play play, DialogType type)
+    {
+        var detail = (RoomDetail)ScriptableObject.CreateInstance(typeof(RoomDetail));
+        detail.dialogType = type;
+        Singleton<PopupRoot>.Instance.ShowRoomUI(detail);
+        Singleton<RoomData>.Instance.GameType = type == DialogType.MATH ? Brirovel.Room.GameType.MathBattleGame : Brirovel.Room.GameType.TypingGame;
+        Until(play, () => Shown(play, "RoomDialog.btnYes"));
+    }
+
+    // Minh in the world and Lan on the same map.
+    static OtherPlayer Lan(Play play)
+    {
+        Assert.True(play.EnterWorld("player01"));
+        return new OtherPlayer(play.Server, "player02").Enter("map-1");
+    }
+
+    static string CreateRoom(OtherPlayer owner, string name, int gameType = 2, string password = "")
+    {
+        var room = owner.Api("POST", "/rooms", new { roomName = name, password, gameType, maxPlayer = 4, roomSize = 4, configJson = "{}" });
+        var id = (string)room["data"]["roomId"];
+        owner.Send(RequestType.R_GAME_JOIN_ROOM, new { RoomId = id, Password = password, IsViewer = false });
+        Assert.NotNull(owner.WaitFor("N_GAME_ROOM_USERS"));
+        return id;
+    }
+
+    // Minh opens the math NPC's room list and joins the first room (Lan's).
+    static void JoinFromList(Play play, OtherPlayer lan)
+    {
+        OpenNpc(play, DialogType.MATH);
+        play.Do("click RoomDialog.btnYes");
+        Until(play, () => Show(play, "RoomItem.ownerName") == "Lan");
+        play.Do("click RoomItem.joinButton");
+        Until(play, () => MathBattleGame.Instance != null && Shown(play, "MathBattleStatus.btnReady"));
+        Assert.NotNull(lan.WaitFor("N_GAME_JOIN_ROOM"));
+    }
+
+    static bool InWorld(Play play) => play.Until(() => SceneManager.GetSceneByName("MainGame").isLoaded && MathBattleGame.Instance == null
+        && SceneManager.GetSceneByName("UIGlobal").isLoaded);
+
+    static string Sum(string question) => question.Split('+').Select(n => int.Parse(n.Trim())).Sum().ToString();
+
+    [Fact]
+    public void J16_the_room_list_shows_the_rooms_of_the_npcs_game_with_their_owner()
+    {
+        using var play = new Play();
+        using var lan = Lan(play);
+        CreateRoom(lan, "Phong toan cua Lan");
+        using var hoa = new OtherPlayer(play.Server, "newbie01").Enter("map-1");
+        CreateRoom(hoa, "Phong go phim", gameType: 1);
+        OpenNpc(play, DialogType.MATH);
+        play.Do("click RoomDialog.btnYes");
+        Until(play, () => Show(play, "RoomItem.ownerName") == "Lan");
+        Assert.Equal("Phong toan cua Lan", play.Show("RoomItem.roomName"));
+        Assert.Equal("1/4", play.Show("RoomItem.playerNumber"));
+        Assert.Single(Object.FindObjectsOfType(typeof(RoomItem), false));
+
+        // Hoa leaves the typing room and opens a math room; the refresh shows it too.
+        hoa.Send(RequestType.R_GAME_LEAVE_ROOM, null);
+        CreateRoom(hoa, "Phong toan cua Hoa");
+        play.Do("click RoomList.btnRefresh");
+        Until(play, () => Object.FindObjectsOfType(typeof(RoomItem), false).Length == 2);
+
+        play.Do("click RoomList.btnExit");
+        Assert.False(Shown(play, "RoomList"));
+        Assert.True(Shown(play, "RoomDialog.btnYes"));
+    }
+
+    [Fact]
+    public void J21_a_math_battle_match_marks_the_answers_and_grants_the_rewards()
+    {
+        using var play = new Play();
+        using var lan = Lan(play);
+        CreateRoom(lan, "Phong cua Lan");
+        JoinFromList(play, lan);
+        play.Do("click MathBattleStatus.btnReady");
+        Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
+        lan.Send(RequestType.R_GAME_START, null);
+        lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
+        var minh = play.Server.State.FindByUserName("player01");
+        long gold = minh.Gold;
+        for (int i = 0; i < 3; i++)
+        {
+            var index = i;
+            var question = lan.WaitFor("N_GAME_QUESTION", d => (int)d["Index"] == index);
+            Until(play, () => play.Get<Button>("MathBattleGame.btnShoot").interactable);
+            // The first answer is wrong: it scores nothing.
+            play.Do($"type MathBattleGame.ipfContent {(i == 0 ? "0" : Sum((string)question["Question"]))}", "click MathBattleGame.btnShoot");
+            lan.SendGame(RequestType.R_ANSWER_QUESTION, new { QuestionId = (string)question["Id"], Answer = "0" });
+        }
+        Until(play, () => Shown(play, "MathBattleResult"), 20);
+        Assert.Equal("20", play.Show("MathBattleResult.txtNumberCorrect"));
+        Assert.Equal("1", play.Show("MathBattleResult.txtRank"));
+        Assert.Equal("+" + (minh.Gold - gold), play.Show("MathBattleResult.txtGoldBonus"));
+        Assert.True(minh.Gold > gold);
+
+        play.Do("click MathBattleResult.btnContinue");
+        Assert.True(InWorld(play));
+    }
+}
