@@ -26,14 +26,11 @@ public class RoomJobTests
         play.Do("wait 0.1");
     }
 
-    // What the NPC of that dialog does when the player walks into it: the room dialog, and the game type it stands for.
+    // Minh walks to the NPC of that dialog (J14) and says yes.
     static void OpenNpc(Play play, DialogType type)
     {
-        var detail = (RoomDetail)ScriptableObject.CreateInstance(typeof(RoomDetail));
-        detail.dialogType = type;
-        Singleton<PopupRoot>.Instance.ShowRoomUI(detail);
-        Singleton<RoomData>.Instance.GameType = type == DialogType.MATH ? Brirovel.Room.GameType.MathBattleGame : Brirovel.Room.GameType.TypingGame;
-        Until(play, () => Shown(play, "RoomDialog.btnYes"));
+        Assert.True(play.OpenNpcDialog(type));
+        play.Do("wait 0.1");
     }
 
     // Minh in the world and Lan on the same map.

@@ -1,0 +1,75 @@
+// The world's jobs (J11-J15): walking with the other players, the mini-map, changing map, talking to an NPC and
+// resetting the position, as the player does them through the Host.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class WorldJobTests
+{
+    static List<string> Errors()
+    {
+        var lines = new List<string>();
+        Application.logMessageReceived += (text, _, type) => { if (type == LogType.Exception) lines.Add(text); };
+        return lines;
+    }
+
+    [Fact]
+    public void J14_each_npc_of_the_map_opens_its_own_dialog_and_closing_it_at_the_npc_does_not_reopen_it()
+    {
+        using var play = new Play();
+        var errors = Errors();
+        Assert.True(play.EnterWorld());
+        var names = new Dictionary<DialogType, string>
+        {
+            [DialogType.LIBRARY] = "Thư viện", [DialogType.RANKING] = "Bảng xếp hạng", [DialogType.TYPING_OFFLINE] = "Thầy Dương",
+            [DialogType.TYPING_ONLINE] = "Gõ phím trực tuyến", [DialogType.MATH] = "Đấu trường toán",
+        };
+        foreach (var (dialog, name) in names)
+        {
+            Assert.True(play.OpenNpcDialog(dialog), dialog.ToString());
+            Assert.Equal(name, play.Show(dialog == DialogType.TYPING_OFFLINE ? "RoomUI.masterDuongDialog.txtNPCName" : "RoomUI.dialog.txtNPCName"));
+        }
+        // "Không" closes the dialog; the player still stands at the NPC, and it does not open again.
+        play.Do("click RoomUI.dialog.btnNo", "wait 1");
+        Assert.False(SceneManager.GetSceneByName("RoomUI").isLoaded);
+        Assert.Empty(errors);
+    }
+
+    static Vector3 Position(Play play) => play.Get<WorldPlayer>("Config.MyPlayer").transform.position;
+
+    static bool Near(Play play, float x, float z) => Mathf.Abs(Position(play).x - x) < 0.1f && Mathf.Abs(Position(play).z - z) < 0.1f;
+
+    [Fact]
+    public void J12_the_mini_map_walks_to_an_area_and_to_the_ranking_npc_and_a_key_on_the_way_takes_the_walk_back()
+    {
+        using var play = new Play();
+        Assert.True(play.EnterWorld());
+        play.Do("click UIGlobal.btnMiniMap");
+        Assert.Equal("active", play.Show("MiniMap.miniMapZoomed"));
+        play.Do("click AreaInMap.btnArea", "click AreaInMap._lstAreaItem[1].btnItem");
+        Assert.True(play.Until(() => Near(play, -12, 10)));
+
+        // A walking key pressed on the way stops the walk where the player is.
+        play.Do("click BtnMoveToNpcRanking.btn", "wait 1", "key W", "wait 6");
+        Assert.Equal(StateMove.Normal, play.Get<StateMove>("Config.MyPlayer.NavMesh.StateMove"));
+        Assert.False(RoomUI.Instance);
+        play.Do("click BtnMoveToNpcRanking.btn");
+        Assert.True(play.Until(() => RoomUI.Instance && play.Show("RoomUI.currentRoomDetail.dialogType") == "RANKING"));
+        Assert.True(Vector3.Distance(Position(play), new Vector3(8, 0, 6)) < 1.5f);
+        play.Do("click MiniMap.exitButton");
+        Assert.Equal("inactive", play.Show("MiniMap.miniMapZoomed"));
+    }
+
+    [Fact]
+    public void J15_reset_position_puts_the_player_back_on_the_maps_spawn_point()
+    {
+        using var play = new Play();
+        Assert.True(play.EnterWorld());
+        play.Do("key D 1", "wait 1.5");
+        Assert.True(Position(play).x > 2);
+        play.Do("key Escape", "wait 1", "click Setting.btnChangePosition", "wait 0.5");
+        Assert.True(Near(play, 0, -4));
+        Assert.False(SceneManager.GetSceneByName("Setting").isLoaded);
+    }
+}
