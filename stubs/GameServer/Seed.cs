@@ -16,8 +16,14 @@ namespace GameServer
         public List<BookCategorySeed> BookCategories = new();
         public List<BookSeed> Books = new();
         public List<AchievementSeed> Achievements = new();
+<<<<<<< HEAD
         /// <summary>The words that a Typing battle asks.</summary>
         public List<string> TypingWords = new();
+=======
+        /// <summary>The daily login gift and each level's level-up reward (GOLD or EXP).</summary>
+        public List<GiftSeed> LoginGift = new();
+        public List<LevelReward> LevelUpRewards = new();
+>>>>>>> main
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
@@ -33,6 +39,10 @@ namespace GameServer
     }
 
     public sealed class LevelStep { public string Id; public int Level; public int Exp; }
+
+    public sealed class GiftSeed { public string RewardType, ItemId; public long Amount; }
+
+    public sealed class LevelReward { public int Level; public List<GiftSeed> Rewards = new(); }
 
     public sealed class Position { public float PlayerPositionX, PlayerPositionY, PlayerPositionZ; }
 
@@ -116,6 +126,8 @@ namespace GameServer
         public List<ActionReport> ActionReports = new();
         /// <summary>The ids of the players who like this one.</summary>
         public List<string> LikedBy = new();
+        /// <summary>The day (yyyy-MM-dd) of the last daily login gift.</summary>
+        public string LoginGiftDay;
     }
 
     /// <summary>An achievement: a limit, a gold and an exp reward for each of its milestone levels.</summary>
