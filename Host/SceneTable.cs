@@ -127,7 +127,7 @@ public static partial class SceneTable
         Engine.RegisterScene("RoomUI", RoomUIContent, typeof(RoomUI));
         Engine.RegisterScene("TypingGame", TypingContent, typeof(TypingGame));
         // ViewerControlUI wires the viewer's exit button in its own Start.
-        Engine.RegisterScene("MathBattleGame", typeof(MathBattleGame), typeof(ViewerControlUI));
+        Engine.RegisterScene("MathBattleGame", MathBattleGameContent, typeof(MathBattleGame), typeof(ViewerControlUI));
         Engine.RegisterScene("SailingGame", typeof(SailingGame));
         Engine.RegisterScene("SendGift", SendGiftContent, typeof(SendGiftManager));
         Engine.RegisterScene("ReceiveGift", typeof(ReceiveGiftPopupManager));

@@ -19,15 +19,20 @@ namespace GameServer
         public List<BookCategorySeed> BookCategories = new();
         public List<BookSeed> Books = new();
         public List<AchievementSeed> Achievements = new();
+        /// <summary>The words that a Typing battle asks.</summary>
+        public List<string> TypingWords = new();
         /// <summary>The daily login gift and each level's level-up reward (GOLD or EXP).</summary>
         public List<GiftSeed> LoginGift = new();
         public List<LevelReward> LevelUpRewards = new();
+<<<<<<< HEAD
         public List<FriendGiftSeed> Gifts = new();
         public List<DailyQuestSeed> DailyQuests = new();
         public List<RewardSeed> WheelItems = new();
         public List<RewardSeed> WheelAccumulations = new();
         public List<RewardSeed> CheckInDays = new();
         public List<RewardSeed> CheckInAccumulations = new();
+=======
+>>>>>>> rooms
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
