@@ -19,8 +19,9 @@ public static partial class SceneTable
         RewardPopupContent();
     }
 
-    // The reward popup (a Resources prefab, shown for the gifts received): its reward slot is a prefab of its own, in
-    // place of the blank one filled in the popup, with one background per ItemTier (blank children of the slot).
+    // The reward popup (a Resources prefab, shown for the rewards received): its reward slot is a prefab of its own, in
+    // place of the blank one filled in the popup, with one background per ItemTier (blank children of the slot) and
+    // the items' art.
     static void RewardPopupContent()
     {
         var popup = Resources.Load<UIPopupReward>("UIPopupReward");
@@ -31,6 +32,7 @@ public static partial class SceneTable
         for (int i = 0; i < Enum.GetValues(typeof(Brirovel.Common.Enum.ItemTier)).Length; i++)
             backgrounds.Add(slot.transform.GetChild(slot.transform.childCount).gameObject);
         Set(slot, "backgrounds", backgrounds);
+        ItemArt((Common.ListImage)Field(slot, "listImage"));
         Set(popup, "itemReward", slot);
     }
 

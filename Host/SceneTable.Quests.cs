@@ -97,19 +97,4 @@ public static partial class SceneTable
         Set(owner, field, prefab);
         return prefab;
     }
-
-    // The reward popup (a Resources prefab): each reward's backgrounds, one for each item tier, and its item art.
-    static void RewardPopupContent()
-    {
-        var item = (Component)Field(Resources.Load<UIPopupReward>("UIPopupReward"), "itemReward");
-        var backgrounds = (List<GameObject>)Field(item, "backgrounds");
-        if (backgrounds.Count > 0) return;
-        for (int tier = 0; tier < 6; tier++)
-        {
-            var bg = new GameObject("background" + tier);
-            bg.transform.SetParent(item.transform, false);
-            backgrounds.Add(bg);
-        }
-        ItemArt((Common.ListImage)Field(item, "listImage"));
-    }
 }

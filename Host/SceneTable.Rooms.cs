@@ -12,6 +12,12 @@ public static partial class SceneTable
         foreach (var hidden in new[] { "list", "create", "find", "joinWithPass", "notify" })
             ((Component)Field(ui, hidden)).gameObject.SetActive(false);
         Place<RoomPlayerUIManager>(ScenePrefab(Live<RoomList>(), "itemPrefab"), "playerUIManagers", 6);
+        // The ticket room form's reward and required items hold a blank sprite for each ticket index (from 101).
+        foreach (RoomCreateTicket form in Object.FindObjectsOfType(typeof(RoomCreateTicket), true))
+        {
+            Assets<Sprite>(((GameObject)Field(form, "rewardItemPrefab")).GetComponent<RewardItemUI>(), "ticketImages", 8);
+            Assets<Sprite>(((GameObject)Field(form, "requireItemPrefab")).GetComponent<RequireItem>(), "ticketImages", 8);
+        }
     }
 
     // The match scene's prefabs: a player, with its four part changers (head, upper body, lower body, foot), the

@@ -113,15 +113,4 @@ public static partial class SceneTable
         area.posInMap = position;
         return area;
     }
-
-    // The NPC dialogs' scene: the ticket room form's reward and required items hold a blank sprite for each ticket
-    // index (from 101).
-    static void RoomUIContent(UnityEngine.SceneManagement.Scene scene)
-    {
-        foreach (RoomCreateTicket form in Object.FindObjectsOfType(typeof(RoomCreateTicket), true))
-        {
-            Assets<Sprite>(((GameObject)Field(form, "rewardItemPrefab")).GetComponent<RewardItemUI>(), "ticketImages", 8);
-            Assets<Sprite>(((GameObject)Field(form, "requireItemPrefab")).GetComponent<RequireItem>(), "ticketImages", 8);
-        }
-    }
 }

@@ -48,9 +48,7 @@ namespace GameServer
             GameServer.MainSocket.Register(_main, State, _udp);
             SettingsApi.Register(ApiRoutes, _main, State, this);
             WorldApi.Register(ApiRoutes, State);
-<<<<<<< HEAD
             RoomApi.Register(MasterRoutes, ApiRoutes, _main, _game, State);
-=======
             WorldApi.RegisterMaster(MasterRoutes, State, this);
         }
 
@@ -70,7 +68,6 @@ namespace GameServer
                 if (forget) foreach (var key in State.ConnectKeys.Where(k => k.Value.Account == a).Select(k => k.Key).ToList()) State.ConnectKeys.Remove(key);
                 session.Close();
             }
->>>>>>> main
         }
 
         public void Start()

@@ -24,15 +24,12 @@ namespace GameServer
         /// <summary>The daily login gift and each level's level-up reward (GOLD or EXP).</summary>
         public List<GiftSeed> LoginGift = new();
         public List<LevelReward> LevelUpRewards = new();
-<<<<<<< HEAD
         public List<FriendGiftSeed> Gifts = new();
         public List<DailyQuestSeed> DailyQuests = new();
         public List<RewardSeed> WheelItems = new();
         public List<RewardSeed> WheelAccumulations = new();
         public List<RewardSeed> CheckInDays = new();
         public List<RewardSeed> CheckInAccumulations = new();
-=======
->>>>>>> rooms
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
