@@ -43,9 +43,12 @@ namespace GameServer
             LibraryApi.Register(ApiRoutes, State, this);
             ShopApi.Register(ApiRoutes, State);
             ProfileApi.Register(ApiRoutes, State);
+            FriendApi.Register(ApiRoutes, State);
+            QuestApi.Register(ApiRoutes, State);
             GameServer.MainSocket.Register(_main, State, _udp);
             SettingsApi.Register(ApiRoutes, _main, State, this);
             WorldApi.Register(ApiRoutes, State);
+            RoomApi.Register(MasterRoutes, ApiRoutes, _main, _game, State);
             WorldApi.RegisterMaster(MasterRoutes, State, this);
         }
 

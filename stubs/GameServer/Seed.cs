@@ -19,9 +19,17 @@ namespace GameServer
         public List<BookCategorySeed> BookCategories = new();
         public List<BookSeed> Books = new();
         public List<AchievementSeed> Achievements = new();
+        /// <summary>The words that a Typing battle asks.</summary>
+        public List<string> TypingWords = new();
         /// <summary>The daily login gift and each level's level-up reward (GOLD or EXP).</summary>
         public List<GiftSeed> LoginGift = new();
         public List<LevelReward> LevelUpRewards = new();
+        public List<FriendGiftSeed> Gifts = new();
+        public List<DailyQuestSeed> DailyQuests = new();
+        public List<RewardSeed> WheelItems = new();
+        public List<RewardSeed> WheelAccumulations = new();
+        public List<RewardSeed> CheckInDays = new();
+        public List<RewardSeed> CheckInAccumulations = new();
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
@@ -93,6 +101,24 @@ namespace GameServer
         public long Gold;
     }
 
+    /// <summary>A daily quest; a "visit" quest (type 1) names the NPC of the map to reach.</summary>
+    public sealed class DailyQuestSeed
+    {
+        public int Id, Type, Value, Exp, Gold;
+        public string Name, Description, MapId, NpcId;
+    }
+
+    /// <summary>A reward of the wheel, of a check-in day, or of a milestone (NumberToArchive spins, TargetValue days).</summary>
+    public sealed class RewardSeed
+    {
+        public int Id, Rate, NumberToArchive, TargetValue;
+        public string RewardType, ItemId;
+        public long Amount;
+    }
+
+    /// <summary>An account's progress on a daily quest of that type, today.</summary>
+    public sealed class QuestProgress { public int Type, Actual; public bool Received; }
+
     public sealed class OwnedItem { public string ItemId; public int Amount; }
 
     /// <summary>A player account; the state keeps these, seeded from the data file and added by register/quick login.</summary>
@@ -126,6 +152,21 @@ namespace GameServer
         public List<string> LikedBy = new();
         /// <summary>The day (yyyy-MM-dd) of the last daily login gift.</summary>
         public string LoginGiftDay;
+        /// <summary>Friends' ids; requests received (sender id to message); gifts waiting; the day a gift went to each friend.</summary>
+        public List<string> Friends = new();
+        public Dictionary<string, string> FriendRequests = new();
+        public List<ReceivedGift> GiftsReceived = new();
+        public Dictionary<string, string> GiftsSent = new();
+        /// <summary>The daily quests' progress and the day it is of (null: seeded, taken as today's).</summary>
+        public string QuestDay;
+        public List<QuestProgress> Quests = new();
+        /// <summary>Days checked in, the date of the last check-in, the check-in milestones received.</summary>
+        public int CheckInDays;
+        public string LastCheckIn;
+        public List<int> CheckInPrizes = new();
+        /// <summary>Wheel tickets, spins in all, spins of the milestone rounds completed, this round's milestones received.</summary>
+        public int WheelTickets, WheelSpins, WheelArchived;
+        public List<int> WheelPrizes = new();
         /// <summary>The practice level to play next (the levels passed), and the official certificate exams taken.</summary>
         public int TypingLevel, CertificateAttempts;
     }
@@ -166,4 +207,13 @@ namespace GameServer
         public string Type, Description, CreatedAt;
         public int GoldReceived, ExpReceived;
     }
+
+    /// <summary>A gift that friends can send: GiftType is GOLD or EXP.</summary>
+    public sealed class FriendGiftSeed
+    {
+        public string Id, GiftType;
+        public int Amount, Index, RequireLevel, Closeness;
+    }
+
+    public sealed class ReceivedGift { public string FromId, GiftType; public int Amount; }
 }
