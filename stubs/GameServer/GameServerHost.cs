@@ -39,8 +39,12 @@ namespace GameServer
             _udp = new UdpRelay(State);
             LoginApi.Register(ApiRoutes, State, this);
             MasterApi.Register(MasterRoutes, State, this);
+            LibraryApi.Register(ApiRoutes, State, this);
+            ShopApi.Register(ApiRoutes, State);
+            ProfileApi.Register(ApiRoutes, State);
             FriendApi.Register(ApiRoutes, State);
             GameServer.MainSocket.Register(_main, State, _udp);
+            WorldApi.Register(ApiRoutes, State);
         }
 
         public void Start()

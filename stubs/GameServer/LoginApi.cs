@@ -60,7 +60,7 @@ namespace GameServer
                 if (account == null)
                     return string.IsNullOrEmpty(userId) ? Envelope.Unauthorized() : Envelope.Fail(404, "User not found", 404);
                 var withEquipment = string.Equals(req.Q("isGetEquipment"), "true", StringComparison.OrdinalIgnoreCase);
-                return Envelope.Ok(s.UserInfo(account, withEquipment));
+                return Envelope.Ok(s.UserInfo(account, withEquipment, req.User));
             });
 
             r.Add("GET", "/configuration/get-competitive", req =>
@@ -94,6 +94,10 @@ namespace GameServer
                 var a = req.User;
                 if (a == null) return Envelope.Unauthorized();
                 var body = req.BodyAs<JObject>() ?? new JObject();
+                // The character's creation is given its starter items; after it, only owned items can be worn.
+                if (a.Equipment.Count > 0 && body["equimentItems"] is JObject wanted
+                    && wanted.Properties().Any(p => (string)p.Value is { } id && s.Item(id) != null && a.Inventory.All(o => o.ItemId != id)))
+                    return Envelope.Fail(400, ShopApi.NotOwned);
                 var name = (string)body["displayName"];
                 if (!string.IsNullOrEmpty(name))
                 {

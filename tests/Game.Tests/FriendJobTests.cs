@@ -8,7 +8,6 @@ public class FriendJobTests
 {
     const string Player01 = "7d9a1c2e-0b1f-4c52-9a51-2f7e1c0a0001";
     const string Player02 = "7d9a1c2e-0b1f-4c52-9a51-2f7e1c0a0002";
-    const string Player03 = "7d9a1c2e-0b1f-4c52-9a51-2f7e1c0a0003";
 
     static bool Shown(Play play, string path) => play.Show(path) == "active";
 
