@@ -59,12 +59,14 @@ public static partial class SceneTable
         var body = player.GetComponent<BoxCollider>();
         body.center = new Vector3(0, 0.9f, 0);
         body.size = new Vector3(0.6f, 1.8f, 0.6f);
+        PlayerCamera(player);
     }
 
     static void UIGlobalContent(UnityEngine.SceneManagement.Scene scene)
     {
         // The three players' buttons of the stranger card.
         Place<Button>(Live<ProfileStranger>(), "lstBtnStranger", 3);
+        StrangerContent();
 
         // The mini-map: each map's art, areas and camera bounds; its area list is the map panel's (the scene's one).
         var miniMap = Live<MiniMap>();
@@ -101,6 +103,7 @@ public static partial class SceneTable
         foreach (var npc in WorldNpcs) npcs.Add(NpcInfo(npc.Info));
         // The mini-map's button that walks to the ranking NPC.
         Set(Engine.Place(typeof(BtnMoveToNpcRanking), miniMap), "npcRanking", NpcInfo("soRankTyping"));
+        QuestHudContent();
     }
 
     static AreaInMapInfo Area(string name, Vector3 position)
@@ -109,16 +112,5 @@ public static partial class SceneTable
         area.nameArea = name;
         area.posInMap = position;
         return area;
-    }
-
-    // The NPC dialogs' scene: the ticket room form's reward and required items hold a blank sprite for each ticket
-    // index (from 101).
-    static void RoomUIContent(UnityEngine.SceneManagement.Scene scene)
-    {
-        foreach (RoomCreateTicket form in Object.FindObjectsOfType(typeof(RoomCreateTicket), true))
-        {
-            Assets<Sprite>(((GameObject)Field(form, "rewardItemPrefab")).GetComponent<RewardItemUI>(), "ticketImages", 8);
-            Assets<Sprite>(((GameObject)Field(form, "requireItemPrefab")).GetComponent<RequireItem>(), "ticketImages", 8);
-        }
     }
 }

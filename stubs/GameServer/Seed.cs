@@ -6,6 +6,8 @@ namespace GameServer
     public sealed class SeedData
     {
         public string GameVersion;
+        /// <summary>The AES key of the typing content, the one the client's AesCrypto resource holds.</summary>
+        public AesKey Aes;
         public List<string> Tips = new();
         public List<LevelStep> LevelMapping = new();
         public List<MapSeed> Maps = new();
@@ -13,10 +15,21 @@ namespace GameServer
         public List<ShopItem> ShopItems = new();
         public List<NoticeCategory> Notices = new();
         public List<Account> Accounts = new();
+        public TypingSeed Typing = new();
         public List<BookCategorySeed> BookCategories = new();
         public List<BookSeed> Books = new();
         public List<AchievementSeed> Achievements = new();
-        public List<GiftSeed> Gifts = new();
+        /// <summary>The words that a Typing battle asks.</summary>
+        public List<string> TypingWords = new();
+        /// <summary>The daily login gift and each level's level-up reward (GOLD or EXP).</summary>
+        public List<GiftSeed> LoginGift = new();
+        public List<LevelReward> LevelUpRewards = new();
+        public List<FriendGiftSeed> Gifts = new();
+        public List<DailyQuestSeed> DailyQuests = new();
+        public List<RewardSeed> WheelItems = new();
+        public List<RewardSeed> WheelAccumulations = new();
+        public List<RewardSeed> CheckInDays = new();
+        public List<RewardSeed> CheckInAccumulations = new();
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
@@ -32,6 +45,10 @@ namespace GameServer
     }
 
     public sealed class LevelStep { public string Id; public int Level; public int Exp; }
+
+    public sealed class GiftSeed { public string RewardType, ItemId; public long Amount; }
+
+    public sealed class LevelReward { public int Level; public List<GiftSeed> Rewards = new(); }
 
     public sealed class Position { public float PlayerPositionX, PlayerPositionY, PlayerPositionZ; }
 
@@ -84,6 +101,24 @@ namespace GameServer
         public long Gold;
     }
 
+    /// <summary>A daily quest; a "visit" quest (type 1) names the NPC of the map to reach.</summary>
+    public sealed class DailyQuestSeed
+    {
+        public int Id, Type, Value, Exp, Gold;
+        public string Name, Description, MapId, NpcId;
+    }
+
+    /// <summary>A reward of the wheel, of a check-in day, or of a milestone (NumberToArchive spins, TargetValue days).</summary>
+    public sealed class RewardSeed
+    {
+        public int Id, Rate, NumberToArchive, TargetValue;
+        public string RewardType, ItemId;
+        public long Amount;
+    }
+
+    /// <summary>An account's progress on a daily quest of that type, today.</summary>
+    public sealed class QuestProgress { public int Type, Actual; public bool Received; }
+
     public sealed class OwnedItem { public string ItemId; public int Amount; }
 
     /// <summary>A player account; the state keeps these, seeded from the data file and added by register/quick login.</summary>
@@ -115,11 +150,48 @@ namespace GameServer
         public List<ActionReport> ActionReports = new();
         /// <summary>The ids of the players who like this one.</summary>
         public List<string> LikedBy = new();
+        /// <summary>The day (yyyy-MM-dd) of the last daily login gift.</summary>
+        public string LoginGiftDay;
         /// <summary>Friends' ids; requests received (sender id to message); gifts waiting; the day a gift went to each friend.</summary>
         public List<string> Friends = new();
         public Dictionary<string, string> FriendRequests = new();
         public List<ReceivedGift> GiftsReceived = new();
         public Dictionary<string, string> GiftsSent = new();
+        /// <summary>The daily quests' progress and the day it is of (null: seeded, taken as today's).</summary>
+        public string QuestDay;
+        public List<QuestProgress> Quests = new();
+        /// <summary>Days checked in, the date of the last check-in, the check-in milestones received.</summary>
+        public int CheckInDays;
+        public string LastCheckIn;
+        public List<int> CheckInPrizes = new();
+        /// <summary>Wheel tickets, spins in all, spins of the milestone rounds completed, this round's milestones received.</summary>
+        public int WheelTickets, WheelSpins, WheelArchived;
+        public List<int> WheelPrizes = new();
+        /// <summary>The practice level to play next (the levels passed), and the official certificate exams taken.</summary>
+        public int TypingLevel, CertificateAttempts;
+    }
+
+    public sealed class AesKey { public string Key, Iv; }
+
+    /// <summary>A practice level served by the API (the levels from the client's MAX_LEVEL_TYPING_OFFLINE up).</summary>
+    public sealed class TypingArea
+    {
+        public int Level, Time, NumberOfQuestion, NumberOfCorrectWordsToPass;
+        public List<string> Words = new();
+    }
+
+    public sealed class Reward { public int Gold, Exp; }
+
+    /// <summary>The typing area: practice levels and rewards, the certificate's window, attempts, questions and rewards by rank.</summary>
+    public sealed class TypingSeed
+    {
+        public Reward PerWord = new(), LevelPassed = new();
+        public List<TypingArea> Areas = new();
+        public string ContestStart, ContestEnd;
+        public int ContestAttempts, TimeSetting, QuestionsPerBatch;
+        public List<string> Questions = new();
+        /// <summary>Official exam rewards by rank, 0 the best.</summary>
+        public List<Reward> RankRewards = new();
     }
 
     /// <summary>An achievement: a limit, a gold and an exp reward for each of its milestone levels.</summary>
@@ -137,7 +209,7 @@ namespace GameServer
     }
 
     /// <summary>A gift that friends can send: GiftType is GOLD or EXP.</summary>
-    public sealed class GiftSeed
+    public sealed class FriendGiftSeed
     {
         public string Id, GiftType;
         public int Amount, Index, RequireLevel, Closeness;

@@ -1,0 +1,235 @@
+// The online rooms' jobs (J16, J17, J19-J22): Math Battle and Typing battle, from the NPC's room list to a match's end.
+// The other player (Lan, player02) plays through the wire format.
+using System.Linq;
+using GameServer;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class RoomJobTests
+{
+    // A value the Host's `show` prints, or null while its screen is not there yet.
+    static string Show(Play play, string path)
+    {
+        try { return play.Show(path); }
+        catch (System.InvalidOperationException) { return null; }
+    }
+
+    static bool Shown(Play play, string path) => Show(play, path) == "active";
+
+    // Runs frames until the condition holds, and one frame more (a screen's buttons are wired in its Start).
+    static void Until(Play play, System.Func<bool> done, double seconds = 15)
+    {
+        Assert.True(play.Until(done, seconds));
+        play.Do("wait 0.1");
+    }
+
+    // Minh walks to the NPC of that dialog (J14) and says yes.
+    static void OpenNpc(Play play, DialogType type)
+    {
+        Assert.True(play.OpenNpcDialog(type));
+        play.Do("wait 0.1");
+    }
+
+    // Minh in the world and Lan on the same map. The tests end Minh's run before Lan's, so that no news of Lan's quitting
+    // reaches a game that is being torn down.
+    static OtherPlayer Lan(Play play)
+    {
+        Assert.True(play.EnterWorld("player01"));
+        return new OtherPlayer(play.Server, "player02").Enter("map-1");
+    }
+
+    static string CreateRoom(OtherPlayer owner, string name, int gameType = 2, string password = "")
+    {
+        var room = owner.Api("POST", "/rooms", new { roomName = name, password, gameType, maxPlayer = 4, roomSize = 4, configJson = "{}" });
+        var id = (string)room["data"]["roomId"];
+        owner.Send(RequestType.R_GAME_JOIN_ROOM, new { RoomId = id, Password = password, IsViewer = false });
+        Assert.NotNull(owner.WaitFor("N_GAME_ROOM_USERS"));
+        return id;
+    }
+
+    // Minh opens the math NPC's room list and joins the first room (Lan's).
+    static void JoinFromList(Play play, OtherPlayer lan)
+    {
+        OpenNpc(play, DialogType.MATH);
+        play.Do("click RoomDialog.btnYes");
+        Until(play, () => Show(play, "RoomItem.ownerName") == "Lan");
+        play.Do("click RoomItem.joinButton");
+        Until(play, () => MathBattleGame.Instance != null && Shown(play, "MathBattleStatus.btnReady"));
+        Assert.NotNull(lan.WaitFor("N_GAME_JOIN_ROOM"));
+    }
+
+    static bool InWorld(Play play) => play.Until(() => SceneManager.GetSceneByName("MainGame").isLoaded && MathBattleGame.Instance == null
+        && SceneManager.GetSceneByName("UIGlobal").isLoaded);
+
+    static string Sum(string question) => question.Split('+').Select(n => int.Parse(n.Trim())).Sum().ToString();
+
+    [Fact]
+    public void J16_the_room_list_shows_the_rooms_of_the_npcs_game_with_their_owner()
+    {
+        var play = new Play();
+        using var lan = Lan(play);
+        using var hoa = new OtherPlayer(play.Server, "newbie01").Enter("map-1");
+        using var _ = play;
+        CreateRoom(lan, "Phong toan cua Lan");
+        CreateRoom(hoa, "Phong go phim", gameType: 1);
+        OpenNpc(play, DialogType.MATH);
+        play.Do("click RoomDialog.btnYes");
+        Until(play, () => Show(play, "RoomItem.ownerName") == "Lan");
+        Assert.Equal("Phong toan cua Lan", play.Show("RoomItem.roomName"));
+        Assert.Equal("1/4", play.Show("RoomItem.playerNumber"));
+        Assert.Single(Object.FindObjectsOfType(typeof(RoomItem), false));
+
+        // Hoa leaves the typing room and opens a math room; the refresh shows it too.
+        hoa.Send(RequestType.R_GAME_LEAVE_ROOM, null);
+        CreateRoom(hoa, "Phong toan cua Hoa");
+        play.Do("click RoomList.btnRefresh");
+        Until(play, () => Object.FindObjectsOfType(typeof(RoomItem), false).Length == 2);
+
+        play.Do("click RoomList.btnExit");
+        Assert.False(Shown(play, "RoomList"));
+        Assert.True(Shown(play, "RoomDialog.btnYes"));
+    }
+
+    [Fact]
+    public void J17_a_room_made_with_the_form_has_its_owner_in_it_and_the_others_can_join_it()
+    {
+        var play = new Play();
+        using var lan = Lan(play);
+        using var _ = play;
+        OpenNpc(play, DialogType.MATH);
+        play.Do("click RoomDialog.btnYes");
+        Until(play, () => Shown(play, "RoomList"));
+        play.Do("click RoomList.btnCreateRoom");
+        Until(play, () => Shown(play, "RoomCreateNormal"));
+        // The form's own checks: a name of two letters (once its tags are stripped), a password of one.
+        play.Do("type RoomCreateNormal.ipfName <b>ab</b>");
+        Assert.False(play.Get<Button>("RoomCreateNormal.btnCreate").interactable);
+        play.Do("type RoomCreateNormal.ipfName Phong cua Minh", "click RoomCreateNormal.tgPassword", "type RoomCreateNormal.ipfPass a!");
+        Assert.Equal("a", play.Show("RoomCreateNormal.ipfPass"));
+        Assert.False(play.Get<Button>("RoomCreateNormal.btnCreate").interactable);
+        play.Do("type RoomCreateNormal.ipfPass abc1", "click RoomCreateNormal.tgViewer", "click RoomCreateNormal.btnCreate");
+
+        // Minh is in his room, as its owner who only watches.
+        Until(play, () => MathBattleGame.Instance != null && Shown(play, "MathBattleGame.viewerHolder"));
+        Assert.Equal("Phong cua Minh", play.Show("MathBattleStatus.txtRoomName"));
+        var rooms = (JArray)lan.Master("GET", "/api/v1/ext/rooms?gameType=2&limit=100&offset=0");
+        var room = (JObject)rooms.Single();
+        Assert.True((bool)room["hasPassword"]);
+        Assert.Equal(play.Server.State.FindByUserName("player01").Id, (string)room["roomInfo"]["roomOwnerId"]);
+        lan.Send(RequestType.R_GAME_JOIN_ROOM, new { RoomId = (string)room["roomInfo"]["roomId"], Password = "abc1", IsViewer = false });
+        Assert.NotNull(lan.WaitFor("N_GAME_ROOM_USERS"));
+        Until(play, () => play.Get<System.Collections.Generic.List<MathBattlePlayer>>("MathBattleGame._players").Count == 1);
+
+        // The viewer's exit: back in the world, and Lan owns the room.
+        play.Do("click ViewerControlUI.exitButton");
+        Assert.True(InWorld(play));
+        Assert.Equal(lan.UserId, (string)lan.WaitFor("N_GAME_LEAVE_ROOM")["NewOwnerId"]);
+    }
+
+    [Fact]
+    public void J19_a_room_with_a_password_lets_in_only_the_right_one()
+    {
+        var play = new Play();
+        using var lan = Lan(play);
+        using var _ = play;
+        CreateRoom(lan, "Phong cua Lan", password: "abc");
+        OpenNpc(play, DialogType.MATH);
+        play.Do("click RoomDialog.btnYes");
+        Until(play, () => Show(play, "RoomItem.ownerName") == "Lan");
+        play.Do("click RoomItem.joinButton");
+        Until(play, () => Shown(play, "RoomJoinWithPass"));
+        play.Do("type RoomJoinWithPass.ipfPass xyz", "click RoomJoinWithPass.btnJoin");
+        Until(play, () => Show(play, "Notice.txtContent") == "Sai mật khẩu phòng");
+        Assert.True(MathBattleGame.Instance == null);
+
+        play.Do("click Notice.btnCancel", "type RoomJoinWithPass.ipfPass abc", "click RoomJoinWithPass.btnJoin");
+        Until(play, () => MathBattleGame.Instance != null
+            && play.Get<System.Collections.Generic.List<MathBattlePlayer>>("MathBattleGame._players").Count == 2);
+        Assert.Equal(play.Server.State.FindByUserName("player01").Id, (string)lan.WaitFor("N_GAME_JOIN_ROOM")["UserId"]);
+    }
+
+    [Fact]
+    public void J20_in_the_room_the_owner_starts_only_with_two_ready_and_leaving_hands_the_room_on()
+    {
+        var play = new Play();
+        using var lan = Lan(play);
+        using var _ = play;
+        var roomId = CreateRoom(lan, "Phong cua Lan");
+        JoinFromList(play, lan);
+        play.Do("click MathBattleStatus.btnReady");
+        Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
+        Until(play, () => Shown(play, "MathBattleStatus.btnNotReady"));
+        play.Do("click MathBattleRanking.btnShow");
+        Assert.False(Shown(play, "MathBattleRanking.btnShow"));
+        play.Do("click MathBattleRanking.btnHide");
+        Assert.True(Shown(play, "MathBattleRanking.btnShow"));
+
+        // Lan leaves: Minh owns the room, but alone he can't start.
+        lan.Send(RequestType.R_GAME_LEAVE_ROOM, null);
+        Until(play, () => Shown(play, "MathBattleStatus.btnStart"));
+        Assert.False(play.Get<Button>("MathBattleStatus.btnStart").interactable);
+        lan.Send(RequestType.R_GAME_JOIN_ROOM, new { RoomId = roomId, Password = "", IsViewer = false });
+        Until(play, () => play.Get<System.Collections.Generic.List<MathBattlePlayer>>("MathBattleGame._players").Count == 2);
+        Assert.False(play.Get<Button>("MathBattleStatus.btnStart").interactable);
+        lan.Send(RequestType.R_GAME_READY_TO_PLAY, null);
+        Until(play, () => play.Get<Button>("MathBattleStatus.btnStart").interactable);
+
+        // Minh leaves for the world: Lan owns the room again.
+        play.Do("click MathBattleGame.btnBack");
+        Until(play, () => Show(play, "Notice.txtContent") == "Bạn chắc chắn muốn thoát phòng chứ?");
+        play.Do("click Notice.btnConfirm");
+        Assert.True(InWorld(play));
+        Assert.NotNull(lan.WaitFor("N_GAME_LEAVE_ROOM", d => (string)d["NewOwnerId"] == lan.UserId));
+    }
+
+    [Fact]
+    public void J20_a_kicked_player_is_told_and_goes_back_to_the_world()
+    {
+        var play = new Play();
+        using var lan = Lan(play);
+        using var _ = play;
+        CreateRoom(lan, "Phong cua Lan");
+        JoinFromList(play, lan);
+        RoomApi.Kick(play.Server.State, play.Server.State.FindByUserName("player01"));
+        Until(play, () => Show(play, "Notice.txtContent") == "Bạn được mời ra khỏi phòng chơi.");
+        play.Do("click Notice.btnCancel");
+        Assert.True(InWorld(play));
+        Assert.NotNull(lan.WaitFor("N_GAME_LEAVE_ROOM"));
+    }
+
+    [Fact]
+    public void J21_a_math_battle_match_marks_the_answers_and_grants_the_rewards()
+    {
+        var play = new Play();
+        using var lan = Lan(play);
+        using var _ = play;
+        CreateRoom(lan, "Phong cua Lan");
+        JoinFromList(play, lan);
+        play.Do("click MathBattleStatus.btnReady");
+        Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
+        lan.Send(RequestType.R_GAME_START, null);
+        lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
+        var minh = play.Server.State.FindByUserName("player01");
+        long gold = minh.Gold;
+        for (int i = 0; i < 3; i++)
+        {
+            var index = i;
+            var question = lan.WaitFor("N_GAME_QUESTION", d => (int)d["Index"] == index);
+            Until(play, () => play.Get<Button>("MathBattleGame.btnShoot").interactable);
+            // The first answer is wrong: it scores nothing.
+            play.Do($"type MathBattleGame.ipfContent {(i == 0 ? "0" : Sum((string)question["Question"]))}", "click MathBattleGame.btnShoot");
+            lan.SendGame(RequestType.R_ANSWER_QUESTION, new { QuestionId = (string)question["Id"], Answer = "0" });
+        }
+        Until(play, () => Shown(play, "MathBattleResult"), 20);
+        Assert.Equal("20", play.Show("MathBattleResult.txtNumberCorrect"));
+        Assert.Equal("1", play.Show("MathBattleResult.txtRank"));
+        Assert.Equal("+" + (minh.Gold - gold), play.Show("MathBattleResult.txtGoldBonus"));
+        Assert.True(minh.Gold > gold);
+
+        play.Do("click MathBattleResult.btnContinue");
+        Assert.True(InWorld(play));
+    }
+}
