@@ -11,10 +11,12 @@ namespace GameServer
         public const string AlreadyRequested = "request_already_sent";
         public const string NoRequest = "request_not_found";
         public const string NotFriends = "not_friends";
-        public const string GiftNotFound = "gift_not_found";
-        public const string GiftTooHigh = "gift_level_too_low";
-        public const string GiftSentToday = "gift_already_sent";
-        public const string NoGift = "no_gift_to_receive";
+        // The gift calls show the message itself, the others take it as a localisation key.
+        public const string GiftNotFriends = "Chỉ tặng quà được cho bạn bè";
+        public const string GiftNotFound = "Không tìm thấy quà";
+        public const string GiftTooHigh = "Bạn chưa đủ cấp để tặng quà này";
+        public const string GiftSentToday = "Hôm nay bạn đã tặng quà cho bạn này rồi";
+        public const string NoGift = "Không có quà để nhận";
 
         static string Today => DateTime.UtcNow.ToString("yyyy-MM-dd");
 
@@ -34,6 +36,7 @@ namespace GameServer
                 var filter = req.Q("filter") ?? "";
                 return Envelope.Ok(s.Accounts
                     .Where(a => a != me && filter != "" && (Has(a.UserName, filter) || Has(a.DisplayName, filter)))
+                    .OrderBy(a => !string.Equals(a.DisplayName, filter, StringComparison.OrdinalIgnoreCase)) // the card takes the first
                     .Take(10).Select(f => Row(s, me, f)));
             }));
 
@@ -99,7 +102,7 @@ namespace GameServer
             {
                 var body = req.BodyAs<JObject>() ?? new JObject();
                 var other = s.FindById((string)body["friendId"]);
-                if (other == null || !me.Friends.Contains(other.Id)) return Envelope.Fail(400, NotFriends);
+                if (other == null || !me.Friends.Contains(other.Id)) return Envelope.Fail(400, GiftNotFriends);
                 var gift = s.Data.Gifts.FirstOrDefault(g => g.Id == (string)body["giftId"]);
                 if (gift == null) return Envelope.Fail(400, GiftNotFound);
                 if (me.Level < gift.RequireLevel) return Envelope.Fail(400, GiftTooHigh);
