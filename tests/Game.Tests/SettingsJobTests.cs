@@ -79,7 +79,7 @@ public class SettingsJobTests
     [Fact]
     public void J62_the_first_entry_of_the_day_brings_the_login_gift_whose_exp_levels_up_once()
     {
-        using var play = new Play();
+        using var play = new Play(setup: server => server.State.FindByUserName("player02").LoginGiftDay = null);
         // Not disposed before the game: its leaving would reach the game as the test ends; the servers' end closes it.
         var other = new OtherPlayer(play.Server, "player01").Enter("map-1");
         Assert.True(play.EnterWorld("player02"));
