@@ -108,5 +108,42 @@ public sealed class OtherPlayer : IDisposable
         _stream?.Dispose();
         _tcp?.Dispose();
         _http.Dispose();
+        _udp?.Dispose();
+    }
+
+    UdpClient _udp;
+    /// <summary>The SyncInputs that the UDP relay handed to this player (after its first SendSync).</summary>
+    public readonly ConcurrentQueue<SyncInput> SyncReceived = new ConcurrentQueue<SyncInput>();
+
+    /// <summary>Sends a SyncInput at that position to the UDP relay, as SyncSocket frames it: [length][type 5][protobuf][0x2525].</summary>
+    public void SendSync(float x, float y, float z)
+    {
+        if (_udp == null)
+        {
+            _udp = new UdpClient("127.0.0.1", _server.UdpPort);
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var from = new System.Net.IPEndPoint(System.Net.IPAddress.Any, 0);
+                        var d = _udp.Receive(ref from);
+                        using var payload = new System.IO.MemoryStream(d, 5, BitConverter.ToInt32(d, 0));
+                        SyncReceived.Enqueue(ProtoBuf.Serializer.Deserialize<SyncInput>(payload));
+                    }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+        }
+        using var frame = new System.IO.MemoryStream();
+        using var body = new System.IO.MemoryStream();
+        ProtoBuf.Serializer.Serialize(body, new SyncInput { PlayerName = UserId, PositionX = x, PositionY = y, PositionZ = z });
+        var writer = new System.IO.BinaryWriter(frame);
+        writer.Write((int)body.Length);
+        writer.Write((byte)5);
+        writer.Write(body.ToArray());
+        writer.Write((short)0x2525);
+        _udp.Send(frame.ToArray(), (int)frame.Length);
     }
 }

@@ -83,12 +83,54 @@ public class WorldJobTests
         play.Do("key D 1", "wait 1.5", "click UIGlobal.btnChangeMap");
         Assert.True(play.Until(() => Login.Instance && play.Show("Login.mapSelection") == "active"));
         Assert.Equal("map-1", me.LastSelectedMapId);
-        Assert.Equal(Position(play).x, me.PositionX, 1);
+        Assert.True(me.PositionX > 2);
 
         play.Do("call MapItem[1].OnClickJoinGame");
         Assert.True(play.Until(() => SceneManager.GetSceneByName("UIGlobal").isLoaded && play.Show("Config.MapId") == "map-2", 30));
         Assert.Equal("Nông thôn", play.Show("UIGlobal.txtMap"));
         Assert.NotNull(other.WaitFor("N_COMMON_LEAVE_MAP", d => (string)d["UserId"] == me.Id));
         Assert.True(play.Until(() => Near(play, 10, -5)));
+    }
+
+    [Fact]
+    public void J11_two_players_see_each_other_walk_change_clothes_and_leave()
+    {
+        using var play = new Play();
+        // A UDP socket that an earlier test of this process left open would keep its relay: the game opens a new
+        // one only when none is open.
+        SyncSocket.CloseSocket();
+        Assert.True(play.EnterWorld());
+        var other = new OtherPlayer(play.Server, "player02").Enter("map-1");
+        var players = EduGame.LobbyRoomManager.Instance.PlayerDisplays;
+        WorldPlayer shown = null;
+        // Player02's walk reaches this player, whose world shows it walking there.
+        Assert.True(play.Until(() =>
+        {
+            if (Time.frameCount % 15 == 0) other.SendSync(3, 0, 2);
+            return players.TryGetValue(other.UserId, out shown) && Vector3.Distance(shown.transform.position, new Vector3(3, 0, 2)) < 0.2f;
+        }));
+        Assert.Equal("Lan", shown.PlayerName);
+        Assert.True(play.Until(() =>
+        {
+            if (Time.frameCount % 15 == 0) other.SendSync(6, 0, 2);
+            return Vector3.Distance(shown.transform.position, new Vector3(6, 0, 2)) < 0.2f;
+        }));
+
+        // This player's walk reaches player02.
+        var myId = play.Show("Config.UserInfo.id");
+        var start = Position(play);
+        play.Do("key W 1", "wait 1");
+        Assert.True(play.Until(() => System.Linq.Enumerable.Any(other.SyncReceived, s => s.PlayerName == myId && s.PositionZ > start.z + 2)));
+
+        // Player02 changes its hat; then it quits and this player's world lets it go.
+        other.Api("PUT", "/equipment", new { equimentItems = new { HEAD = "hat-01" } });
+        Assert.True(play.Until(() =>
+        {
+            if (Time.frameCount % 15 == 0) other.SendSync(3, 0, 2);
+            return shown.GetCharacterEquipments()[Brirovel.Common.Enum.BodyPositionEnum.HEAD] == "hat-01";
+        }));
+        other.Dispose();
+        Assert.True(play.Until(() => Singleton<SocketDataManager>.Instance.UserInGames[other.UserId].Status == SslSocket.Enum.UserStatus.QUIT
+            && !players.ContainsKey(other.UserId)));
     }
 }

@@ -88,7 +88,8 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive = false)
         {
             var found = FindInChildren(type, includeInactive);
-            if (found == null && CanAdd(type)) found = Engine.AddToPlaceholder(this, type);
+            // The content is there but hidden: Unity finds nothing, and nothing stands in for it.
+            if (found == null && CanAdd(type) && FindInChildren(type, true) == null) found = Engine.AddToPlaceholder(this, type);
             return found;
         }
         Component FindInChildren(Type type, bool includeInactive)
