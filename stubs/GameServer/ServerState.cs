@@ -43,12 +43,32 @@ namespace GameServer
             if (a != null && Online.TryGetValue(a.Id, out var session)) session.Send(type, data);
         }
 
-        /// <summary>Adds a reward's gold and exp to the account.</summary>
+        /// <summary>
+        /// Adds a reward's gold and exp to the account. The exp counts within the level: each level of the level mapping
+        /// that it crosses raises the level (its map is told, N_COMMON_LEVEL_UP) and gives the player that level's
+        /// reward (N_LEVELUP_REWARD). The mapping's last level is the highest.
+        /// </summary>
         public void Grant(Account a, int gold, int exp)
         {
             a.Gold += gold;
             a.Exp += exp;
+            while (a.Level < Data.LevelMapping.Count && a.Exp >= ExpToNextLevel(a))
+            {
+                a.Exp -= ExpToNextLevel(a);
+                a.Level++;
+                var rewards = Data.LevelUpRewards.FirstOrDefault(l => l.Level == a.Level)?.Rewards ?? new List<GiftSeed>();
+                foreach (var r in rewards)
+                    if (r.RewardType == "GOLD") a.Gold += r.Amount;
+                    else if (r.RewardType == "EXP") a.Exp += (int)r.Amount;
+                var up = new { UserId = a.Id, NewLevel = a.Level };
+                if (Online.TryGetValue(a.Id, out var me)) foreach (var player in InMap(me.MapId)) player.Send(NotifyType.N_COMMON_LEVEL_UP, up);
+                Notify(a, NotifyType.N_LEVELUP_REWARD, new { Level = a.Level, ListItemRewardLevelUp = rewards.Select(RewardView), TotalExp = a.Exp });
+            }
         }
+
+        /// <summary>A reward as the socket's RewardItemDTO; the reward popups read gold as type UNKNOWN (ItemReward, AddGoldAndExp).</summary>
+        public static object RewardView(GiftSeed r) =>
+            new { RewardType = r.RewardType == "GOLD" ? "UNKNOWN" : r.RewardType, r.ItemId, r.Amount };
 
         public List<SocketSession> InMap(string mapId) => Online.Values.Where(s => s.MapId == mapId).ToList();
 
@@ -69,7 +89,7 @@ namespace GameServer
                 categoryType = item.CategoryType, itemType = item.ItemType, itemTier = item.ItemTier,
                 received = owner != null && owner.Inventory.Any(i => i.ItemId == item.ItemId),
                 isHot = item.IsHot, isNew = item.IsNew, receivedDate = (string)null, level = item.Level, amount,
-                itemSources = item.ItemSources, customAttribute = new JObject(), clothesSetName = item.ClothesSetName,
+                itemSources = item.ItemSources, customAttribute = item.CustomAttribute, clothesSetName = item.ClothesSetName,
             });
             return o;
         }
@@ -98,7 +118,7 @@ namespace GameServer
             return o;
         }
 
-        public JObject UserInfo(Account a, bool withEquipment) => new JObject
+        public JObject UserInfo(Account a, bool withEquipment, Account viewer = null) => new JObject
         {
             ["id"] = a.Id, ["userName"] = a.UserName, ["email"] = a.Email, ["totalStar"] = a.Gold,
             ["totalExp"] = a.Exp, ["level"] = a.Level, ["firstName"] = a.FirstName, ["lastName"] = a.LastName,
@@ -107,7 +127,7 @@ namespace GameServer
             ["expToNextLevel"] = ExpToNextLevel(a),
             ["playerPositionX"] = a.PositionX, ["playerPositionY"] = a.PositionY, ["playerPositionZ"] = a.PositionZ,
             ["equipment"] = withEquipment ? FittingUsers(a) : null,
-            ["isLiked"] = false, ["totalLike"] = a.TotalLike, ["indexAvatarFrame"] = a.IndexAvatarFrame,
+            ["isLiked"] = viewer != null && a.LikedBy.Contains(viewer.Id), ["totalLike"] = a.TotalLike, ["indexAvatarFrame"] = a.IndexAvatarFrame,
             ["lastSelectedMapId"] = a.LastSelectedMapId,
         };
 
