@@ -49,8 +49,9 @@ namespace GameServer
 
         /// <summary>The last host started, for the Host's commands (`call GameServerHost.Running.DropMainSocket player01`).</summary>
         public static GameServerHost Running { get; private set; }
-        /// <summary>While set, the client's internet check fails, as when the network is down.</summary>
-        public bool Offline { get; set; }
+        /// <summary>While set (SetOffline), the client's internet check fails, as when the network is down.</summary>
+        public bool Offline { get; private set; }
+        public void SetOffline(bool offline) => Offline = offline;
 
         /// <summary>Closes the player's main socket from the servers' side, as a dropped connection does; forget also drops
         /// its connect keys, so that its reconnect fails.</summary>

@@ -6,6 +6,7 @@ using Xunit;
 
 public class SettingsJobTests
 {
+
     static bool Shown(Play play, string path)
     {
         try { return play.Show(path) == "active"; }
@@ -14,7 +15,13 @@ public class SettingsJobTests
 
     static bool InWorld() => SceneManager.GetSceneByName("UIGlobal").isLoaded;
 
-    static bool AtLogin() => SceneManager.GetSceneByName("Login").isLoaded && !InWorld();
+    // Back at Login; the sockets close half a second after the return (CloseAllSockets), before a player logs in again.
+    static bool BackAtLogin(Play play)
+    {
+        var back = play.Until(() => SceneManager.GetSceneByName("Login").isLoaded && !InWorld());
+        play.Do("wait 1");
+        return back;
+    }
 
     static bool Online(Play play, string userName)
     {
@@ -22,13 +29,15 @@ public class SettingsJobTests
         lock (state.Gate) return state.Online.ContainsKey(state.FindByUserName(userName).Id);
     }
 
-    // Logs out from the world; a player takes a second at least before logging in again.
+    // Ends a run in the world as the Host's end of input does (OnApplicationQuit closes the sockets half a second
+    // later), so that its main socket does not reconnect into the next test's servers.
+    static void Quit(Play play) => play.Do("call UnityMainThread.OnApplicationQuit", "wait 1");
+
     static void LogOut(Play play)
     {
         OpenSettings(play);
         play.Do("click Setting.btnLogout");
-        Assert.True(play.Until(AtLogin));
-        play.Do("wait 1");
+        Assert.True(BackAtLogin(play));
     }
 
     static void OpenSettings(Play play)
@@ -56,8 +65,9 @@ public class SettingsJobTests
             play.Do("call Setting.OnVolumeChange 0.25");
             Assert.False(Shown(play, "Setting.imgBgOff"));
 
-            play.Do("click Setting.btnQuitApp");
-            Assert.True(play.Until(() => !Online(play, "player01")));
+            // The sockets close half a second after the quit (CloseAllSockets); the process would end after it.
+            play.Do("click Setting.btnQuitApp", "wait 1");
+            Assert.False(Online(play, "player01"));
         }
         using (new Play(dataDir)) Assert.Equal(0.25f, Singleton<Config>.Instance.BgVolume);
     }
@@ -74,6 +84,7 @@ public class SettingsJobTests
 
         Assert.True(play.EnterWorld("player02"));
         Assert.Equal("Lan", play.Show("Config.UserInfo.displayName"));
+        Quit(play);
     }
 
     [Fact]
@@ -101,5 +112,54 @@ public class SettingsJobTests
         play.Do("wait 2");
         Assert.False(Shown(play, "UIPopupReward"));
         lock (play.Server.State.Gate) Assert.Equal(700, play.Server.State.FindByUserName("player02").Gold);
+        Quit(play);
+    }
+
+    [Fact]
+    public void J63_the_lost_internet_notice_retries_and_the_world_goes_on_once_it_is_back()
+    {
+        using var play = new Play();
+        Assert.True(play.EnterWorld());
+        play.Server.SetOffline(true);
+        Assert.True(play.Until(() => Shown(play, "Notice.panel")));
+        Assert.Equal("Kết nối mạng không ổn định", play.Show("Notice.txtContent"));
+
+        play.Server.SetOffline(false);
+        play.Do("click Notice.btnConfirm", "wait 5");
+        Assert.False(Shown(play, "Notice.panel"));
+        Assert.True(InWorld());
+        Quit(play);
+    }
+
+    [Fact]
+    public void J63_a_dropped_main_socket_reconnects_and_a_session_the_servers_forgot_goes_back_to_login()
+    {
+        using var play = new Play();
+        Assert.True(play.EnterWorld());
+        play.Server.DropMainSocket("player01");
+        Assert.True(play.Until(() => !Online(play, "player01")));
+        Assert.True(play.Until(() => Online(play, "player01")));
+        Assert.True(InWorld());
+
+        play.Server.DropMainSocket("player01", forget: true);
+        Assert.True(play.Until(() => Shown(play, "Notice.panel")));
+        Assert.False(Online(play, "player01"));
+        play.Do("click Notice.btnCancel");
+        Assert.True(BackAtLogin(play));
+    }
+
+    [Fact]
+    public void J63_the_same_account_logging_in_elsewhere_sends_this_one_back_to_login()
+    {
+        using var play = new Play();
+        Assert.True(play.EnterWorld());
+        new OtherPlayer(play.Server, "player01").Enter("map-1");
+        Assert.True(play.Until(() => Shown(play, "Notice.panel")));
+        Assert.Equal("Tài khoản bị đăng nhập ở nơi khác", play.Show("Notice.txtContent"));
+        play.Do("wait 2");
+        Assert.True(Online(play, "player01")); // the other one, not reconnecting this one
+        play.Do("click Notice.btnCancel");
+        Assert.True(BackAtLogin(play));
+        Assert.False(PlayerPrefs.HasKey("UserData"));
     }
 }
