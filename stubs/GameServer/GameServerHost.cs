@@ -38,13 +38,18 @@ namespace GameServer
             _game = new TlsSocketServer(certificate, State);
             _udp = new UdpRelay(State);
             LoginApi.Register(ApiRoutes, State, this);
+            TypingApi.Register(ApiRoutes, _main, State);
             MasterApi.Register(MasterRoutes, State, this);
             LibraryApi.Register(ApiRoutes, State, this);
             ShopApi.Register(ApiRoutes, State);
             ProfileApi.Register(ApiRoutes, State);
+            FriendApi.Register(ApiRoutes, State);
+            QuestApi.Register(ApiRoutes, State);
             GameServer.MainSocket.Register(_main, State, _udp);
             SettingsApi.Register(ApiRoutes, _main, State, this);
             WorldApi.Register(ApiRoutes, State);
+            RoomApi.Register(MasterRoutes, ApiRoutes, _main, _game, State);
+            WorldApi.RegisterMaster(MasterRoutes, State, this);
         }
 
         /// <summary>The last host started, for the Host's commands (`call GameServerHost.Running.DropMainSocket player01`).</summary>
