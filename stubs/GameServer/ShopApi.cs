@@ -23,6 +23,7 @@ namespace GameServer
                 var price = item.Gold.Value * amount;
                 if (a.Gold < price) return Envelope.Fail(400, NotEnoughGold);
                 a.Gold -= price;
+                a.GoldUsed += price;
                 Add(a, item.ItemId, amount);
                 return Envelope.Ok(a.Gold);
             });
