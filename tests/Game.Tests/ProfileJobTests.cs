@@ -28,7 +28,7 @@ public class ProfileJobTests
         using var play = OpenMyProfile();
         Assert.Equal("player01", play.Show("ProfileInfo.txtUserName"));
         Assert.Equal("Mình thích gõ phím.", play.Show("ProfileInfo.ipfDes"));
-        Assert.Equal("1500", play.Show("UIProfile.txtGold"));
+        Assert.Equal(Config.Instance.Gold.ToString(), play.Show("UIProfile.txtGold"));
         play.Do("click ProfileInfo.btnCopyId");
         Assert.Equal(Player01, TextEditor.clipboard);
 
@@ -108,8 +108,9 @@ public class ProfileJobTests
         Assert.Equal("3/5", play.Show("ProfileAchievementItemInfo[1].txtProcess"));
         Assert.Throws<System.InvalidOperationException>(() => play.Do("click ProfileAchievementItemInfo[1].btnClaim"));
 
+        var gold = Account(play, "player01").Gold;
         play.Do("click ProfileAchievementItemInfo[0].btnClaim");
-        Assert.True(play.Until(() => Config.Instance.UserInfo.totalStar == 1600));
+        Assert.True(play.Until(() => Config.Instance.UserInfo.totalStar == gold + 100));
         Assert.True(play.Until(() => Shown(play, "ProfileAchievementItemInfo[0].objCompleted")));
         Assert.Throws<System.InvalidOperationException>(() => play.Do("click ProfileAchievementItemInfo[0].btnClaim"));
 
@@ -117,6 +118,6 @@ public class ProfileJobTests
         using var again = new OtherPlayer(play.Server, "player01");
         Assert.False((bool)again.Api("PUT", "/achievement", new { achievementId = "ach-2", index = 0 })["success"]);
         Assert.False((bool)again.Api("PUT", "/achievement", new { achievementId = "ach-2", index = 1 })["success"]);
-        Assert.Equal(1600, Account(play, "player01").Gold);
+        Assert.Equal(gold + 100, Account(play, "player01").Gold);
     }
 }
