@@ -18,7 +18,7 @@ public static partial class SceneTable
         Set(quest, "dailySprIcons", Blank<Sprite>(4));
         Set(quest, "achieSprIcons", Blank<Sprite>(8));
         Set(quest, "velocity", 3000f);
-        QuestPage<QuestItem>(quest, Field(quest, "scrollQuest"));
+        foreach (var row in QuestPage<QuestItem>(quest, Field(quest, "scrollQuest"))) QuestTargets(row);
         foreach (AchievementItem row in QuestPage<AchievementItem>(quest, Field(quest, "scrollAchivement")))
         {
             Set(row, "sprBg", Blank<Sprite>(5));
@@ -60,6 +60,15 @@ public static partial class SceneTable
     static void QuestHudContent()
     {
         Prefab<QuestMiniCellView>(Live<QuestMini>(), "cellViewPrefab");
+        QuestTargets((Component)Field(Live<QuestMini>(), "cellViewPrefab"));
+    }
+
+    // The NPCs that a quest row sends the player to: the world's mini-map entries, which NPCSpawn fills.
+    static void QuestTargets(Component row)
+    {
+        Set(row, "soNpcLibrary", NpcInfo("soLibrary"));
+        Set(row, "soNpcMathBattle", NpcInfo("soMathBattle"));
+        Set(row, "soNpcTypingOnline", NpcInfo("soTypingOnline"));
     }
 
     static void DailyBenefitContent(UnityEngine.SceneManagement.Scene scene)

@@ -35,10 +35,15 @@ public class QuestJobTests
     {
         var play = new Play();
         Assert.True(play.EnterWorld());
+        ShowQuests(play);
+        return play;
+    }
+
+    static void ShowQuests(Play play)
+    {
         play.Do("call UIGlobal.OnClickQuest");
         Assert.True(play.Until(() => Object.FindObjectsOfType(typeof(DailyQuest), false).Length > 0
             && play.Show("DailyQuest.txtDescribe") == "Danh sách nhiệm vụ (4)"));
-        return play;
     }
 
     [Fact]
@@ -71,6 +76,58 @@ public class QuestJobTests
         Assert.Equal("reward_already_received", (string)again.Api("POST", "/dailyquest/receive-reward?type=2")["message"]);
         Assert.Equal("quest_not_completed", (string)again.Api("POST", "/dailyquest/receive-reward?type=1")["message"]);
         Assert.Equal(gold + 100, me.Gold);
+    }
+
+    /// <summary>The HUD list's quest of that row, once it is shown.</summary>
+    static string MiniQuest(Play play, int row) =>
+        Object.FindObjectsOfType(typeof(QuestMiniCellView), false).Length > row ? play.Show($"QuestMiniCellView[{row}].txtContent") : null;
+
+    /// <summary>A new game in the world; NPC's time of the last visit posted is static, so a new game starts it over.</summary>
+    static Play InWorld()
+    {
+        typeof(NPC).GetField("lastTimeSendTrigger", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, 0f);
+        var play = new Play();
+        Assert.True(play.EnterWorld());
+        // An NPC posts a visit at most once in 10 s, counted from the start.
+        play.Until(() => Time.time > 10);
+        return play;
+    }
+
+    static int Visits(Play play) => Me(play).Quests.FirstOrDefault(q => q.Type == QuestApi.VisitNpc)?.Actual ?? 0;
+
+    [Fact]
+    public void J49_go_walks_to_the_quests_npc_and_the_gift_quest_of_the_hud_list_opens_the_friends()
+    {
+        using var play = InWorld();
+        Assert.True(play.Until(() => MiniQuest(play, 2) == "<color=orange>[Chính] </color>Tặng quà cho một người bạn"));
+        play.Do("click UIGlobal.btnQuestCollapse");
+        Assert.False(Shown(play, "UIGlobal.visual"));
+        play.Do("click UIGlobal.btnQuestCollapse");
+
+        ShowQuests(play);
+        Assert.Equal("Đến", play.Show("QuestItem[0].txtBtn"));
+        play.Do("click QuestItem[0].btnClaim");
+        Assert.True(play.Until(() => !SceneManager.GetSceneByName("Quest").isLoaded));
+        Assert.True(play.Until(() => RoomUI.Instance && play.Show("RoomUI.currentRoomDetail.dialogType") == "LIBRARY"));
+        Assert.True(Vector3.Distance(play.Get<WorldPlayer>("Config.MyPlayer").transform.position, new Vector3(12, 0, 6)) < 1.5f);
+
+        // The visit counted, the HUD list keeps the two quests left.
+        Assert.True(play.Until(() => MiniQuest(play, 1) == "<color=orange>[Chính] </color>Tặng quà cho một người bạn"));
+        play.Do("click RoomUI.dialog.btnNo", "click QuestMiniCellView[1].btnQuestMini");
+        Assert.True(play.Until(() => SceneManager.GetSceneByName("Friend").isLoaded));
+    }
+
+    [Fact]
+    public void J50_reaching_the_quests_npc_counts_the_visit_and_another_npc_does_not()
+    {
+        using var play = InWorld();
+        Assert.True(play.OpenNpcDialog(DialogType.TYPING_ONLINE));
+        play.Do("click RoomUI.dialog.btnNo", "wait 1");
+        Assert.Equal(0, Visits(play));
+
+        Assert.True(play.OpenNpcDialog(DialogType.LIBRARY));
+        Assert.True(play.Until(() => Visits(play) == 1));
+        Assert.True(play.Until(() => MiniQuest(play, 0) == "<color=orange>[Chính] </color>Chơi hai trận gõ phím trực tuyến"));
     }
 
     [Fact]
