@@ -110,11 +110,13 @@ public static partial class SceneTable
         Engine.RegisterScene("UIGlobal", UIGlobalContent, typeof(UIGlobal), typeof(QuestMini), typeof(UIChatMini));
         Engine.RegisterScene("Shop", ShopContent, typeof(Shop.UIShop));
         Engine.RegisterScene("Inventory", InventoryContent, typeof(UIInventory));
-        Engine.RegisterScene("Friend", typeof(UIFriend));
+        Engine.RegisterScene("Friend", FriendContent, typeof(UIFriend));
         Engine.RegisterScene("Chat", typeof(UIChat));
         Engine.RegisterScene("Setting", typeof(Setting));
-        // QuestDescribe is the rows' description tooltip, which the achievements tab hides.
+        // The popups of the rewards that the servers push (login gift, level up) are Resources prefabs.
+        RewardPopupsContent();
         Engine.RegisterScene("Quest", QuestContent, typeof(DailyQuest), typeof(QuestAchievement.QuestDescribe));
+        // QuestDescribe is the rows' description tooltip, which the achievements tab hides.
         Engine.RegisterScene("Profile", ProfileContent, typeof(UIProfile));
         // FortuneWheel and FortuneWheelConfig are reached through their Instance only; PopupWheelSpin wires its own button.
         Engine.RegisterScene("DailyBenefit", DailyBenefitContent, typeof(UIDailyBenefit), typeof(FortuneWheel), typeof(FortuneWheelConfig),
@@ -122,12 +124,12 @@ public static partial class SceneTable
         Engine.RegisterScene("Ranking", typeof(Ranking.PopupRanking));
         // CloseLibrary wires the close button in its own OnEnable.
         Engine.RegisterScene("Library", LibraryContent, typeof(Library.LibraryControl), typeof(Library.CloseLibrary));
-        Engine.RegisterScene("RoomUI", typeof(RoomUI));
+        Engine.RegisterScene("RoomUI", RoomUIContent, typeof(RoomUI));
         Engine.RegisterScene("TypingGame", typeof(TypingGame));
         // ViewerControlUI wires the viewer's exit button in its own Start.
         Engine.RegisterScene("MathBattleGame", typeof(MathBattleGame), typeof(ViewerControlUI));
         Engine.RegisterScene("SailingGame", typeof(SailingGame));
-        Engine.RegisterScene("SendGift", typeof(SendGiftManager));
+        Engine.RegisterScene("SendGift", SendGiftContent, typeof(SendGiftManager));
         Engine.RegisterScene("ReceiveGift", typeof(ReceiveGiftPopupManager));
     }
 }

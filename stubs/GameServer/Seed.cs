@@ -16,6 +16,10 @@ namespace GameServer
         public List<BookCategorySeed> BookCategories = new();
         public List<BookSeed> Books = new();
         public List<AchievementSeed> Achievements = new();
+        /// <summary>The daily login gift and each level's level-up reward (GOLD or EXP).</summary>
+        public List<GiftSeed> LoginGift = new();
+        public List<LevelReward> LevelUpRewards = new();
+        public List<FriendGiftSeed> Gifts = new();
         public List<DailyQuestSeed> DailyQuests = new();
         public List<RewardSeed> WheelItems = new();
         public List<RewardSeed> WheelAccumulations = new();
@@ -36,6 +40,10 @@ namespace GameServer
     }
 
     public sealed class LevelStep { public string Id; public int Level; public int Exp; }
+
+    public sealed class GiftSeed { public string RewardType, ItemId; public long Amount; }
+
+    public sealed class LevelReward { public int Level; public List<GiftSeed> Rewards = new(); }
 
     public sealed class Position { public float PlayerPositionX, PlayerPositionY, PlayerPositionZ; }
 
@@ -137,6 +145,13 @@ namespace GameServer
         public List<ActionReport> ActionReports = new();
         /// <summary>The ids of the players who like this one.</summary>
         public List<string> LikedBy = new();
+        /// <summary>The day (yyyy-MM-dd) of the last daily login gift.</summary>
+        public string LoginGiftDay;
+        /// <summary>Friends' ids; requests received (sender id to message); gifts waiting; the day a gift went to each friend.</summary>
+        public List<string> Friends = new();
+        public Dictionary<string, string> FriendRequests = new();
+        public List<ReceivedGift> GiftsReceived = new();
+        public Dictionary<string, string> GiftsSent = new();
         /// <summary>The daily quests' progress and the day it is of (null: seeded, taken as today's).</summary>
         public string QuestDay;
         public List<QuestProgress> Quests = new();
@@ -162,4 +177,13 @@ namespace GameServer
         public string Type, Description, CreatedAt;
         public int GoldReceived, ExpReceived;
     }
+
+    /// <summary>A gift that friends can send: GiftType is GOLD or EXP.</summary>
+    public sealed class FriendGiftSeed
+    {
+        public string Id, GiftType;
+        public int Amount, Index, RequireLevel, Closeness;
+    }
+
+    public sealed class ReceivedGift { public string FromId, GiftType; public int Amount; }
 }
