@@ -92,7 +92,7 @@ public static partial class SceneTable
         config.SpeedMultiplier = 3;
         config.Duration = 2;
         config.AnimationCurve = new AnimationCurve { keys = new[] { new Keyframe { time = 0, value = 0 }, new Keyframe { time = 1, value = 1 } } };
-        RewardPopupContent();
+        RewardArt();
     }
 
     // A prefab that the code instantiates into the scene: an active object, kept under an inactive holder so that it is
@@ -107,18 +107,11 @@ public static partial class SceneTable
         return prefab;
     }
 
-    // The reward popup (a Resources prefab): each reward's backgrounds, one for each item tier, and its item art.
-    static void RewardPopupContent()
+    // The reward popup's slot (SceneTable.Friends.cs makes it): the item art, for item rewards.
+    static void RewardArt()
     {
-        var item = (Component)Field(Resources.Load<UIPopupReward>("UIPopupReward"), "itemReward");
-        var backgrounds = (List<GameObject>)Field(item, "backgrounds");
-        if (backgrounds.Count > 0) return;
-        for (int tier = 0; tier < 6; tier++)
-        {
-            var bg = new GameObject("background" + tier);
-            bg.transform.SetParent(item.transform, false);
-            backgrounds.Add(bg);
-        }
-        ItemArt((Common.ListImage)Field(item, "listImage"));
+        RewardPopupContent();
+        var art = (Common.ListImage)Field(Field(Resources.Load<UIPopupReward>("UIPopupReward"), "itemReward"), "listImage");
+        if (art.ImgShopItems.Count == 0) ItemArt(art);
     }
 }

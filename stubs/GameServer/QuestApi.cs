@@ -1,5 +1,6 @@
 // Stand-in of the game's servers: the main REST API's endpoints of the quests area (daily quests and the NPCs that
-// they send the player to, the daily check-in and its milestones, the lucky wheel and its milestones).
+// they send the player to, the achievements' milestone gifts, the daily check-in and its milestones, the lucky wheel
+// and its milestones). The achievements themselves and their claims are ProfileApi's.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -51,6 +52,31 @@ namespace GameServer
                 var progress = Progress(a, quest.Type);
                 progress.Actual = Math.Min(quest.Value, progress.Actual + Math.Max(1, int.TryParse(req.Q("Value"), out var v) ? v : 1));
                 return Envelope.Ok(DailyQuest(quest, progress));
+            });
+
+            // ---- the achievements' milestone gifts ----
+
+            // The gift achievement (the one without an image) has a level for each gift; a gift is given once the
+            // achievements' milestones in all reach its level. ListReward names the gifts; those given already are skipped.
+            r.Add("PUT", "/achievements/reward", req =>
+            {
+                var a = req.User;
+                if (a == null) return Envelope.Unauthorized();
+                var gift = s.Data.Achievements.FirstOrDefault(d => string.IsNullOrEmpty(d.ImageIndex));
+                if (gift == null) return Envelope.Fail(404, "gift_not_found");
+                var total = s.Data.Achievements.Sum(d => (int)ProfileApi.Achievement(a, d, false)["Milestone"]);
+                var claimed = a.AchievementsClaimed.TryGetValue(gift.AchievementId, out var c) ? new List<bool>(c) : new List<bool>();
+                while (claimed.Count < gift.Milestone.Count) claimed.Add(false);
+                var given = (req.BodyAs<JObject>()?["ListReward"]?.Values<int>() ?? Enumerable.Empty<int>()).Distinct()
+                    .Where(i => i >= 0 && i < claimed.Count && !claimed[i] && total >= gift.Milestone[i]).ToList();
+                if (given.Count == 0) return Envelope.Fail(400, "no_gift_to_receive");
+                foreach (var i in given)
+                {
+                    claimed[i] = true;
+                    s.Grant(a, gift.GoldReward[i], gift.ExpReward[i]);
+                }
+                a.AchievementsClaimed[gift.AchievementId] = claimed;
+                return Envelope.Ok(given);
             });
 
             // ---- daily check-in (HTTP 200 with code 400 is the client's refusal) ----

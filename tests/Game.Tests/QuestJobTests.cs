@@ -31,9 +31,31 @@ public class QuestJobTests
         : (List<DateItem>)Commands.Resolve("UiCheckIn._listDate");
 
 
-    static Play OpenQuests()
+    /// <summary>Three more achievements that player01 has finished (nine milestones, ten with ach-1's), and the gift
+    /// achievement (no image) with the milestone bar's four gifts.</summary>
+    static void MoreAchievements(GameServerHost server)
     {
-        var play = new Play();
+        var data = server.State.Data;
+        var me = data.Accounts.Single(a => a.UserName == "player01");
+        for (int i = 1; i <= 3; i++)
+        {
+            data.Achievements.Add(new AchievementSeed
+            {
+                AchievementId = "extra-" + i, AchievementName = "Thêm " + i, AchievementType = "NUMBER_ADD_FRIEND", Description = "Thêm {0}",
+                ImageIndex = "ach" + i, BgImageIndex = "bgach" + i, Milestone = { 1, 2, 3 }, GoldReward = { 10, 10, 10 }, ExpReward = { 0, 0, 0 },
+            });
+            me.AchievementsClaimed["extra-" + i] = new() { true, true, true };
+        }
+        data.Achievements.Add(new AchievementSeed
+        {
+            AchievementId = "gift", AchievementName = "Quà thành tích", AchievementType = "APP_OPEN", Description = "", ImageIndex = "",
+            BgImageIndex = "", Milestone = { 10, 30, 50, 100 }, GoldReward = { 150, 200, 300, 500 }, ExpReward = { 10, 20, 30, 50 },
+        });
+    }
+
+    static Play OpenQuests(System.Action<GameServerHost> setup = null)
+    {
+        var play = new Play(setup: setup);
         Assert.True(play.EnterWorld());
         ShowQuests(play);
         return play;
@@ -47,15 +69,25 @@ public class QuestJobTests
     }
 
     [Fact]
-    public void J46_the_daily_quests_show_with_their_progress_on_one_page_and_the_screen_closes()
+    public void J46_the_daily_quests_show_on_one_page_the_achievements_on_two_and_the_screen_closes()
     {
-        using var play = OpenQuests();
+        using var play = OpenQuests(MoreAchievements);
         Assert.Equal(new[] { "Ghé thăm Thư viện", "Đấu trường toán", "Gõ phím trực tuyến", "Tặng quà" },
             Enumerable.Range(0, 4).Select(i => play.Show($"QuestItem[{i}].txtContent")));
         Assert.Equal("Đến", play.Show("QuestItem[0].txtBtn"));
         Assert.Equal("Nhận", play.Show("QuestItem[1].txtBtn"));
         Assert.Equal("0/2", play.Show("QuestItem[2].imgSliderTarget.counterText"));
         Assert.False(play.Get<bool>("DailyQuest.btnScrollNext.button.interactable"));
+
+        play.Do("call DailyQuest.OnClickAchievement");
+        Assert.True(play.Until(() => play.Show("DailyQuest.txtDescribe") == "Danh sách thành tựu (6)"));
+        Assert.Equal("Chăm chỉ", play.Show("AchievementItem[0].txtContent"));
+        Assert.Equal("10", play.Show("SliderBranch.txtAchieStar"));
+        Assert.False(play.Get<bool>("DailyQuest.btnScrollPrev.button.interactable"));
+        play.Do("click DailyQuest.btnScrollNext.button");
+        Assert.True(play.Until(() => play.Get<int>("DailyQuest.CurrentPage") == 1));
+        Assert.False(play.Get<bool>("DailyQuest.btnScrollNext.button.interactable"));
+        Assert.True(play.Get<bool>("DailyQuest.btnScrollPrev.button.interactable"));
 
         play.Do("click DailyQuest.btnExit1");
         Assert.True(play.Until(() => !SceneManager.GetSceneByName("Quest").isLoaded));
@@ -91,6 +123,30 @@ public class QuestJobTests
         // An NPC posts a visit at most once in 10 s, counted from the start.
         play.Until(() => Time.time > 10);
         return play;
+    }
+
+    [Fact]
+    public void J48_a_reached_achievement_and_the_first_milestone_gift_give_their_rewards_once()
+    {
+        using var play = OpenQuests(MoreAchievements);
+        var me = Me(play);
+        var gold = me.Gold;
+        play.Do("call DailyQuest.OnClickAchievement");
+        Assert.True(play.Until(() => play.Show("DailyQuest.txtDescribe") == "Danh sách thành tựu (6)"));
+        Assert.Equal("Thăng cấp", play.Show("AchievementItem[1].txtContent"));
+        play.Do("click AchievementItem[1].btnClaim");
+        Assert.True(play.Until(() => play.Show("SliderBranch.txtAchieStar") == "11"));
+        Assert.Equal(gold + 100, me.Gold);
+        // Level 5 is not reached: the next level of the achievement can't be claimed.
+        Assert.Throws<System.InvalidOperationException>(() => play.Do("click AchievementItem[1].btnClaim"));
+
+        play.Do("click SliderBranch.btnAchieReciveAll");
+        Assert.True(play.Until(() => me.AchievementsClaimed.TryGetValue("gift", out var gifts) && gifts[0]));
+        Assert.Equal(gold + 250, me.Gold);
+        Assert.True(play.Until(() => !play.Get<Button>("SliderBranch.btnAchieReciveAll").interactable));
+        using var again = new OtherPlayer(play.Server, "player01");
+        Assert.False((bool)again.Api("PUT", "/achievements/reward", new { ListReward = new[] { 0, 1 } })["success"]);
+        Assert.Equal(gold + 250, me.Gold);
     }
 
     static int Visits(Play play) => Me(play).Quests.FirstOrDefault(q => q.Type == QuestApi.VisitNpc)?.Actual ?? 0;
