@@ -92,7 +92,7 @@ public static partial class SceneTable
         config.SpeedMultiplier = 3;
         config.Duration = 2;
         config.AnimationCurve = new AnimationCurve { keys = new[] { new Keyframe { time = 0, value = 0 }, new Keyframe { time = 1, value = 1 } } };
-        RewardArt();
+        RewardPopupContent();
     }
 
     // A prefab that the code instantiates into the scene: an active object, kept under an inactive holder so that it is
@@ -105,13 +105,5 @@ public static partial class SceneTable
         var prefab = Engine.Place(typeof(T), holder.transform);
         Set(owner, field, prefab);
         return prefab;
-    }
-
-    // The reward popup's slot (SceneTable.Friends.cs makes it): the item art, for item rewards.
-    static void RewardArt()
-    {
-        RewardPopupContent();
-        var art = (Common.ListImage)Field(Field(Resources.Load<UIPopupReward>("UIPopupReward"), "itemReward"), "listImage");
-        if (art.ImgShopItems.Count == 0) ItemArt(art);
     }
 }
