@@ -6,7 +6,7 @@ public static partial class SceneTable
 {
     // The list and the room forms start hidden (the list's Start marks it as opened once, which makes the next opening
     // of the dialog go straight to it). The room list's item is a prefab with six player slots.
-    static void RoomUIContent(UnityEngine.SceneManagement.Scene scene)
+    static void RoomListContent(UnityEngine.SceneManagement.Scene scene)
     {
         var ui = Live<RoomUI>();
         foreach (var hidden in new[] { "list", "create", "find", "joinWithPass", "notify" })

@@ -123,7 +123,7 @@ public static partial class SceneTable
         Engine.RegisterScene("Ranking", typeof(Ranking.PopupRanking));
         // CloseLibrary wires the close button in its own OnEnable.
         Engine.RegisterScene("Library", LibraryContent, typeof(Library.LibraryControl), typeof(Library.CloseLibrary));
-        Engine.RegisterScene("RoomUI", RoomUIContent, typeof(RoomUI));
+        Engine.RegisterScene("RoomUI", scene => { RoomUIContent(scene); RoomListContent(scene); }, typeof(RoomUI));
         Engine.RegisterScene("TypingGame", typeof(TypingGame));
         // ViewerControlUI wires the viewer's exit button in its own Start.
         Engine.RegisterScene("MathBattleGame", MathBattleGameContent, typeof(MathBattleGame), typeof(ViewerControlUI));

@@ -45,10 +45,8 @@ namespace GameServer
             GameServer.MainSocket.Register(_main, State, _udp);
             SettingsApi.Register(ApiRoutes, _main, State, this);
             WorldApi.Register(ApiRoutes, State);
-<<<<<<< HEAD
-            RoomApi.Register(MasterRoutes, ApiRoutes, _main, _game, State);
-=======
             WorldApi.RegisterMaster(MasterRoutes, State, this);
+            RoomApi.Register(MasterRoutes, ApiRoutes, _main, _game, State);
         }
 
         /// <summary>The last host started, for the Host's commands (`call GameServerHost.Running.DropMainSocket player01`).</summary>
@@ -67,7 +65,6 @@ namespace GameServer
                 if (forget) foreach (var key in State.ConnectKeys.Where(k => k.Value.Account == a).Select(k => k.Key).ToList()) State.ConnectKeys.Remove(key);
                 session.Close();
             }
->>>>>>> main
         }
 
         public void Start()

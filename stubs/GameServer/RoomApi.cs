@@ -107,21 +107,13 @@ namespace GameServer
 
             main.Handlers[RequestType.R_GAME_LEAVE_ROOM] = new SocketHandler((session, _) => Leave(s, session.Account));
 
-            // After the main socket connects again (or from the room list's "Đến"): the session is the account's again, and
-            // a player still in a match is sent back to it, one still in a room to the room.
+            // After the main socket connects again (settings' reconnect), or from the room list's "Đến": a player still in a
+            // match is sent back to it, one still in a room to the room.
+            var reconnect = main.Handlers[RequestType.R_COMMON_RECONNECT];
             main.Handlers[RequestType.R_COMMON_RECONNECT] = new SocketHandler((session, data) =>
             {
-                var key = (string)data?["SecretKey"];
-                if (key == null || !s.ConnectKeys.TryGetValue(key, out var entry))
-                {
-                    Error(session, "USER_AUTHEN_FAIL", "Phiên đăng nhập không hợp lệ");
-                    return;
-                }
-                session.Account = entry.Account;
-                session.SecretKey = key;
-                session.MapId ??= entry.MapId;
-                s.Online[entry.Account.Id] = session;
-                var room = RoomOf(s, entry.Account);
+                reconnect.Handle(session, data);
+                var room = session.Account == null ? null : RoomOf(s, session.Account);
                 if (room?.Match != null) session.Send(NotifyType.N_GAME_RECONNECT, Start(room, game));
                 else if (room != null) session.Send(NotifyType.N_GAME_RECONNECT_ROOM, room.Info());
             }, Open: true);

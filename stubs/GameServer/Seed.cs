@@ -16,14 +16,11 @@ namespace GameServer
         public List<BookCategorySeed> BookCategories = new();
         public List<BookSeed> Books = new();
         public List<AchievementSeed> Achievements = new();
-<<<<<<< HEAD
-        /// <summary>The words that a Typing battle asks.</summary>
-        public List<string> TypingWords = new();
-=======
         /// <summary>The daily login gift and each level's level-up reward (GOLD or EXP).</summary>
         public List<GiftSeed> LoginGift = new();
         public List<LevelReward> LevelUpRewards = new();
->>>>>>> main
+        /// <summary>The words that a Typing battle asks.</summary>
+        public List<string> TypingWords = new();
 
         public static SeedData Load(string path) => JsonConvert.DeserializeObject<SeedData>(File.ReadAllText(path));
 
