@@ -15,8 +15,9 @@ public static partial class SceneTable
     }
 
     // The match scene's prefabs: a player, with its four part changers (head, upper body, lower body, foot), the
-    // balloons (the single one and the multi one), and the ranking's row with its four rank icons; the result has four rank icons too. The result, the
-    // waiting panel and the viewer's panels start hidden.
+    // balloons (the single one and the multi one), and the ranking's row with its four rank icons; the result has four
+    // rank icons too. The result (and its words a minute, which a typing battle shows), the waiting panel and the
+    // viewer's panels start hidden.
     static void MathBattleGameContent(UnityEngine.SceneManagement.Scene scene)
     {
         var game = Live<MathBattleGame>();
@@ -24,7 +25,7 @@ public static partial class SceneTable
         Place<UnityEngine.UI.Image>(result, "imgRanks", 4);
         Place<UnityEngine.UI.Image>(ScenePrefab((Component)Field(game, "ranking"), "itemPrefab"), "iconsRank", 4);
         var status = (Component)Field(game, "mathBattleStatus");
-        foreach (var hidden in new[] { result.gameObject, (GameObject)Field(game, "waitingPanel"), (GameObject)Field(status, "goViewer"),
+        foreach (var hidden in new[] { result.gameObject, ((Component)Field(result, "txtWpm")).gameObject, (GameObject)Field(game, "waitingPanel"), (GameObject)Field(status, "goViewer"),
             (GameObject)Field(status, "goViewerEndGame") })
             hidden.SetActive(false);
         foreach (var prefab in new[] { "mathBattleBalloonPrefab", "arrowPrefab" })

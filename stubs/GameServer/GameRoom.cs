@@ -102,11 +102,12 @@ namespace GameServer
             }
             else Question = Answer = _words[Dice.Next(_words.Count)];
             _asked = DateTime.UtcNow;
-            Send(NotifyType.N_GAME_QUESTION, Current());
+            Send(NotifyType.N_GAME_QUESTION, Current(GameRoom.QuestionMs));
             Later(GameRoom.QuestionMs, Index);
         }
 
-        public object Current() => new { Question, Index, Id = QuestionId, TimeExpire = GameRoom.QuestionMs };
+        /// <summary>The question, with the milliseconds that it has left.</summary>
+        public object Current(int timeExpire) => new { Question, Index, Id = QuestionId, TimeExpire = timeExpire };
 
         /// <summary>Marks an answer: the right one scores, a wrong one scores nothing; one answer a question.</summary>
         public void Mark(RoomMember m, string questionId, string answer)
@@ -132,7 +133,7 @@ namespace GameServer
             UserRooms = _room.Members.ToDictionary(m => m.Account.Id, m => m.Response()),
             OwnerId = _room.OwnerId, QuestionState = Answered.ToList(),
             ScoreState = _room.Players.Select(p => new { UserId = p.Account.Id, InvidualScore = p.Score, Time = p.TotalTime }),
-            CurrentQuestion = Current(),
+            CurrentQuestion = Current(Math.Max(0, GameRoom.QuestionMs - (int)(DateTime.UtcNow - _asked).TotalMilliseconds)),
         };
 
         void Send(NotifyType type, object data)

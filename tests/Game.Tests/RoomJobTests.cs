@@ -64,6 +64,14 @@ public class RoomJobTests
     static bool InWorld(Play play) => play.Until(() => SceneManager.GetSceneByName("MainGame").isLoaded && MathBattleGame.Instance == null
         && SceneManager.GetSceneByName("UIGlobal").isLoaded);
 
+    // Lan's next notification of that type, while Minh's game runs its frames.
+    static JToken WaitFor(Play play, OtherPlayer lan, string type, System.Func<JToken, bool> match = null)
+    {
+        JToken found = null;
+        Assert.True(play.Until(() => (found = lan.WaitFor(type, match, 0.01)) != null));
+        return found;
+    }
+
     static string Sum(string question) => question.Split('+').Select(n => int.Parse(n.Trim())).Sum().ToString();
 
     [Fact]
@@ -217,7 +225,7 @@ public class RoomJobTests
         for (int i = 0; i < 3; i++)
         {
             var index = i;
-            var question = lan.WaitFor("N_GAME_QUESTION", d => (int)d["Index"] == index);
+            var question = WaitFor(play, lan, "N_GAME_QUESTION", d => (int)d["Index"] == index);
             Until(play, () => play.Get<Button>("MathBattleGame.btnShoot").interactable);
             // The first answer is wrong: it scores nothing.
             play.Do($"type MathBattleGame.ipfContent {(i == 0 ? "0" : Sum((string)question["Question"]))}", "click MathBattleGame.btnShoot");
@@ -231,5 +239,88 @@ public class RoomJobTests
 
         play.Do("click MathBattleResult.btnContinue");
         Assert.True(InWorld(play));
+    }
+
+    [Fact]
+    public void J21_a_typing_battle_from_the_quick_join_scores_the_typed_words_and_their_speed()
+    {
+        var play = new Play();
+        using var lan = Lan(play);
+        using var _ = play;
+        CreateRoom(lan, "Go phim cua Lan", gameType: 1);
+        OpenNpc(play, DialogType.TYPING_ONLINE);
+        play.Do("click RoomDialog.btnYes");
+        Until(play, () => Shown(play, "RoomList"));
+        play.Do("click RoomList.btnQuickJoin");
+        Until(play, () => MathBattleGame.Instance != null && Shown(play, "MathBattleStatus.btnReady"));
+        Assert.Equal("Thầy Bình", play.Show("MathBattleStatus.npcName"));
+        play.Do("click MathBattleStatus.btnReady");
+        Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
+        lan.Send(RequestType.R_GAME_START, null);
+        lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
+        for (int i = 0; i < 3; i++)
+        {
+            var index = i;
+            var question = WaitFor(play, lan, "N_GAME_QUESTION", d => (int)d["Index"] == index);
+            Until(play, () => play.Get<Button>("MathBattleGame.btnShoot").interactable);
+            play.Do($"type MathBattleGame.ipfContent {question["Question"]}", "click MathBattleGame.btnShoot");
+            lan.SendGame(RequestType.R_ANSWER_QUESTION, new { QuestionId = (string)question["Id"], Answer = "sai" });
+        }
+        Until(play, () => Shown(play, "MathBattleResult"), 20);
+        Assert.Equal("30", play.Show("MathBattleResult.txtNumberCorrect"));
+        Assert.True(play.Get<Component>("MathBattleResult.txtWpm").gameObject.activeInHierarchy);
+        Assert.True(int.Parse(play.Show("MathBattleResult.txtWpm")) > 0);
+        var end = lan.WaitFor("N_GAME_END");
+        Assert.Equal(0, (int)end["ScoreBoard"].Single(p => (string)p["UserId"] == lan.UserId)["WPM"]);
+
+        play.Do("click MathBattleResult.btnBack");
+        Until(play, () => Show(play, "Notice.txtContent") == "Bạn chắc chắn muốn thoát phòng chứ?");
+        play.Do("click Notice.btnConfirm");
+        Assert.True(InWorld(play));
+    }
+
+    [Fact]
+    public void J22_a_player_who_quit_mid_match_comes_back_to_it_from_the_room_list()
+    {
+        var first = new Play();
+        var server = first.Server;
+        using var lan = Lan(first);
+        Play second = null;
+        try
+        {
+            CreateRoom(lan, "Phong cua Lan");
+            JoinFromList(first, lan);
+            first.Do("click MathBattleStatus.btnReady");
+            Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
+            lan.Send(RequestType.R_GAME_START, null);
+            lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
+            WaitFor(first, lan, "N_GAME_QUESTION");
+            Until(first, () => first.Get<Button>("MathBattleGame.btnShoot").interactable);
+
+            // Minh quits the game (the process's end closes its game socket), then starts it again on the same servers.
+            first.Do("quit");
+            SslSocket.SocketService.SocketGameService.CloseSocket();
+            System.Environment.SetEnvironmentVariable("GAME_API_URL", server.ApiBaseUrl);
+            System.Environment.SetEnvironmentVariable("GAME_MASTER_URL", server.MasterBaseUrl);
+            second = new Play();
+            Assert.True(second.EnterWorld("player01"));
+            OpenNpc(second, DialogType.MATH);
+            second.Do("click RoomDialog.btnYes");
+            Until(second, () => Show(second, "Notice.txtContent") == "Bạn đang trong một trận đấu");
+            second.Do("click Notice.btnConfirm");
+
+            // Back in the match, on the question that it is at.
+            Until(second, () => MathBattleGame.Instance != null && second.Get<Button>("MathBattleGame.btnShoot").interactable, 20);
+            second.Do($"type MathBattleGame.ipfContent {Sum(second.Show("MathBattleGame._curWord"))}", "click MathBattleGame.btnShoot");
+            var minh = server.State.FindByUserName("player01").Id;
+            Assert.Equal(10, (int)lan.WaitFor("N_ANSWER_QUESTION", d => (string)d["UserId"] == minh)["Score"]);
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("GAME_API_URL", null);
+            System.Environment.SetEnvironmentVariable("GAME_MASTER_URL", null);
+            second?.Dispose();
+            first.Dispose();
+        }
     }
 }
