@@ -103,6 +103,7 @@ public static partial class SceneTable
         foreach (var npc in WorldNpcs) npcs.Add(NpcInfo(npc.Info));
         // The mini-map's button that walks to the ranking NPC.
         Set(Engine.Place(typeof(BtnMoveToNpcRanking), miniMap), "npcRanking", NpcInfo("soRankTyping"));
+        QuestHudContent();
     }
 
     static AreaInMapInfo Area(string name, Vector3 position)
@@ -111,16 +112,5 @@ public static partial class SceneTable
         area.nameArea = name;
         area.posInMap = position;
         return area;
-    }
-
-    // The NPC dialogs' scene: the ticket room form's reward and required items hold a blank sprite for each ticket
-    // index (from 101).
-    static void RoomUIContent(UnityEngine.SceneManagement.Scene scene)
-    {
-        foreach (RoomCreateTicket form in Object.FindObjectsOfType(typeof(RoomCreateTicket), true))
-        {
-            Assets<Sprite>(((GameObject)Field(form, "rewardItemPrefab")).GetComponent<RewardItemUI>(), "ticketImages", 8);
-            Assets<Sprite>(((GameObject)Field(form, "requireItemPrefab")).GetComponent<RequireItem>(), "ticketImages", 8);
-        }
     }
 }
