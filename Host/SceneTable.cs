@@ -121,7 +121,7 @@ public static partial class SceneTable
         // FortuneWheel and FortuneWheelConfig are reached through their Instance only; PopupWheelSpin wires its own button.
         Engine.RegisterScene("DailyBenefit", DailyBenefitContent, typeof(UIDailyBenefit), typeof(FortuneWheel), typeof(FortuneWheelConfig),
             typeof(PopupWheelSpin));
-        Engine.RegisterScene("Ranking", typeof(Ranking.PopupRanking));
+        Engine.RegisterScene("Ranking", RankingContent, typeof(Ranking.PopupRanking));
         // CloseLibrary wires the close button in its own OnEnable.
         Engine.RegisterScene("Library", LibraryContent, typeof(Library.LibraryControl), typeof(Library.CloseLibrary));
         Engine.RegisterScene("RoomUI", RoomUIContent, typeof(RoomUI));

@@ -110,6 +110,9 @@ public class LibraryJobTests
         var ranking = Singleton<RankingDataManager>.Instance.bEDataRevieveRanking;
         Assert.Equal(new[] { "Lan", "Minh", "Hoa" }, ranking.userInfos.Select(u => u.displayName));
         Assert.Equal(2, ranking.currentUserInFo.index);
+        Assert.Equal("Tốc độ gõ", play.Show("PopupShowData.txtTitle"));
+        Assert.Contains(">55<", play.Show("RankingItemScene[1].txtAchievement"));
+        Assert.Contains(">42<", play.Show("RankingItemScene[2].txtAchievement"));
         Assert.Equal("2", play.Show("RankingInScenePopup.itemPlayer.txtRankIndex"));
 
         play.Do("click PopupShowData.btnClose");
