@@ -78,7 +78,8 @@ public class WorldJobTests
     {
         using var play = new Play();
         Assert.True(play.EnterWorld());
-        using var other = new OtherPlayer(play.Server, "player02").Enter("map-1");
+        // Not disposed: its leaving would reach the game after the test; the servers' end closes it.
+        var other = new OtherPlayer(play.Server, "player02").Enter("map-1");
         var me = play.Server.State.FindByUserName("player01");
         play.Do("key D 1", "wait 1.5", "click UIGlobal.btnChangeMap");
         Assert.True(play.Until(() => Login.Instance && play.Show("Login.mapSelection") == "active"));
@@ -122,7 +123,8 @@ public class WorldJobTests
         play.Do("key W 1", "wait 1");
         Assert.True(play.Until(() => System.Linq.Enumerable.Any(other.SyncReceived, s => s.PlayerName == myId && s.PositionZ > start.z + 2)));
 
-        // Player02 changes its hat; then it quits and this player's world lets it go.
+        // Player02 buys and wears another hat; then it quits and this player's world lets it go.
+        other.Api("POST", "/shopping/buy-item", new { marketPlaceItemId = "shop-hat-01", amount = 1 });
         other.Api("PUT", "/equipment", new { equimentItems = new { HEAD = "hat-01" } });
         Assert.True(play.Until(() =>
         {
