@@ -134,5 +134,7 @@ public class WorldJobTests
         other.Dispose();
         Assert.True(play.Until(() => Singleton<SocketDataManager>.Instance.UserInGames[other.UserId].Status == SslSocket.Enum.UserStatus.QUIT
             && !players.ContainsKey(other.UserId)));
+        // The notice's handler goes on, on the socket's thread, after setting the status: let it end before the game does.
+        play.Do("wait 1");
     }
 }
