@@ -1,6 +1,9 @@
 // The friends jobs (J37-J42): the friends window, requests, unfriend and gifts, the other player answering on the
 // stand-in's REST API and receiving its pushes on the main socket.
 using System;
+using System.Collections.Generic;
+using SslSocket.Enum;
+using SslSocket.ResponseDTO;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -8,7 +11,6 @@ public class FriendJobTests
 {
     const string Player01 = "7d9a1c2e-0b1f-4c52-9a51-2f7e1c0a0001";
     const string Player02 = "7d9a1c2e-0b1f-4c52-9a51-2f7e1c0a0002";
-    const string Player03 = "7d9a1c2e-0b1f-4c52-9a51-2f7e1c0a0003";
 
     static bool Shown(Play play, string path) => play.Show(path) == "active";
 
@@ -146,15 +148,17 @@ public class FriendJobTests
         Assert.True(play.Until(() => play.Show("UIFriendRowView._status") == "NOTRECEIVED"));
         Assert.True(play.Get<bool>("UIFriend.btnQuickReceiveGift.interactable"));
 
-        play.Do("click UIFriendRowView.btnSendGift");
-        Assert.True(play.Until(() => Is(play, "UIPopupReward", "active") && play.Show("ItemReward.txtAmount") == "x20"));
-        Assert.True(play.Until(() => play.Show("UIFriendRowView._status") == "RECEIVEDNOTSENT"));
-        Assert.True(play.Until(() => play.Show("Config.UserInfo.totalExp") == "60"));
         var me = play.Server.State.FindById(Player01);
-        Assert.Equal(60, me.Exp);
+        var exp = me.Exp;
+        play.Do("click UIFriendRowView.btnSendGift");
+        Assert.True(play.Until(() => Is(play, "UIPopupReward", "active")
+            && play.Get<List<RewardItemDTO>>("UIPopupReward._rewardItems") is [{ RewardType: RewardTypeEnum.EXP, Amount: 20 }]));
+        Assert.True(play.Until(() => play.Show("UIFriendRowView._status") == "RECEIVEDNOTSENT"));
+        Assert.Equal(exp + 20, me.Exp);
+        Assert.True(play.Until(() => play.Show("Config.UserInfo.totalExp") == me.Exp.ToString()));
 
         play.Do("call UIFriend.OnClickQuickReceiveGift");
         Assert.True(play.Until(() => play.Show("Notice.txtContent") == "Đã nhận hết quà"));
-        Assert.Equal(60, me.Exp);
+        Assert.Equal(exp + 20, me.Exp);
     }
 }
