@@ -46,6 +46,7 @@ namespace GameServer
 
     public sealed class LevelStep { public string Id; public int Level; public int Exp; }
 
+    /// <summary>A reward as the socket's RewardItemDTO carries it.</summary>
     public sealed class GiftSeed { public string RewardType, ItemId; public long Amount; }
 
     public sealed class LevelReward { public int Level; public List<GiftSeed> Rewards = new(); }

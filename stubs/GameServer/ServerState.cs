@@ -62,13 +62,9 @@ namespace GameServer
                     else if (r.RewardType == "EXP") a.Exp += (int)r.Amount;
                 var up = new { UserId = a.Id, NewLevel = a.Level };
                 if (Online.TryGetValue(a.Id, out var me)) foreach (var player in InMap(me.MapId)) player.Send(NotifyType.N_COMMON_LEVEL_UP, up);
-                Notify(a, NotifyType.N_LEVELUP_REWARD, new { Level = a.Level, ListItemRewardLevelUp = rewards.Select(RewardView), TotalExp = a.Exp });
+                Notify(a, NotifyType.N_LEVELUP_REWARD, new { Level = a.Level, ListItemRewardLevelUp = rewards, TotalExp = a.Exp });
             }
         }
-
-        /// <summary>A reward as the socket's RewardItemDTO; the reward popups read gold as type UNKNOWN (ItemReward, AddGoldAndExp).</summary>
-        public static object RewardView(GiftSeed r) =>
-            new { RewardType = r.RewardType == "GOLD" ? "UNKNOWN" : r.RewardType, r.ItemId, r.Amount };
 
         public List<SocketSession> InMap(string mapId) => Online.Values.Where(s => s.MapId == mapId).ToList();
 

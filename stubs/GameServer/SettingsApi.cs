@@ -17,7 +17,7 @@ namespace GameServer
                 var today = DateTime.Today.ToString("yyyy-MM-dd");
                 if (a == null || a.LoginGiftDay == today || s.Data.LoginGift.Count == 0) return;
                 a.LoginGiftDay = today;
-                session.Send(NotifyType.N_LOGIN_GIFT_RECEIVED, s.Data.LoginGift.Select(ServerState.RewardView));
+                session.Send(NotifyType.N_LOGIN_GIFT_RECEIVED, s.Data.LoginGift);
                 s.Grant(a, (int)s.Data.LoginGift.Where(g => g.RewardType == "GOLD").Sum(g => g.Amount),
                     (int)s.Data.LoginGift.Where(g => g.RewardType == "EXP").Sum(g => g.Amount));
             }, Open: true);

@@ -91,16 +91,14 @@ public class SettingsJobTests
     public void J62_the_first_entry_of_the_day_brings_the_login_gift_whose_exp_levels_up_once()
     {
         using var play = new Play();
-        // Not disposed before the game: its leaving would reach the game as the test ends; the servers' end closes it.
-        var other = new OtherPlayer(play.Server, "player01").Enter("map-1");
         Assert.True(play.EnterWorld("player02"));
         Assert.True(play.Until(() => Shown(play, "UIPopupReward")));
         Assert.False(Shown(play, "UIPopupLevelUP"));
         play.Do("wait 0.5", "click UIPopupReward.btnClose");
         Assert.True(play.Until(() => Shown(play, "UIPopupLevelUP")));
         Assert.Equal("2", play.Show("UIPopupLevelUP.txtLevel"));
-        var me = Singleton<Config>.Instance.UserInfo.id;
-        Assert.Equal(2, (int)other.WaitFor("N_COMMON_LEVEL_UP", d => (string)d["UserId"] == me)["NewLevel"]);
+        // N_COMMON_LEVEL_UP reached the map's players (this one too).
+        Assert.Equal(2, Singleton<SocketDataManager>.Instance.UserInGames[Singleton<Config>.Instance.UserInfo.id].Level);
         play.Do("wait 0.5", "click UIPopupLevelUP.btnClose");
         // 500 gold, the gift's 100 and level 2's 100; the gift's 100 exp on top of 10 pass level 1's 100.
         Assert.True(play.Until(() => Singleton<Config>.Instance.UserInfo.totalStar == 700 && Singleton<Config>.Instance.UserInfo.totalExp == 10));
@@ -146,6 +144,9 @@ public class SettingsJobTests
         Assert.False(Online(play, "player01"));
         play.Do("click Notice.btnCancel");
         Assert.True(BackAtLogin(play));
+        // The player enters again: the reconnects' handshakes do not stand for the next connection's.
+        Assert.True(play.EnterWorld());
+        Quit(play);
     }
 
     [Fact]

@@ -54,6 +54,9 @@ namespace SslSocket.SocketService
             {
                 // Certificate must be set before connecting, or this throws inside the try and the
                 // method returns false.
+                // A new connection waits for its own handshake: a reconnect's handshake also set the flag, and nothing
+                // cleared it, so the next login sent its identify before the handshake and it was lost.
+                IsHandshakedMain = false;
                 _clientSocket = new MainSocketClient(Certificate.GetContext(), Constants.TCP_SOCKET_BASE, Constants.TCP_SOCKET_PORT);
                 _clientSocket.ConnectAsync();
 
