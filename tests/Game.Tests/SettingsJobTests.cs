@@ -90,7 +90,8 @@ public class SettingsJobTests
     [Fact]
     public void J62_the_first_entry_of_the_day_brings_the_login_gift_whose_exp_levels_up_once()
     {
-        using var play = new Play();
+        // Play takes today's gift for every account; this one's is given back.
+        using var play = new Play(setup: server => server.State.FindByUserName("player02").LoginGiftDay = null);
         Assert.True(play.EnterWorld("player02"));
         Assert.True(play.Until(() => Shown(play, "UIPopupReward")));
         Assert.False(Shown(play, "UIPopupLevelUP"));
