@@ -120,4 +120,49 @@ public class ProfileJobTests
         Assert.False((bool)again.Api("PUT", "/achievement", new { achievementId = "ach-2", index = 1 })["success"]);
         Assert.Equal(gold + 100, Account(play, "player01").Gold);
     }
+
+    [Fact]
+    public void J36_a_click_on_another_player_opens_the_card_then_the_profile_and_a_like_is_kept()
+    {
+        using var play = new Play();
+        SyncSocket.CloseSocket();
+        Assert.True(play.EnterWorld("player01"));
+        using var other = new OtherPlayer(play.Server, "player02").Enter("map-1");
+        var me = Config.Instance.MyPlayer;
+        var spot = me.transform.position + new Vector3(1, 0, 4);
+        // Lan stands in front of this player, as her SyncInputs say.
+        bool Synced(System.Func<bool> done) => play.Until(() =>
+        {
+            if (Time.frameCount % 15 == 0) other.SendSync(spot.x, spot.y, spot.z);
+            return done();
+        });
+        WorldPlayer lan = null;
+        Assert.True(Synced(() => EduGame.LobbyRoomManager.Instance.PlayerDisplays.TryGetValue(other.UserId, out lan)
+            && Vector3.Distance(lan.transform.position, spot) < 0.2f));
+
+        // A click on my own player opens nothing; one on Lan opens the card with her.
+        Click(play, me);
+        Click(play, lan);
+        Assert.True(Synced(() => Shown(play, "ProfileStranger.lstBtnStranger[0]")));
+        Assert.Equal(new[] { other.UserId }, Singleton<ProfileManager>.Instance.LstOtherInfo.Select(u => u.id));
+        play.Do("click ProfileStranger.lstBtnStranger[0]");
+        Assert.True(play.Until(() => Shown(play, "ProfileStranger.strangerInfoPopup")));
+        Assert.Equal("Chào các bạn!", play.Show("ProfileStranger.txtDes"));
+
+        play.Do("click ProfileStranger.btnInfo");
+        Assert.True(play.Until(() => SceneManager.GetSceneByName("Profile").isLoaded && play.Show("ProfileInfo.txtId") == other.UserId, 30));
+        Assert.Equal("player02", play.Show("ProfileInfo.txtUserName"));
+        Assert.Equal("0", play.Show("UIProfile.txtNumberLike"));
+        play.Do("click UIProfile.btnLike");
+        Assert.True(play.Until(() => play.Show("UIProfile.txtNumberLike") == "1"));
+        Assert.Equal(1, Account(play, "player02").TotalLike);
+        Assert.True(Shown(play, "UIProfile.btnUnLike"));
+    }
+
+    // The Host's mouse command at the screen point where the camera sees the player's body.
+    static void Click(Play play, WorldPlayer player)
+    {
+        var point = Camera.main.WorldToViewportPoint(player.GetComponent<Collider>().bounds.center);
+        play.Do(System.FormattableString.Invariant($"mouse {point.x * Screen.width} {point.y * Screen.height}"));
+    }
 }
