@@ -156,7 +156,9 @@ public class ProfileJobTests
         play.Do("click UIProfile.btnLike");
         Assert.True(play.Until(() => play.Show("UIProfile.txtNumberLike") == "1"));
         Assert.Equal(1, Account(play, "player02").TotalLike);
-        Assert.True(Shown(play, "UIProfile.btnUnLike"));
+        play.Do("click Notice.btnCancel", "click UIProfile.btnUnLike");
+        Assert.True(play.Until(() => play.Show("UIProfile.txtNumberLike") == "0"));
+        Assert.Empty(Account(play, "player02").LikedBy);
     }
 
     // The Host's mouse command at the screen point where the camera sees the player's body.
