@@ -161,4 +161,35 @@ public class FriendJobTests
         Assert.True(play.Until(() => play.Show("Notice.txtContent") == "Đã nhận hết quà"));
         Assert.Equal(exp + 20, me.Exp);
     }
+
+    [Fact]
+    public void J38_J41_the_other_players_card_accepts_the_request_sends_a_gift_and_unfriends()
+    {
+        using var play = new Play();
+        var other = new OtherPlayer(play.Server, "player03").Enter("map-1");
+        Assert.True(play.EnterWorld("player01"));
+        Assert.True(play.Until(() =>
+        {
+            other.SendSync(2, 0, 3);
+            return Is(play, "WorldPlayer[1].UserId", other.UserId);
+        }));
+        play.Do("call WorldPlayer[1].OnMouseDown");
+        Assert.True(play.Until(() => Shown(play, "ProfileStranger.lstBtnStranger[0]")));
+        play.Do("click ProfileStranger.lstBtnStranger[0]");
+        Assert.True(play.Until(() => Is(play, "ProfileStranger.Relationship", "2")));
+        Assert.True(Shown(play, "ProfileStranger.lstBtnSttFr[2]"));
+        Assert.False(play.Get<bool>("ProfileStranger.btnGift.interactable"));
+
+        play.Do("click ProfileStranger.btnAccepFriend");
+        Assert.Equal(Player01, (string)other.WaitFor("N_ACCEPT_REQUEST_ADD_FRIEND")["UserId"]);
+        Assert.True(play.Until(() => Shown(play, "ProfileStranger.lstBtnSttFr[3]") && play.Get<bool>("ProfileStranger.btnGift.interactable")));
+        play.Do("click ProfileStranger.btnGift");
+        Assert.True(play.Until(() => Is(play, "Gift.txtAmount", "50")));
+        play.Do("wait 0.1", "click Gift.btnSelect", "click SendGiftManager.btnSend");
+        Assert.Equal(50, (int)other.WaitFor("N_NEW_GIFT")["Amount"]);
+
+        play.Do("click ProfileStranger.lstBtnStranger[0]", "wait 1", "click ProfileStranger.btnRemoveFriend", "click UnFriendPopup.btnConfirm");
+        Assert.Equal(Player01, (string)other.WaitFor("N_UNFRIEND")["UserId"]);
+        Assert.True(play.Until(() => Is(play, "ProfileStranger.Relationship", "0") && Shown(play, "ProfileStranger.lstBtnSttFr[0]")));
+    }
 }
