@@ -166,14 +166,17 @@ public class FriendJobTests
     public void J38_J41_the_other_players_card_accepts_the_request_sends_a_gift_and_unfriends()
     {
         using var play = new Play();
+        SyncSocket.CloseSocket(); // the game opens a UDP socket to this test's relay only when none is left open
         var other = new OtherPlayer(play.Server, "player03").Enter("map-1");
         Assert.True(play.EnterWorld("player01"));
+        var shown = -1;
         Assert.True(play.Until(() =>
         {
-            other.SendSync(2, 0, 3);
-            return Is(play, "WorldPlayer[1].UserId", other.UserId);
+            if (UnityEngine.Time.frameCount % 15 == 0) other.SendSync(2, 0, 3);
+            shown = Array.FindIndex(new[] { 0, 1, 2 }, i => Is(play, $"WorldPlayer[{i}].UserId", other.UserId));
+            return shown >= 0;
         }));
-        play.Do("call WorldPlayer[1].OnMouseDown");
+        play.Do($"call WorldPlayer[{shown}].OnMouseDown");
         Assert.True(play.Until(() => Shown(play, "ProfileStranger.lstBtnStranger[0]")));
         play.Do("click ProfileStranger.lstBtnStranger[0]");
         Assert.True(play.Until(() => Is(play, "ProfileStranger.Relationship", "2")));
