@@ -38,7 +38,7 @@ public class ItemReward : MonoBehaviour
 
     void SetItemInfo(RewardItemDTO data)
     {
-        // UNKNOWN and GOLD stand for gold, matching AddGoldAndExp, and EXP has no item entry. For these,
+        // UNKNOWN and GOLD stand for gold (AddGoldAndExp adds UNKNOWN's), and EXP has no item entry. For these,
         // _itemInfo stays null.
         if (data.RewardType == SslSocket.Enum.RewardTypeEnum.UNKNOWN || data.RewardType == SslSocket.Enum.RewardTypeEnum.GOLD || data.RewardType == SslSocket.Enum.RewardTypeEnum.EXP)
         {

@@ -107,13 +107,13 @@ public class PopupRewardManager : Singleton<PopupRewardManager>
 
     public void AddGoldAndExp(RewardItemDTO rewardItems)
     {
-        // UNKNOWN and GOLD (the check-in's and the wheel's gold) mean gold, and other reward types add nothing here.
+        // UNKNOWN means gold, and other reward types add nothing here.
         if (rewardItems.RewardType == RewardTypeEnum.EXP)
         {
             Singleton<Config>.Instance.AddExp((int) rewardItems.Amount);
             return;
         }
-        if (rewardItems.RewardType == RewardTypeEnum.UNKNOWN || rewardItems.RewardType == RewardTypeEnum.GOLD)
+        if (rewardItems.RewardType == RewardTypeEnum.UNKNOWN)
         {
             Singleton<Config>.Instance.AddGold(rewardItems.Amount);
         }
