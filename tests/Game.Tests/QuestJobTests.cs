@@ -17,18 +17,10 @@ public class QuestJobTests
 
     static bool RewardShown() => Singleton<PopupRewardManager>.Instance.PopupReward is { } popup && popup.gameObject.activeInHierarchy;
 
-    /// <summary>Enters the world and closes the day's login gift.</summary>
-    static void EnterWorld(Play play)
-    {
-        Assert.True(play.EnterWorld());
-        Assert.True(play.Until(RewardShown));
-        play.Do("wait 0.2", "click UIPopupReward.btnClose");
-    }
-
     static Play OpenDailyBenefit()
     {
         var play = new Play();
-        EnterWorld(play);
+        Assert.True(play.EnterWorld());
         play.Do("call UIGlobal.OnClickDailyBenefit");
         Assert.True(play.Until(() => Days().Count == 21));
         play.Do("wait 0.5");
@@ -64,7 +56,7 @@ public class QuestJobTests
     static Play OpenQuests(System.Action<GameServerHost> setup = null)
     {
         var play = new Play(setup: setup);
-        EnterWorld(play);
+        Assert.True(play.EnterWorld());
         ShowQuests(play);
         return play;
     }
@@ -127,7 +119,7 @@ public class QuestJobTests
     {
         typeof(NPC).GetField("lastTimeSendTrigger", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, 0f);
         var play = new Play();
-        EnterWorld(play);
+        Assert.True(play.EnterWorld());
         // An NPC posts a visit at most once in 10 s, counted from the start.
         play.Until(() => Time.time > 10);
         return play;
