@@ -29,6 +29,8 @@ namespace GameServer
                 var d = s.Data.Achievements.FirstOrDefault(x => x.AchievementId == (string)body["achievementId"]);
                 if (d == null) return Envelope.Fail(404, "Không tìm thấy thành tích");
                 var index = (int?)body["index"] ?? 0;
+                // The Quest scene's claim (API.PostAchievementReward) names no level: its index 0 stands for the next one.
+                if (index == 0) index = Milestone(a, d);
                 if (index < 0 || index >= d.Milestone.Count) return Envelope.Fail(400, "Mốc thành tích không hợp lệ");
                 if (Points(a, d) < d.Milestone[index]) return Envelope.Fail(400, "Chưa đạt mốc thành tích");
                 var claimed = Claimed(a, d);

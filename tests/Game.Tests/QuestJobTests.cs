@@ -133,12 +133,14 @@ public class QuestJobTests
         var gold = me.Gold;
         play.Do("call DailyQuest.OnClickAchievement");
         Assert.True(play.Until(() => play.Show("DailyQuest.txtDescribe") == "Danh sách thành tựu (6)"));
-        Assert.Equal("Thăng cấp", play.Show("AchievementItem[1].txtContent"));
-        play.Do("click AchievementItem[1].btnClaim");
+        // Its second level (3 practices, 4 done): the claim names no level.
+        Assert.Equal("Chăm chỉ", play.Show("AchievementItem[0].txtContent"));
+        play.Do("click AchievementItem[0].btnClaim");
         Assert.True(play.Until(() => play.Show("SliderBranch.txtAchieStar") == "11"));
         Assert.Equal(gold + 100, me.Gold);
-        // Level 5 is not reached: the next level of the achievement can't be claimed.
-        Assert.Throws<System.InvalidOperationException>(() => play.Do("click AchievementItem[1].btnClaim"));
+        Assert.Equal(new List<bool> { true, true, false }, me.AchievementsClaimed["ach-1"]);
+        // The third level (7 practices) is not reached: it can't be claimed.
+        Assert.Throws<System.InvalidOperationException>(() => play.Do("click AchievementItem[0].btnClaim"));
 
         play.Do("click SliderBranch.btnAchieReciveAll");
         Assert.True(play.Until(() => me.AchievementsClaimed.TryGetValue("gift", out var gifts) && gifts[0]));
