@@ -21,7 +21,7 @@ public class QuestJobTests
     {
         var play = new Play();
         Assert.True(play.EnterWorld());
-        play.Do("call UIGlobal.OnClickDailyBenefit");
+        play.Do("click UIGlobal.btnDailyBenefit.gameObject");
         Assert.True(play.Until(() => Days().Count == 21));
         play.Do("wait 0.5");
         return play;
@@ -63,7 +63,7 @@ public class QuestJobTests
 
     static void ShowQuests(Play play)
     {
-        play.Do("call UIGlobal.OnClickQuest");
+        play.Do("click UIGlobal.btnMainQuest");
         Assert.True(play.Until(() => Object.FindObjectsOfType(typeof(DailyQuest), false).Length > 0
             && play.Show("DailyQuest.txtDescribe") == "Danh sách nhiệm vụ (4)"));
     }
