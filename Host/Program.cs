@@ -53,9 +53,10 @@ public static class Program
             api = server.ApiBaseUrl;
             master = server.MasterBaseUrl;
             log.WriteLine(server.Describe());
-            // The client checks the internet by fetching google.com; offline, that check is pointed at the stand-in.
-            Engine.HostAliases["google.com"] = new Uri(api).Authority;
         }
+        // The client checks the internet by fetching google.com; offline, that check is pointed at the game's servers (the
+        // stand-in, this Host's own or the one that a second Host is pointed at).
+        Engine.HostAliases["google.com"] = new Uri(api).Authority;
         EduGame.Constants.URL_BASE = api.TrimEnd('/');
         EduGame.Constants.URL_API_MASTER = master.TrimEnd('/');
         EduGame.Constants.HOST_PRO_LOGGER = EduGame.Constants.HOST_TESTING_LOGGER = api.TrimEnd('/');

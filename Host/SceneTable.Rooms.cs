@@ -44,6 +44,8 @@ public static partial class SceneTable
             Assets<Sprite>(holders[i], "sprAvatars", 6);
         }
         foreach (var part in Place<PartChange>(ScenePrefab(game, "mathBattlePlayerPrefab"), "shopPartChange", 4)) ModelArt(part);
+        // The archer's shooting clip lets the arrow go (PlayerSkin.Shoot), as in TypingGame; the shot's end scores.
+        Animator.ClipEvents[AnimationName.SHOOT.ToString()] = (0.3f, "Shoot");
     }
 
     // The placeholder that a prefab field holds, moved out of the live scene as a prefab is: under an inactive holder,

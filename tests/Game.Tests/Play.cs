@@ -76,4 +76,13 @@ public sealed class Play : IDisposable
         return Until(() => RoomUI.Instance && Show("RoomUI.currentRoomDetail.dialogType") == dialog.ToString()
             && Show(dialog == DialogType.TYPING_OFFLINE ? "RoomUI.masterDuongDialog" : "RoomUI.dialog") == "active");
     }
+
+    /// <summary>The game started again on the same servers and data folder, as a player does after quitting the Host.</summary>
+    public void Restart()
+    {
+        Engine.Reset();
+        SceneTable.Register();
+        SceneManager.LoadScene("Login");
+        Engine.Step();
+    }
 }

@@ -231,6 +231,10 @@ public class RoomJobTests
             play.Do($"type MathBattleGame.ipfContent {(i == 0 ? "0" : Sum((string)question["Question"]))}", "click MathBattleGame.btnShoot");
             lan.SendGame(RequestType.R_ANSWER_QUESTION, new { QuestionId = (string)question["Id"], Answer = "0" });
         }
+        // The shots score on the players and the ranking: Minh first.
+        Until(play, () => Show(play, "MathBattleRankingItem[0].txtScore") == "20");
+        Assert.Equal("Minh", play.Show("MathBattleRankingItem[0].txtName"));
+        Assert.Equal("0", play.Show("MathBattleRankingItem[1].txtScore"));
         Until(play, () => Shown(play, "MathBattleResult"), 20);
         Assert.Equal("20", play.Show("MathBattleResult.txtNumberCorrect"));
         Assert.Equal("1", play.Show("MathBattleResult.txtRank"));
@@ -282,45 +286,32 @@ public class RoomJobTests
     [Fact]
     public void J22_a_player_who_quit_mid_match_comes_back_to_it_from_the_room_list()
     {
-        var first = new Play();
-        var server = first.Server;
-        using var lan = Lan(first);
-        Play second = null;
-        try
-        {
-            CreateRoom(lan, "Phong cua Lan");
-            JoinFromList(first, lan);
-            first.Do("click MathBattleStatus.btnReady");
-            Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
-            lan.Send(RequestType.R_GAME_START, null);
-            lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
-            WaitFor(first, lan, "N_GAME_QUESTION");
-            Until(first, () => first.Get<Button>("MathBattleGame.btnShoot").interactable);
+        var play = new Play();
+        using var lan = Lan(play);
+        using var _ = play;
+        CreateRoom(lan, "Phong cua Lan");
+        JoinFromList(play, lan);
+        play.Do("click MathBattleStatus.btnReady");
+        Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
+        lan.Send(RequestType.R_GAME_START, null);
+        lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
+        WaitFor(play, lan, "N_GAME_QUESTION");
+        Until(play, () => play.Get<Button>("MathBattleGame.btnShoot").interactable);
 
-            // Minh quits the game (the process's end closes its game socket), then starts it again on the same servers.
-            first.Do("quit");
-            SslSocket.SocketService.SocketGameService.CloseSocket();
-            System.Environment.SetEnvironmentVariable("GAME_API_URL", server.ApiBaseUrl);
-            System.Environment.SetEnvironmentVariable("GAME_MASTER_URL", server.MasterBaseUrl);
-            second = new Play();
-            Assert.True(second.EnterWorld("player01"));
-            OpenNpc(second, DialogType.MATH);
-            second.Do("click RoomDialog.btnYes");
-            Until(second, () => Show(second, "Notice.txtContent") == "Bạn đang trong một trận đấu");
-            second.Do("click Notice.btnConfirm");
+        // Minh quits the game (the process's end closes its sockets) and starts it again.
+        SslSocket.SocketService.SocketGameService.CloseSocket();
+        SslSocket.SocketService.SocketMainService.CloseSocket();
+        play.Restart();
+        Assert.True(play.EnterWorld("player01"));
+        OpenNpc(play, DialogType.MATH);
+        play.Do("click RoomDialog.btnYes");
+        Until(play, () => Show(play, "Notice.txtContent") == "Bạn đang trong một trận đấu");
+        play.Do("click Notice.btnConfirm");
 
-            // Back in the match, on the question that it is at.
-            Until(second, () => MathBattleGame.Instance != null && second.Get<Button>("MathBattleGame.btnShoot").interactable, 20);
-            second.Do($"type MathBattleGame.ipfContent {Sum(second.Show("MathBattleGame._curWord"))}", "click MathBattleGame.btnShoot");
-            var minh = server.State.FindByUserName("player01").Id;
-            Assert.Equal(10, (int)lan.WaitFor("N_ANSWER_QUESTION", d => (string)d["UserId"] == minh)["Score"]);
-        }
-        finally
-        {
-            System.Environment.SetEnvironmentVariable("GAME_API_URL", null);
-            System.Environment.SetEnvironmentVariable("GAME_MASTER_URL", null);
-            second?.Dispose();
-            first.Dispose();
-        }
+        // Back in the match, on the question that it is at.
+        Until(play, () => MathBattleGame.Instance != null && play.Get<Button>("MathBattleGame.btnShoot").interactable, 20);
+        play.Do($"type MathBattleGame.ipfContent {Sum(play.Show("MathBattleGame._curWord"))}", "click MathBattleGame.btnShoot");
+        var minh = play.Server.State.FindByUserName("player01").Id;
+        Assert.Equal(10, (int)lan.WaitFor("N_ANSWER_QUESTION", d => (string)d["UserId"] == minh)["Score"]);
     }
 }
