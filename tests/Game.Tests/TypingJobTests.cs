@@ -30,7 +30,7 @@ public class TypingJobTests
     {
         using var play = new Play();
         Assert.True(play.EnterWorld("player01"));
-        using var other = new OtherPlayer(play.Server, "player02").Enter("map-1");
+        var other = new OtherPlayer(play.Server, "player02").Enter("map-1");
         var me = play.Server.State.FindByUserName("player01");
         var gold = me.Gold;
 
@@ -60,6 +60,10 @@ public class TypingJobTests
         play.Do("click TypingGame.resultPanelOffline.btnBack");
         Assert.True(play.Until(() => SceneManager.GetSceneByName("UIGlobal").isLoaded && !SceneManager.GetSceneByName("TypingGame").isLoaded));
         Assert.NotNull(other.WaitFor("N_COMMON_UPDATE_USER_STATUS_IN_MAP", d => (string)d["Status"] == "MAIN_SCREEN"));
+        // The other player quits while the game still runs, so that the game has taken its QUIT before it stops.
+        other.Dispose();
+        Assert.True(play.Until(() => Singleton<SocketDataManager>.Instance.UserInGames.TryGetValue(other.UserId, out var user)
+            && user.Status == SslSocket.Enum.UserStatus.QUIT));
     }
 
     [Fact]
