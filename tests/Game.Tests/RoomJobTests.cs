@@ -314,4 +314,32 @@ public class RoomJobTests
         var minh = play.Server.State.FindByUserName("player01").Id;
         Assert.Equal(10, (int)lan.WaitFor("N_ANSWER_QUESTION", d => (string)d["UserId"] == minh)["Score"]);
     }
+
+    [Fact]
+    public void J22_after_the_main_socket_connects_again_the_player_is_sent_back_to_the_match()
+    {
+        var play = new Play();
+        using var lan = Lan(play);
+        using var _ = play;
+        CreateRoom(lan, "Phong cua Lan");
+        JoinFromList(play, lan);
+        play.Do("click MathBattleStatus.btnReady");
+        Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
+        lan.Send(RequestType.R_GAME_START, null);
+        lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
+        WaitFor(play, lan, "N_GAME_QUESTION");
+        Until(play, () => play.Get<Button>("MathBattleGame.btnShoot").interactable);
+        var state = play.Server.State;
+        var minh = state.FindByUserName("player01");
+        SocketSession Game() { lock (state.Gate) return RoomApi.RoomOf(state, minh).Member(minh).Game; }
+        var before = Game();
+
+        // The main socket drops; the client connects again and names its key (R_COMMON_RECONNECT): N_GAME_RECONNECT
+        // makes it connect its game socket again, which gets the match's state.
+        play.Server.DropMainSocket("player01");
+        Until(play, () => Game() != null && Game() != before, 20);
+        Until(play, () => play.Get<Button>("MathBattleGame.btnShoot").interactable);
+        play.Do($"type MathBattleGame.ipfContent {Sum(play.Show("MathBattleGame._curWord"))}", "click MathBattleGame.btnShoot");
+        Assert.Equal(10, (int)lan.WaitFor("N_ANSWER_QUESTION", d => (string)d["UserId"] == minh.Id)["Score"]);
+    }
 }
