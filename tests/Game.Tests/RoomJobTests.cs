@@ -10,6 +10,20 @@ using Xunit;
 
 public class RoomJobTests
 {
+    // The end of Minh's run: the game goes, and its game socket with it, as at the process's end (a game socket that is
+    // left open tries to connect again and, after fifteen tries, takes a later game back to the world).
+    sealed class Ending : System.IDisposable
+    {
+        public Play Play;
+        public void Dispose()
+        {
+            SslSocket.SocketService.SocketGameService.CloseSocket();
+            Play.Dispose();
+        }
+    }
+
+    static Ending End(Play play) => new Ending { Play = play };
+
     // A value the Host's `show` prints, or null while its screen is not there yet.
     static string Show(Play play, string path)
     {
@@ -80,7 +94,7 @@ public class RoomJobTests
         var play = new Play();
         using var lan = Lan(play);
         using var hoa = new OtherPlayer(play.Server, "newbie01").Enter("map-1");
-        using var _ = play;
+        using var _ = End(play);
         CreateRoom(lan, "Phong toan cua Lan");
         CreateRoom(hoa, "Phong go phim", gameType: 1);
         OpenNpc(play, DialogType.MATH);
@@ -106,7 +120,7 @@ public class RoomJobTests
     {
         var play = new Play();
         using var lan = Lan(play);
-        using var _ = play;
+        using var _ = End(play);
         OpenNpc(play, DialogType.MATH);
         play.Do("click RoomDialog.btnYes");
         Until(play, () => Shown(play, "RoomList"));
@@ -142,7 +156,7 @@ public class RoomJobTests
     {
         var play = new Play();
         using var lan = Lan(play);
-        using var _ = play;
+        using var _ = End(play);
         CreateRoom(lan, "Phong cua Lan", password: "abc");
         OpenNpc(play, DialogType.MATH);
         play.Do("click RoomDialog.btnYes");
@@ -164,7 +178,7 @@ public class RoomJobTests
     {
         var play = new Play();
         using var lan = Lan(play);
-        using var _ = play;
+        using var _ = End(play);
         var roomId = CreateRoom(lan, "Phong cua Lan");
         JoinFromList(play, lan);
         play.Do("click MathBattleStatus.btnReady");
@@ -198,7 +212,7 @@ public class RoomJobTests
     {
         var play = new Play();
         using var lan = Lan(play);
-        using var _ = play;
+        using var _ = End(play);
         CreateRoom(lan, "Phong cua Lan");
         JoinFromList(play, lan);
         RoomApi.Kick(play.Server.State, play.Server.State.FindByUserName("player01"));
@@ -213,7 +227,7 @@ public class RoomJobTests
     {
         var play = new Play();
         using var lan = Lan(play);
-        using var _ = play;
+        using var _ = End(play);
         CreateRoom(lan, "Phong cua Lan");
         JoinFromList(play, lan);
         play.Do("click MathBattleStatus.btnReady");
@@ -250,7 +264,7 @@ public class RoomJobTests
     {
         var play = new Play();
         using var lan = Lan(play);
-        using var _ = play;
+        using var _ = End(play);
         CreateRoom(lan, "Go phim cua Lan", gameType: 1);
         OpenNpc(play, DialogType.TYPING_ONLINE);
         play.Do("click RoomDialog.btnYes");
@@ -288,7 +302,7 @@ public class RoomJobTests
     {
         var play = new Play();
         using var lan = Lan(play);
-        using var _ = play;
+        using var _ = End(play);
         CreateRoom(lan, "Phong cua Lan");
         JoinFromList(play, lan);
         play.Do("click MathBattleStatus.btnReady");
@@ -320,7 +334,7 @@ public class RoomJobTests
     {
         var play = new Play();
         using var lan = Lan(play);
-        using var _ = play;
+        using var _ = End(play);
         CreateRoom(lan, "Phong cua Lan");
         JoinFromList(play, lan);
         play.Do("click MathBattleStatus.btnReady");
