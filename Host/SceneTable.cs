@@ -107,11 +107,11 @@ public static partial class SceneTable
         Engine.RegisterScene("MainGame", MainGameContent, mainThread, typeof(MainGame), typeof(MapManager), typeof(EduGame.LobbyRoomManager),
             typeof(NPCSpawn), typeof(PlayerPositionSave));
         // The HUD: the quest list and the mini chat run their own Start and reach nothing through UIGlobal's fields.
-        Engine.RegisterScene("UIGlobal", UIGlobalContent, typeof(UIGlobal), typeof(QuestMini), typeof(UIChatMini));
+        Engine.RegisterScene("UIGlobal", s => { UIGlobalContent(s); ChatMiniContent(); }, typeof(UIGlobal), typeof(QuestMini), typeof(UIChatMini));
         Engine.RegisterScene("Shop", ShopContent, typeof(Shop.UIShop));
         Engine.RegisterScene("Inventory", InventoryContent, typeof(UIInventory));
         Engine.RegisterScene("Friend", FriendContent, typeof(UIFriend));
-        Engine.RegisterScene("Chat", typeof(UIChat));
+        Engine.RegisterScene("Chat", ChatContent, typeof(UIChat));
         Engine.RegisterScene("Setting", typeof(Setting));
         // The popups of the rewards that the servers push (login gift, level up) are Resources prefabs.
         RewardPopupsContent();

@@ -50,6 +50,7 @@ namespace GameServer
             WorldApi.Register(ApiRoutes, State);
             RoomApi.Register(MasterRoutes, ApiRoutes, _main, _game, State);
             WorldApi.RegisterMaster(MasterRoutes, State, this);
+            ChatApi.Register(ApiRoutes, _main, State);
         }
 
         /// <summary>The last host started, for the Host's commands (`call GameServerHost.Running.DropMainSocket player01`).</summary>

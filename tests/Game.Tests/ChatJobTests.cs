@@ -1,0 +1,53 @@
+// The chat jobs (J43-J45): world chat with the HUD's mini chat, private chat with a friend, chat in a game room; the
+// other player sends and receives on the stand-in's main socket.
+using System;
+using GameServer;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class ChatJobTests
+{
+    const string Player01 = "7d9a1c2e-0b1f-4c52-9a51-2f7e1c0a0001";
+    const string Player02 = "7d9a1c2e-0b1f-4c52-9a51-2f7e1c0a0002";
+
+    /// <summary>The path shows that value (false while its object is not there).</summary>
+    static bool Is(Play play, string path, string value)
+    {
+        try { return play.Show(path) == value; }
+        catch (InvalidOperationException) { return false; }
+    }
+
+    /// <summary>The other player in the world, then this one in the world with the chat open.</summary>
+    static OtherPlayer OpenChat(Play play, string userName, string otherName)
+    {
+        var other = new OtherPlayer(play.Server, otherName).Enter("map-1");
+        Assert.NotNull(other.WaitFor("N_COMMON_JOIN_MAP"));
+        Assert.True(play.EnterWorld(userName));
+        play.Do("call UIGlobal.OnClickChat");
+        Assert.True(play.Until(() => SceneManager.GetSceneByName("Chat").isLoaded));
+        play.Do("wait 0.1");
+        return other;
+    }
+
+    [Fact]
+    public void J43_a_world_message_with_an_emoji_reaches_the_other_player_and_a_second_one_too_soon_is_held_back()
+    {
+        using var play = new Play();
+        var other = OpenChat(play, "player01", "player02");
+        play.Do("click UIChat.btnSend", "type UIChat.ipfContent Xin chào", "click UIChat.btnEmoji", "click FillTextInput[2].btn",
+            "click UIChat.btnSend");
+        var got = other.WaitFor("N_CHAT_GLOBAL");
+        Assert.Equal("%2Xin chào", (string)got["Message"]);
+        Assert.Equal(Player01, (string)got["SenderId"]);
+        Assert.True(play.Until(() => Is(play, "UIChatCellView[0].txtContent", "<sprite=2>Xin chào")));
+        Assert.True(play.Until(() => Is(play, "ChatMiniCellView[3].tmpMessage", "<color=#10D5FF>Tôi</color>: %2Xin chào")));
+
+        play.Do("type UIChat.ipfContent Lần nữa", "click UIChat.btnSend");
+        Assert.StartsWith("Bạn có thể gửi tin nhắn thế giới sau", play.Show("Notice.txtContent"));
+        Assert.Null(other.WaitFor("N_CHAT_GLOBAL", m => (string)m["Message"] == "Lần nữa", 1));
+
+        other.Send(RequestType.R_CHAT_GLOBAL, new { Message = "Chào Minh" });
+        Assert.True(play.Until(() => Is(play, "UIChatCellView[1].txtContent", "Chào Minh")));
+        Assert.True(play.Until(() => Is(play, "ChatMiniCellView[4].tmpMessage", "<color=#EFDA31>Lan</color>: Chào Minh")));
+    }
+}
