@@ -108,7 +108,7 @@ public class LibraryJobTests
         Assert.True(play.Until(() => Singleton<RankingDataManager>.Instance.bEDataRevieveRanking != null));
         Assert.False(SceneManager.GetSceneByName("UIGlobal").isLoaded);
         var ranking = Singleton<RankingDataManager>.Instance.bEDataRevieveRanking;
-        Assert.Equal(new[] { "Lan", "Minh" }, ranking.userInfos.Select(u => u.displayName));
+        Assert.Equal(new[] { "Lan", "Minh", "Hoa" }, ranking.userInfos.Select(u => u.displayName));
         Assert.Equal(2, ranking.currentUserInFo.index);
         Assert.Equal("2", play.Show("RankingInScenePopup.itemPlayer.txtRankIndex"));
 
