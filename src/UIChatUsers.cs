@@ -97,7 +97,8 @@ public class UIChatUsers : MonoBehaviour, IEnhancedScrollerDelegate
     }
 
     /// <summary>
-    /// A user without a conversation yet is put at the top of the list before the chat opens.
+    /// A user without a conversation yet is put at the top of the list before the chat opens; the
+    /// server is told that the unread messages are seen.
     /// </summary>
     public void LoadChatForUser(UIChatUserItemData data)
     {
@@ -106,6 +107,10 @@ public class UIChatUsers : MonoBehaviour, IEnhancedScrollerDelegate
         {
             user = data;
             _users.Insert(0, user);
+        }
+        if (user.numberMessageUnRead > 0)
+        {
+            API.ChatSeen(user.userId);
         }
         user.numberMessageUnRead = 0;
         scroller.ReloadData();

@@ -1,6 +1,7 @@
 // The chat jobs (J43-J45): world chat with the HUD's mini chat, private chat with a friend, chat in a game room; the
 // other player sends and receives on the stand-in's main socket.
 using System;
+using System.Linq;
 using GameServer;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -49,5 +50,38 @@ public class ChatJobTests
         other.Send(RequestType.R_CHAT_GLOBAL, new { Message = "Chào Minh" });
         Assert.True(play.Until(() => Is(play, "UIChatCellView[1].txtContent", "Chào Minh")));
         Assert.True(play.Until(() => Is(play, "ChatMiniCellView[4].tmpMessage", "<color=#EFDA31>Lan</color>: Chào Minh")));
+    }
+
+    [Fact]
+    public void J44_a_private_message_reaches_the_friend_alone_and_is_in_the_history_from_the_friends_list()
+    {
+        using var play = new Play();
+        var other = new OtherPlayer(play.Server, "player02").Enter("map-1");
+        var third = new OtherPlayer(play.Server, "newbie01").Enter("map-1");
+        Assert.True(play.EnterWorld("player01"));
+        other.Send(RequestType.R_CHAT_FRIEND, new { Message = "Chào Minh", ReceivedId = Player01 });
+        Assert.NotNull(other.WaitFor("N_CHAT_FRIEND"));
+
+        play.Do("call UIGlobal.OnClickFriend");
+        Assert.True(play.Until(() => Is(play, "UIFriendRowView.txtNameOnFindFriend", "Lan")));
+        play.Do("wait 0.1", "click UIFriendRowView.btnChat");
+        Assert.True(play.Until(() => Is(play, "UIChatCellView[0].txtContent", "Chào Minh")));
+        Assert.Equal("LAN", play.Show("UIChatCellViewUser.txtNameChatPrivate"));
+        // The conversations again, from the server: the friend's message is seen.
+        play.Do("click UIChat.btnGlobal", "click UIChat.btnPrivate", "wait 1");
+        Assert.Equal("0", play.Show("UIChatCellViewUser.NumberUnread"));
+        play.Do("click UIChatCellViewUser.btnPrivateChat");
+        Assert.True(play.Until(() => Is(play, "UIChatCellView[0].txtContent", "Chào Minh")));
+
+        play.Do("type UIChat.ipfContent Chào Lan", "click UIChat.btnSend");
+        var got = other.WaitFor("N_CHAT_FRIEND", m => (string)m["SenderId"] == Player01);
+        Assert.Equal("Chào Lan", (string)got["Message"]);
+        Assert.True(play.Until(() => Is(play, "UIChatCellView[1].txtContent", "Chào Lan")));
+        Assert.Null(third.WaitFor("N_CHAT_FRIEND", seconds: 1));
+
+        var history = other.Api("GET", "/chat/get-list?PageSize=50&FriendId=" + Player01)["data"]["listData"]["results"];
+        Assert.Equal(new[] { "Chào Minh", "Chào Lan" }, history.Select(m => (string)m["messageContent"]));
+        var talks = other.Api("GET", "/chat/user?PageIndex=0&PageSize=50")["data"]["results"];
+        Assert.Equal(1, (int)talks.Single(c => (string)c["userId"] == Player01)["unreadMessage"]);
     }
 }
