@@ -84,4 +84,54 @@ public class ChatJobTests
         var talks = other.Api("GET", "/chat/user?PageIndex=0&PageSize=50")["data"]["results"];
         Assert.Equal(1, (int)talks.Single(c => (string)c["userId"] == Player01)["unreadMessage"]);
     }
+
+    [Fact]
+    public void J45_a_room_message_reaches_the_rooms_players_alone_and_a_new_room_starts_empty()
+    {
+        using var play = new Play();
+        Assert.True(play.EnterWorld("player01"));
+        var other = new OtherPlayer(play.Server, "player02").Enter("map-1");
+        var third = new OtherPlayer(play.Server, "newbie01").Enter("map-1");
+        JoinLansRoom(play, other, "Phòng Lan");
+        play.Do("wait 0.1", "click MathBattleGame.btnShowChat");
+        Assert.True(play.Until(() => SceneManager.GetSceneByName("Chat").isLoaded && Is(play, "UIChat.btnRoom", "active")));
+        play.Do("wait 0.1", "type UIChat.ipfContent Chào phòng", "click UIChat.btnSend");
+        var got = other.WaitFor("N_CHAT_ROOM");
+        Assert.Equal("Chào phòng", (string)got["Message"]);
+        Assert.Equal(Player01, (string)got["SenderId"]);
+        Assert.Null(third.WaitFor("N_CHAT_ROOM", seconds: 1));
+
+        other.Send(RequestType.R_CHAT_ROOM, new { Message = "Chào Minh" });
+        Assert.True(play.Until(() => Is(play, "UIChatCellView[1].txtContent", "Chào Minh")));
+        Assert.Equal("Chào phòng", play.Show("UIChatCellView[0].txtContent"));
+
+        // Back to the room list, then in Lan's next room: its chat starts empty.
+        play.Do("click UIChat.btnClose", "click MathBattleGame.btnBack", "wait 0.5", "click Notice.btnConfirm");
+        Assert.True(play.Until(() => MathBattleGame.Instance == null && Is(play, "RoomList", "active")));
+        play.Do("wait 0.1");
+        other.Send(RequestType.R_GAME_LEAVE_ROOM, null);
+        JoinLansRoom(play, other, "Phòng mới");
+        play.Do("wait 0.1", "click MathBattleGame.btnShowChat");
+        Assert.True(play.Until(() => Is(play, "UIChat.btnRoom", "active")));
+        other.Send(RequestType.R_CHAT_ROOM, new { Message = "Phòng mới đây" });
+        Assert.True(play.Until(() => Is(play, "UIChatCellView[0].txtContent", "Phòng mới đây")));
+    }
+
+    /// <summary>Lan makes a math room and is in it; Minh joins it from the math NPC's room list (open again on a
+    /// room's exit).</summary>
+    static void JoinLansRoom(Play play, OtherPlayer other, string name)
+    {
+        var room = (string)other.Api("POST", "/rooms", new { roomName = name, password = "", gameType = 2, maxPlayer = 4, roomSize = 4 })["data"]["roomId"];
+        other.Send(RequestType.R_GAME_JOIN_ROOM, new { RoomId = room, Password = "", IsViewer = false });
+        Assert.NotNull(other.WaitFor("N_GAME_ROOM_USERS", d => (string)d["RoomId"] == room));
+        if (Is(play, "RoomList", "active")) play.Do("click RoomList.btnRefresh");
+        else
+        {
+            Assert.True(play.OpenNpcDialog(DialogType.MATH));
+            play.Do("wait 0.1", "click RoomDialog.btnYes");
+        }
+        Assert.True(play.Until(() => Is(play, "RoomItem.roomName", name)));
+        play.Do("wait 0.1", "click RoomItem.joinButton");
+        Assert.True(play.Until(() => MathBattleGame.Instance != null && Is(play, "MathBattleStatus.btnReady", "active")));
+    }
 }
