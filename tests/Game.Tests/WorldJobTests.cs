@@ -123,7 +123,6 @@ public class WorldJobTests
         play.Do("key W 1", "wait 1");
         Assert.True(play.Until(() => System.Linq.Enumerable.Any(other.SyncReceived, s => s.PlayerName == myId && s.PositionZ > start.z + 2)));
 
-        // Player02 takes a free hat and wears it; then it quits and this player's world lets it go.
         // Player02 buys and wears another hat; then it quits and this player's world lets it go.
         other.Api("POST", "/shopping/buy-item", new { marketPlaceItemId = "shop-hat-01", amount = 1 });
         other.Api("PUT", "/equipment", new { equimentItems = new { HEAD = "hat-01" } });
