@@ -68,6 +68,7 @@ namespace NetCoreServer
 
         void Run(int gen)
         {
+            SynchronizationContext.SetSynchronizationContext(new LoggingContext());
             Socket s = null;
             SslStream ssl;
             try
@@ -215,5 +216,19 @@ namespace NetCoreServer
             Disconnect();
             GC.SuppressFinalize(this);
         }
+    }
+
+    /// <summary>The I/O threads' context: an exception that an async void handler throws there is logged, as Unity logs
+    /// it, where .NET would end the process.</summary>
+    sealed class LoggingContext : SynchronizationContext
+    {
+        public override void Post(SendOrPostCallback d, object state) => ThreadPool.QueueUserWorkItem(_ =>
+        {
+            SetSynchronizationContext(this);
+            try { d(state); }
+            catch (Exception e) { UnityEngine.Debug.LogException(e); }
+        });
+
+        public override SynchronizationContext CreateCopy() => this;
     }
 }
