@@ -21,7 +21,8 @@ public sealed class Play : IDisposable
         DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "edugame-test-" + Guid.NewGuid().ToString("N"));
         Server = Program.Start(Output, DataDir);
         // Today's login gift is taken already, so that a job's figures are its own; the gift's test gives it back.
-        foreach (var account in Server.State.Accounts) account.LoginGiftDay = DateTime.Today.ToString("yyyy-MM-dd");
+        if (Server != null) // none when the settings name running servers
+            foreach (var account in Server.State.Accounts) account.LoginGiftDay = DateTime.Today.ToString("yyyy-MM-dd");
         setup?.Invoke(Server);
         _commands = new Commands(Output);
         SceneManager.LoadScene("Login");
