@@ -150,7 +150,8 @@ namespace GameServer
         {
             Closed = null; // a server that stops tells no one that its players left
             _listener.Stop();
-            lock (_sessions) foreach (var s in _sessions.ToList()) s.Close();
+            // Under the state's lock, so that no session's end tells the others (still open) that its player quit.
+            lock (_state.Gate) lock (_sessions) foreach (var s in _sessions.ToList()) s.Close();
         }
     }
 }
