@@ -106,15 +106,15 @@ namespace UnityEngine
         {
             EnsureMainThread();
             for (int pass = 0; pass < 3 && gameObjects.Count > 0; pass++)
-                foreach (var go in gameObjects.ToArray())
+                foreach (var go in Objects())
                     if (Alive(go) && go.transform.parentT == null) DestroyNow(go);
-            foreach (var go in gameObjects.ToArray())
+            foreach (var go in Objects())
             {
                 foreach (var c in go.components) c.destroyed = true;
                 go.destroyed = true;
             }
-            gameObjects.Clear();
-            behaviours.Clear();
+            lock (gameObjects) gameObjects.Clear();
+            lock (behaviours) behaviours.Clear();
             destroyQueue.Clear();
             pendingLifecycle.Clear();
             suspendLifecycle = 0;
@@ -140,27 +140,29 @@ namespace UnityEngine
 
         // ---- object registry ----
         internal static bool Alive(Object o) => Object.Alive(o);
-        internal static void RegisterObject(GameObject go) => gameObjects.Add(go);
+        internal static void RegisterObject(GameObject go) { lock (gameObjects) gameObjects.Add(go); }
+        static GameObject[] Objects() { lock (gameObjects) return gameObjects.ToArray(); }
         internal static IEnumerable<GameObject> LiveGameObjects()
         {
-            foreach (var go in gameObjects.ToArray()) if (Alive(go)) yield return go;
+            foreach (var go in Objects()) if (Alive(go)) yield return go;
         }
         internal static IEnumerable<Object> LiveObjects(Type type, bool includeInactive)
         {
-            foreach (var go in gameObjects.ToArray())
+            foreach (var go in Objects())
             {
                 if (!Alive(go) || (!includeInactive && !go.activeInHierarchy)) continue;
                 if (type.IsInstanceOfType(go)) { yield return go; continue; }
                 foreach (var c in go.components.ToArray()) if (Alive(c) && type.IsInstanceOfType(c)) yield return c;
             }
         }
-        static Behaviour[] Snapshot() => behaviours.ToArray();
+        // Locked: a socket thread of the game's may create a component (a singleton) while a frame runs.
+        static Behaviour[] Snapshot() { lock (behaviours) return behaviours.ToArray(); }
 
         // ---- lifecycle ----
         internal static void ComponentAdded(Component c)
         {
             if (!(c is Behaviour b)) return;
-            behaviours.Add(b);
+            lock (behaviours) behaviours.Add(b);
             if (!(c is MonoBehaviour)) { b.awoken = true; b.enableCalled = b.enabled; return; }
             if (c.gameObject.isAsset) return;
             if (suspendLifecycle > 0) pendingLifecycle.Add(c);
@@ -247,7 +249,7 @@ namespace UnityEngine
                     Debug.LogError("Destroying the transform component is not allowed.");
                     break;
                 case Component c:
-                    if (c is Behaviour b) { Disable(b); if (b is MonoBehaviour m) Coroutines.StopAll(m); if (b.awoken) Call(b, "OnDestroy"); behaviours.Remove(b); }
+                    if (c is Behaviour b) { Disable(b); if (b is MonoBehaviour m) Coroutines.StopAll(m); if (b.awoken) Call(b, "OnDestroy"); lock (behaviours) behaviours.Remove(b); }
                     c.destroyed = true;
                     c.gameObject?.components.Remove(c);
                     break;
@@ -264,12 +266,12 @@ namespace UnityEngine
                 {
                     Coroutines.StopAll(b as MonoBehaviour);
                     if (b.awoken && b is MonoBehaviour) Call(b, "OnDestroy");
-                    behaviours.Remove(b);
+                    lock (behaviours) behaviours.Remove(b);
                 }
             foreach (var child in go.transform.children.ToArray()) DestroyTree(child.gameObject);
             foreach (var c in go.components) c.destroyed = true;
             go.destroyed = true;
-            gameObjects.Remove(go);
+            lock (gameObjects) gameObjects.Remove(go);
         }
 
         // ---- placeholders ----
