@@ -10,6 +10,20 @@ using Xunit;
 
 public class RoomJobTests
 {
+    // The end of Minh's run: the game goes, and its game socket with it, as at the process's end (a game socket that is
+    // left open tries to connect again and, after fifteen tries, takes a later game back to the world).
+    sealed class Ending : System.IDisposable
+    {
+        public Play Play;
+        public void Dispose()
+        {
+            SslSocket.SocketService.SocketGameService.CloseSocket();
+            Play.Dispose();
+        }
+    }
+
+    static Ending End(Play play) => new Ending { Play = play };
+
     // A value the Host's `show` prints, or null while its screen is not there yet.
     static string Show(Play play, string path)
     {
@@ -80,7 +94,7 @@ public class RoomJobTests
         var play = new Play();
         using var lan = Lan(play);
         using var hoa = new OtherPlayer(play.Server, "newbie01").Enter("map-1");
-        using var _ = play;
+        using var _ = End(play);
         CreateRoom(lan, "Phong toan cua Lan");
         CreateRoom(hoa, "Phong go phim", gameType: 1);
         OpenNpc(play, DialogType.MATH);
@@ -106,7 +120,7 @@ public class RoomJobTests
     {
         var play = new Play();
         using var lan = Lan(play);
-        using var _ = play;
+        using var _ = End(play);
         OpenNpc(play, DialogType.MATH);
         play.Do("click RoomDialog.btnYes");
         Until(play, () => Shown(play, "RoomList"));
@@ -142,7 +156,7 @@ public class RoomJobTests
     {
         var play = new Play();
         using var lan = Lan(play);
-        using var _ = play;
+        using var _ = End(play);
         CreateRoom(lan, "Phong cua Lan", password: "abc");
         OpenNpc(play, DialogType.MATH);
         play.Do("click RoomDialog.btnYes");
@@ -164,7 +178,7 @@ public class RoomJobTests
     {
         var play = new Play();
         using var lan = Lan(play);
-        using var _ = play;
+        using var _ = End(play);
         var roomId = CreateRoom(lan, "Phong cua Lan");
         JoinFromList(play, lan);
         play.Do("click MathBattleStatus.btnReady");
@@ -198,7 +212,7 @@ public class RoomJobTests
     {
         var play = new Play();
         using var lan = Lan(play);
-        using var _ = play;
+        using var _ = End(play);
         CreateRoom(lan, "Phong cua Lan");
         JoinFromList(play, lan);
         RoomApi.Kick(play.Server.State, play.Server.State.FindByUserName("player01"));
@@ -213,7 +227,7 @@ public class RoomJobTests
     {
         var play = new Play();
         using var lan = Lan(play);
-        using var _ = play;
+        using var _ = End(play);
         CreateRoom(lan, "Phong cua Lan");
         JoinFromList(play, lan);
         play.Do("click MathBattleStatus.btnReady");
@@ -231,6 +245,10 @@ public class RoomJobTests
             play.Do($"type MathBattleGame.ipfContent {(i == 0 ? "0" : Sum((string)question["Question"]))}", "click MathBattleGame.btnShoot");
             lan.SendGame(RequestType.R_ANSWER_QUESTION, new { QuestionId = (string)question["Id"], Answer = "0" });
         }
+        // The shots score on the players and the ranking: Minh first.
+        Until(play, () => Show(play, "MathBattleRankingItem[0].txtScore") == "20");
+        Assert.Equal("Minh", play.Show("MathBattleRankingItem[0].txtName"));
+        Assert.Equal("0", play.Show("MathBattleRankingItem[1].txtScore"));
         Until(play, () => Shown(play, "MathBattleResult"), 20);
         Assert.Equal("20", play.Show("MathBattleResult.txtNumberCorrect"));
         Assert.Equal("1", play.Show("MathBattleResult.txtRank"));
@@ -246,7 +264,7 @@ public class RoomJobTests
     {
         var play = new Play();
         using var lan = Lan(play);
-        using var _ = play;
+        using var _ = End(play);
         CreateRoom(lan, "Go phim cua Lan", gameType: 1);
         OpenNpc(play, DialogType.TYPING_ONLINE);
         play.Do("click RoomDialog.btnYes");
@@ -282,45 +300,60 @@ public class RoomJobTests
     [Fact]
     public void J22_a_player_who_quit_mid_match_comes_back_to_it_from_the_room_list()
     {
-        var first = new Play();
-        var server = first.Server;
-        using var lan = Lan(first);
-        Play second = null;
-        try
-        {
-            CreateRoom(lan, "Phong cua Lan");
-            JoinFromList(first, lan);
-            first.Do("click MathBattleStatus.btnReady");
-            Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
-            lan.Send(RequestType.R_GAME_START, null);
-            lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
-            WaitFor(first, lan, "N_GAME_QUESTION");
-            Until(first, () => first.Get<Button>("MathBattleGame.btnShoot").interactable);
+        var play = new Play();
+        using var lan = Lan(play);
+        using var _ = End(play);
+        CreateRoom(lan, "Phong cua Lan");
+        JoinFromList(play, lan);
+        play.Do("click MathBattleStatus.btnReady");
+        Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
+        lan.Send(RequestType.R_GAME_START, null);
+        lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
+        WaitFor(play, lan, "N_GAME_QUESTION");
+        Until(play, () => play.Get<Button>("MathBattleGame.btnShoot").interactable);
 
-            // Minh quits the game (the process's end closes its game socket), then starts it again on the same servers.
-            first.Do("quit");
-            SslSocket.SocketService.SocketGameService.CloseSocket();
-            System.Environment.SetEnvironmentVariable("GAME_API_URL", server.ApiBaseUrl);
-            System.Environment.SetEnvironmentVariable("GAME_MASTER_URL", server.MasterBaseUrl);
-            second = new Play();
-            Assert.True(second.EnterWorld("player01"));
-            OpenNpc(second, DialogType.MATH);
-            second.Do("click RoomDialog.btnYes");
-            Until(second, () => Show(second, "Notice.txtContent") == "Bạn đang trong một trận đấu");
-            second.Do("click Notice.btnConfirm");
+        // Minh quits the game (the process's end closes its sockets) and starts it again.
+        SslSocket.SocketService.SocketGameService.CloseSocket();
+        SslSocket.SocketService.SocketMainService.CloseSocket();
+        play.Restart();
+        Assert.True(play.EnterWorld("player01"));
+        OpenNpc(play, DialogType.MATH);
+        play.Do("click RoomDialog.btnYes");
+        Until(play, () => Show(play, "Notice.txtContent") == "Bạn đang trong một trận đấu");
+        play.Do("click Notice.btnConfirm");
 
-            // Back in the match, on the question that it is at.
-            Until(second, () => MathBattleGame.Instance != null && second.Get<Button>("MathBattleGame.btnShoot").interactable, 20);
-            second.Do($"type MathBattleGame.ipfContent {Sum(second.Show("MathBattleGame._curWord"))}", "click MathBattleGame.btnShoot");
-            var minh = server.State.FindByUserName("player01").Id;
-            Assert.Equal(10, (int)lan.WaitFor("N_ANSWER_QUESTION", d => (string)d["UserId"] == minh)["Score"]);
-        }
-        finally
-        {
-            System.Environment.SetEnvironmentVariable("GAME_API_URL", null);
-            System.Environment.SetEnvironmentVariable("GAME_MASTER_URL", null);
-            second?.Dispose();
-            first.Dispose();
-        }
+        // Back in the match, on the question that it is at.
+        Until(play, () => MathBattleGame.Instance != null && play.Get<Button>("MathBattleGame.btnShoot").interactable, 20);
+        play.Do($"type MathBattleGame.ipfContent {Sum(play.Show("MathBattleGame._curWord"))}", "click MathBattleGame.btnShoot");
+        var minh = play.Server.State.FindByUserName("player01").Id;
+        Assert.Equal(10, (int)lan.WaitFor("N_ANSWER_QUESTION", d => (string)d["UserId"] == minh)["Score"]);
+    }
+
+    [Fact]
+    public void J22_after_the_main_socket_connects_again_the_player_is_sent_back_to_the_match()
+    {
+        var play = new Play();
+        using var lan = Lan(play);
+        using var _ = End(play);
+        CreateRoom(lan, "Phong cua Lan");
+        JoinFromList(play, lan);
+        play.Do("click MathBattleStatus.btnReady");
+        Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
+        lan.Send(RequestType.R_GAME_START, null);
+        lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
+        WaitFor(play, lan, "N_GAME_QUESTION");
+        Until(play, () => play.Get<Button>("MathBattleGame.btnShoot").interactable);
+        var state = play.Server.State;
+        var minh = state.FindByUserName("player01");
+        SocketSession Game() { lock (state.Gate) return RoomApi.RoomOf(state, minh).Member(minh).Game; }
+        var before = Game();
+
+        // The main socket drops; the client connects again and names its key (R_COMMON_RECONNECT): N_GAME_RECONNECT
+        // makes it connect its game socket again, which gets the match's state.
+        play.Server.DropMainSocket("player01");
+        Until(play, () => Game() != null && Game() != before, 20);
+        Until(play, () => play.Get<Button>("MathBattleGame.btnShoot").interactable);
+        play.Do($"type MathBattleGame.ipfContent {Sum(play.Show("MathBattleGame._curWord"))}", "click MathBattleGame.btnShoot");
+        Assert.Equal(10, (int)lan.WaitFor("N_ANSWER_QUESTION", d => (string)d["UserId"] == minh.Id)["Score"]);
     }
 }
