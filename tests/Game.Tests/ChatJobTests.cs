@@ -18,6 +18,13 @@ public class ChatJobTests
         catch (InvalidOperationException) { return false; }
     }
 
+    /// <summary>The other players quit while this game still runs, so that no news of it reaches a game torn down.</summary>
+    static void Quit(Play play, params OtherPlayer[] others)
+    {
+        foreach (var other in others) other.Dispose();
+        play.Do("wait 1");
+    }
+
     /// <summary>The other player in the world, then this one in the world with the chat open.</summary>
     static OtherPlayer OpenChat(Play play, string userName, string otherName)
     {
@@ -50,6 +57,7 @@ public class ChatJobTests
         other.Send(RequestType.R_CHAT_GLOBAL, new { Message = "Chào Minh" });
         Assert.True(play.Until(() => Is(play, "UIChatCellView[1].txtContent", "Chào Minh")));
         Assert.True(play.Until(() => Is(play, "ChatMiniCellView[4].tmpMessage", "<color=#EFDA31>Lan</color>: Chào Minh")));
+        Quit(play, other);
     }
 
     [Fact]
@@ -83,6 +91,7 @@ public class ChatJobTests
         Assert.Equal(new[] { "Chào Minh", "Chào Lan" }, history.Select(m => (string)m["messageContent"]));
         var talks = other.Api("GET", "/chat/user?PageIndex=0&PageSize=50")["data"]["results"];
         Assert.Equal(1, (int)talks.Single(c => (string)c["userId"] == Player01)["unreadMessage"]);
+        Quit(play, other, third);
     }
 
     [Fact]
@@ -115,6 +124,7 @@ public class ChatJobTests
         Assert.True(play.Until(() => Is(play, "UIChat.btnRoom", "active")));
         other.Send(RequestType.R_CHAT_ROOM, new { Message = "Phòng mới đây" });
         Assert.True(play.Until(() => Is(play, "UIChatCellView[0].txtContent", "Phòng mới đây")));
+        Quit(play, other, third);
     }
 
     /// <summary>Lan makes a math room and is in it; Minh joins it from the math NPC's room list (open again on a
