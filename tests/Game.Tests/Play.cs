@@ -58,6 +58,13 @@ public sealed class Play : IDisposable
 
     public void Dispose()
     {
+        // The game ends as the Host's end ends it (OnApplicationQuit), and its sockets' delayed close runs here, so that
+        // it does not reach the next test's connections.
+        if (UnityEngine.Object.FindObjectsOfType(typeof(UnityMainThread), false).Length > 0)
+        {
+            Do("call UnityMainThread.OnApplicationQuit");
+            Until(() => false, 1);
+        }
         Engine.Reset();
         Server?.Dispose();
     }
