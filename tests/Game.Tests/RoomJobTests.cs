@@ -297,12 +297,9 @@ public class RoomJobTests
         Assert.True(InWorld(play));
     }
 
-    [Fact]
-    public void J22_a_player_who_quit_mid_match_comes_back_to_it_from_the_room_list()
+    // Minh joins Lan's room from the list and is ready; Lan starts the match, and Minh can shoot at its first question.
+    static void InMatch(Play play, OtherPlayer lan)
     {
-        var play = new Play();
-        using var lan = Lan(play);
-        using var _ = End(play);
         CreateRoom(lan, "Phong cua Lan");
         JoinFromList(play, lan);
         play.Do("click MathBattleStatus.btnReady");
@@ -311,6 +308,15 @@ public class RoomJobTests
         lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
         WaitFor(play, lan, "N_GAME_QUESTION");
         Until(play, () => play.Get<Button>("MathBattleGame.btnShoot").interactable);
+    }
+
+    [Fact]
+    public void J22_a_player_who_quit_mid_match_comes_back_to_it_from_the_room_list()
+    {
+        var play = new Play();
+        using var lan = Lan(play);
+        using var _ = End(play);
+        InMatch(play, lan);
 
         // Minh quits the game (the process's end closes its sockets) and starts it again.
         SslSocket.SocketService.SocketGameService.CloseSocket();
@@ -335,14 +341,7 @@ public class RoomJobTests
         var play = new Play();
         using var lan = Lan(play);
         using var _ = End(play);
-        CreateRoom(lan, "Phong cua Lan");
-        JoinFromList(play, lan);
-        play.Do("click MathBattleStatus.btnReady");
-        Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
-        lan.Send(RequestType.R_GAME_START, null);
-        lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
-        WaitFor(play, lan, "N_GAME_QUESTION");
-        Until(play, () => play.Get<Button>("MathBattleGame.btnShoot").interactable);
+        InMatch(play, lan);
         var state = play.Server.State;
         var minh = state.FindByUserName("player01");
         SocketSession Game() { lock (state.Gate) return RoomApi.RoomOf(state, minh).Member(minh).Game; }
