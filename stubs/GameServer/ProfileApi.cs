@@ -17,7 +17,9 @@ namespace GameServer
                 if (a == null) return Envelope.Unauthorized();
                 var allLevels = !string.Equals(req.Q("isAllLevel"), "false", StringComparison.OrdinalIgnoreCase);
                 var list = s.Data.Achievements.Select(d => Achievement(a, d, allLevels)).ToList();
-                return Envelope.Ok(new { ListAchievement = list, TotalMilestones = list.Sum(x => (int)x["Milestone"]) });
+                // The milestones reached in all; the gift achievement's (the one without an image) are not counted.
+                var total = list.Where(x => (string)x["ImageIndex"] != "").Sum(x => (int)x["Milestone"]);
+                return Envelope.Ok(new { ListAchievement = list, TotalMilestones = total });
             });
 
             // Claims one milestone level's reward: refused when its limit isn't reached or it was claimed already.

@@ -33,8 +33,8 @@ public class ProfileJobTests
         Assert.Equal(Player01, TextEditor.clipboard);
 
         play.Do("click UIProfile.btnAchievement");
-        Assert.True(play.Until(() => play.Show("ProfileAchievement.txtTotalAchievement") == "Thành tích đạt được (1)"));
-        Assert.Equal(3, Singleton<ProfileManager>.Instance.ProfileAchivements.Count);
+        Assert.True(play.Until(() => play.Show("ProfileAchievement.txtTotalAchievement") == "Thành tích đạt được (4)"));
+        Assert.Equal(7, Singleton<ProfileManager>.Instance.ProfileAchivements.Count);
         play.Do("click UIProfile.btnActionHistory");
         Assert.Equal("Khoảnh khắc của tôi (2)", play.Show("ProfileActionHistory.txtTotalPost"));
         Assert.Equal("Luyện gõ phím cấp 1", play.Show("ActionPost[0].txtContent"));
@@ -61,22 +61,13 @@ public class ProfileJobTests
     [Fact]
     public void J34_a_sixth_badge_is_refused_and_one_taken_off_makes_room()
     {
-        // Four more achievements claimed and worn: five badges in all, and "Thăng cấp" claimed but not worn.
+        // Four more badges worn: five in all, and "Thăng cấp" claimed but not worn.
         using var play = OpenMyProfile(server =>
         {
-            var data = server.State.Data;
-            var me = data.Accounts.First(a => a.UserName == "player01");
-            for (int i = 1; i <= 4; i++)
-            {
-                data.Achievements.Add(new AchievementSeed
-                {
-                    AchievementId = "extra-" + i, AchievementName = "Thêm " + i, AchievementType = "NUMBER_ADD_FRIEND",
-                    Description = "{0}", ImageIndex = "ach3", BgImageIndex = "bgach3", Milestone = { 1 }, GoldReward = { 0 }, ExpReward = { 0 },
-                });
-                me.AchievementsClaimed["extra-" + i] = new() { true };
-                me.Badges.Add("extra-" + i);
-            }
+            var me = server.State.Data.Accounts.First(a => a.UserName == "player01");
             me.AchievementsClaimed["ach-2"] = new() { true, false, false };
+            me.AchievementsClaimed["ach-3"] = new() { true, false, false };
+            me.Badges.AddRange(new[] { "ach-3", "ach-4", "ach-5", "ach-6" });
         });
         play.Do("click TrophySelectItem.btnShowTrophySelect");
         Assert.True(Shown(play, "UITrophySelect"));
@@ -88,11 +79,11 @@ public class ProfileJobTests
         play.Do("click Notice.btnCancel");
         Assert.DoesNotContain("ach-2", Account(play, "player01").Badges);
 
-        play.Do($"click UITrophySelect.tropyItems[{items.IndexOf("extra-1")}].btnSelected", "click UITrophySelect.btnCancel");
+        play.Do($"click UITrophySelect.tropyItems[{items.IndexOf("ach-3")}].btnSelected", "click UITrophySelect.btnCancel");
         Assert.True(play.Until(() => Singleton<ProfileManager>.Instance.ListTrophy.Count == 4));
         play.Do($"click UITrophySelect.tropyItems[{levelUp}].btnSelected", "click UITrophySelect.btnSelect");
         Assert.True(play.Until(() => Singleton<ProfileManager>.Instance.ListTrophy.Count == 5));
-        Assert.Equal(new[] { "ach-1", "extra-2", "extra-3", "extra-4", "ach-2" }, Account(play, "player01").Badges);
+        Assert.Equal(new[] { "ach-1", "ach-4", "ach-5", "ach-6", "ach-2" }, Account(play, "player01").Badges);
         play.Do("click UITrophySelect.btnClose");
         Assert.False(Shown(play, "ProfileInfo.tropySelectItems[4].iconAdd"));
     }

@@ -30,32 +30,9 @@ public class QuestJobTests
     static List<DateItem> Days() => Object.FindObjectsOfType(typeof(UiCheckIn), true).Length == 0 ? new List<DateItem>()
         : (List<DateItem>)Commands.Resolve("UiCheckIn._listDate");
 
-
-    /// <summary>Three more achievements that player01 has finished (nine milestones, ten with ach-1's), and the gift
-    /// achievement (no image) with the milestone bar's four gifts.</summary>
-    static void MoreAchievements(GameServerHost server)
+    static Play OpenQuests()
     {
-        var data = server.State.Data;
-        var me = data.Accounts.Single(a => a.UserName == "player01");
-        for (int i = 1; i <= 3; i++)
-        {
-            data.Achievements.Add(new AchievementSeed
-            {
-                AchievementId = "extra-" + i, AchievementName = "Thêm " + i, AchievementType = "NUMBER_ADD_FRIEND", Description = "Thêm {0}",
-                ImageIndex = "ach" + i, BgImageIndex = "bgach" + i, Milestone = { 1, 2, 3 }, GoldReward = { 10, 10, 10 }, ExpReward = { 0, 0, 0 },
-            });
-            me.AchievementsClaimed["extra-" + i] = new() { true, true, true };
-        }
-        data.Achievements.Add(new AchievementSeed
-        {
-            AchievementId = "gift", AchievementName = "Quà thành tích", AchievementType = "APP_OPEN", Description = "", ImageIndex = "",
-            BgImageIndex = "", Milestone = { 10, 30, 50, 100 }, GoldReward = { 150, 200, 300, 500 }, ExpReward = { 10, 20, 30, 50 },
-        });
-    }
-
-    static Play OpenQuests(System.Action<GameServerHost> setup = null)
-    {
-        var play = new Play(setup: setup);
+        var play = new Play();
         Assert.True(play.EnterWorld());
         ShowQuests(play);
         return play;
@@ -71,7 +48,7 @@ public class QuestJobTests
     [Fact]
     public void J46_the_daily_quests_show_on_one_page_the_achievements_on_two_and_the_screen_closes()
     {
-        using var play = OpenQuests(MoreAchievements);
+        using var play = OpenQuests();
         Assert.Equal(new[] { "Ghé thăm Thư viện", "Đấu trường toán", "Gõ phím trực tuyến", "Tặng quà" },
             Enumerable.Range(0, 4).Select(i => play.Show($"QuestItem[{i}].txtContent")));
         Assert.Equal("Đến", play.Show("QuestItem[0].txtBtn"));
@@ -128,7 +105,7 @@ public class QuestJobTests
     [Fact]
     public void J48_a_reached_achievement_and_the_first_milestone_gift_give_their_rewards_once()
     {
-        using var play = OpenQuests(MoreAchievements);
+        using var play = OpenQuests();
         var me = Me(play);
         var gold = me.Gold;
         play.Do("call DailyQuest.OnClickAchievement");
