@@ -6,12 +6,13 @@ using Object = UnityEngine.Object;
 
 public static partial class SceneTable
 {
-    // The Chat scene: a message prefab, the user list's row prefab, and the emoji popup (hidden) with a button for each
+    // The Chat scene: a message prefab (with its backgrounds), the user list's row prefab, and the emoji popup (hidden) with a button for each
     // emoji that EmojiConvert knows (0 to 20), its text the emoji's sprite tag.
     static void ChatContent(UnityEngine.SceneManagement.Scene scene)
     {
         var chat = Live<UIChat>();
         CellPrefab<UIChatCellView>(chat, "cellViewPrefab");
+        Set(Field(chat, "cellViewPrefab"), "sprBgs", Blank<Sprite>(6)); // another's message: one for each level band
         CellPrefab<UIChatCellViewUser>(Field(chat, "chatUsers"), "cellViewPrefab");
         var emoji = Engine.Place(typeof(PopupEmoji), chat);
         for (int i = 0; i <= 20; i++)

@@ -20,10 +20,10 @@ public static partial class SceneTable
         }
     }
 
-    // The match scene's prefabs: a player, with its four part changers (head, upper body, lower body, foot), the
-    // balloons (the single one and the multi one), and the ranking's row with its four rank icons; the result has four
-    // rank icons too. The result (and its words a minute, which a typing battle shows), the waiting panel and the
-    // viewer's panels start hidden.
+    // The match scene's prefabs: a player, with its four part changers (head, upper body, lower body, foot; the viewer's
+    // preview has them too), the balloons (the single one and the multi one), and the ranking's row with its four rank
+    // icons; the result has four rank icons too. The result (and its words a minute, which a typing battle shows), the
+    // waiting panel and the viewer's panels start hidden.
     static void MathBattleGameContent(UnityEngine.SceneManagement.Scene scene)
     {
         var game = Live<MathBattleGame>();
@@ -44,6 +44,7 @@ public static partial class SceneTable
             Assets<Sprite>(holders[i], "sprAvatars", 6);
         }
         foreach (var part in Place<PartChange>(ScenePrefab(game, "mathBattlePlayerPrefab"), "shopPartChange", 4)) ModelArt(part);
+        foreach (var part in Place<PartChange>((Component)Field(game, "viewer"), "shopPartChange", 4)) ModelArt(part);
         // The archer's shooting clip lets the arrow go (PlayerSkin.Shoot), as in TypingGame; the shot's end scores.
         Animator.ClipEvents[AnimationName.SHOOT.ToString()] = (0.3f, "Shoot");
     }
