@@ -18,6 +18,10 @@ public sealed class Play : IDisposable
     public Play(string dataDir = null, Action<GameServerHost> setup = null)
     {
         Engine.Reset();
+        // The game's static counts of open screens (Config's movement lock and cursor) start at 0, as in a new process:
+        // a screen left open at the end of an earlier test would keep this one's player from moving.
+        foreach (var name in new[] { "_numberLockMovement", "_numberShowCursor" })
+            typeof(Config).GetField(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, 0);
         DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "edugame-test-" + Guid.NewGuid().ToString("N"));
         Server = Program.Start(Output, DataDir);
         // Today's login gift is taken already, so that a job's figures are its own; the gift's test gives it back.

@@ -131,15 +131,10 @@ public class ProfileJobTests
         Assert.True(Synced(() => EduGame.LobbyRoomManager.Instance.PlayerDisplays.TryGetValue(other.UserId, out lan)
             && Vector3.Distance(lan.transform.position, spot) < 0.2f));
 
-        // A click on my own player opens nothing; one on Lan opens the card with her. A click that found no one (seen
-        // once in a full run, not found since) is made again, as a player would.
+        // A click on my own player opens nothing; one on Lan opens the card with her.
         Click(play, me);
         Click(play, lan);
-        Assert.True(Synced(() =>
-        {
-            if (Time.frameCount % 60 == 0 && Singleton<ProfileManager>.Instance.LstOtherInfo.Count == 0) Click(play, lan);
-            return Shown(play, "ProfileStranger.lstBtnStranger[0]");
-        }));
+        Assert.True(Synced(() => Shown(play, "ProfileStranger.lstBtnStranger[0]")));
         Assert.Equal(new[] { other.UserId }, Singleton<ProfileManager>.Instance.LstOtherInfo.Select(u => u.id));
         play.Do("click ProfileStranger.lstBtnStranger[0]");
         Assert.True(play.Until(() => Shown(play, "ProfileStranger.strangerInfoPopup")));
