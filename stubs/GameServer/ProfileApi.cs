@@ -17,9 +17,7 @@ namespace GameServer
                 if (a == null) return Envelope.Unauthorized();
                 var allLevels = !string.Equals(req.Q("isAllLevel"), "false", StringComparison.OrdinalIgnoreCase);
                 var list = s.Data.Achievements.Select(d => Achievement(a, d, allLevels)).ToList();
-                // The milestones reached in all; the gift achievement's (the one without an image) are not counted.
-                var total = list.Where(x => (string)x["ImageIndex"] != "").Sum(x => (int)x["Milestone"]);
-                return Envelope.Ok(new { ListAchievement = list, TotalMilestones = total });
+                return Envelope.Ok(new { ListAchievement = list, TotalMilestones = TotalMilestones(a, s.Data.Achievements) });
             });
 
             // Claims one milestone level's reward: refused when its limit isn't reached or it was claimed already.
@@ -145,6 +143,10 @@ namespace GameServer
 
         /// <summary>The highest claimed level, counted from 1; 0 when none is.</summary>
         static int Milestone(Account a, AchievementSeed d) => Claimed(a, d).LastIndexOf(true) + 1;
+
+        /// <summary>The milestones reached in all; the gift achievement's (the one without an image) are not counted.</summary>
+        public static int TotalMilestones(Account a, IEnumerable<AchievementSeed> all) =>
+            all.Where(d => !string.IsNullOrEmpty(d.ImageIndex)).Sum(d => Milestone(a, d));
 
         static JObject Config(AchievementSeed d, int i, List<bool> claimed) => new JObject
         {

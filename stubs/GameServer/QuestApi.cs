@@ -64,7 +64,7 @@ namespace GameServer
                 if (a == null) return Envelope.Unauthorized();
                 var gift = s.Data.Achievements.FirstOrDefault(d => string.IsNullOrEmpty(d.ImageIndex));
                 if (gift == null) return Envelope.Fail(404, "gift_not_found");
-                var total = s.Data.Achievements.Where(d => d != gift).Sum(d => (int)ProfileApi.Achievement(a, d, false)["Milestone"]);
+                var total = ProfileApi.TotalMilestones(a, s.Data.Achievements);
                 var claimed = a.AchievementsClaimed.TryGetValue(gift.AchievementId, out var c) ? new List<bool>(c) : new List<bool>();
                 while (claimed.Count < gift.Milestone.Count) claimed.Add(false);
                 var given = (req.BodyAs<JObject>()?["ListReward"]?.Values<int>() ?? Enumerable.Empty<int>()).Distinct()

@@ -230,10 +230,7 @@ public class RoomJobTests
         using var _ = End(play);
         CreateRoom(lan, "Phong cua Lan");
         JoinFromList(play, lan);
-        play.Do("click MathBattleStatus.btnReady");
-        Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
-        lan.Send(RequestType.R_GAME_START, null);
-        lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
+        StartMatch(play, lan);
         var minh = play.Server.State.FindByUserName("player01");
         long gold = minh.Gold;
         for (int i = 0; i < 3; i++)
@@ -272,10 +269,7 @@ public class RoomJobTests
         play.Do("click RoomList.btnQuickJoin");
         Until(play, () => MathBattleGame.Instance != null && Shown(play, "MathBattleStatus.btnReady"));
         Assert.Equal("Thầy Bình", play.Show("MathBattleStatus.npcName"));
-        play.Do("click MathBattleStatus.btnReady");
-        Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
-        lan.Send(RequestType.R_GAME_START, null);
-        lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
+        StartMatch(play, lan);
         for (int i = 0; i < 3; i++)
         {
             var index = i;
@@ -297,15 +291,21 @@ public class RoomJobTests
         Assert.True(InWorld(play));
     }
 
+    // Minh is ready in the room; Lan starts the match and enters its game socket.
+    static void StartMatch(Play play, OtherPlayer lan)
+    {
+        play.Do("click MathBattleStatus.btnReady");
+        Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
+        lan.Send(RequestType.R_GAME_START, null);
+        lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
+    }
+
     // Minh joins Lan's room from the list and is ready; Lan starts the match, and Minh can shoot at its first question.
     static void InMatch(Play play, OtherPlayer lan)
     {
         CreateRoom(lan, "Phong cua Lan");
         JoinFromList(play, lan);
-        play.Do("click MathBattleStatus.btnReady");
-        Assert.NotNull(lan.WaitFor("N_GAME_READY_TO_PLAY", d => (bool)d["IsReady"]));
-        lan.Send(RequestType.R_GAME_START, null);
-        lan.EnterGame(lan.WaitFor("N_GAME_START_SUCCESS"));
+        StartMatch(play, lan);
         WaitFor(play, lan, "N_GAME_QUESTION");
         Until(play, () => play.Get<Button>("MathBattleGame.btnShoot").interactable);
     }
