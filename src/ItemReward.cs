@@ -38,9 +38,9 @@ public class ItemReward : MonoBehaviour
 
     void SetItemInfo(RewardItemDTO data)
     {
-        // UNKNOWN and GOLD stand for gold (AddGoldAndExp adds UNKNOWN's), and EXP has no item entry. For these,
+        // UNKNOWN stands for gold, matching AddGoldAndExp, and EXP has no item entry. For both,
         // _itemInfo stays null.
-        if (data.RewardType == SslSocket.Enum.RewardTypeEnum.UNKNOWN || data.RewardType == SslSocket.Enum.RewardTypeEnum.GOLD || data.RewardType == SslSocket.Enum.RewardTypeEnum.EXP)
+        if (data.RewardType == SslSocket.Enum.RewardTypeEnum.UNKNOWN || data.RewardType == SslSocket.Enum.RewardTypeEnum.EXP)
         {
             _itemInfo = null;
             return;
@@ -71,7 +71,7 @@ public class ItemReward : MonoBehaviour
         HideImage();
         if (!IsItem())
         {
-            if (data.RewardType == SslSocket.Enum.RewardTypeEnum.UNKNOWN || data.RewardType == SslSocket.Enum.RewardTypeEnum.GOLD)
+            if (data.RewardType == SslSocket.Enum.RewardTypeEnum.UNKNOWN)
             {
                 imgGold.gameObject.SetActive(true);
                 return;

@@ -136,7 +136,7 @@ namespace GameServer
         }
 
         /// <summary>The client's RewardTypeEnum, whose value N_NEW_GIFT carries.</summary>
-        enum RewardType { UNKNOWN, GOLD, EXP, ITEM, RUBY }
+        enum RewardType { GOLD, UNKNOWN = GOLD, EXP, ITEM, RUBY }
 
         /// <summary>Takes the account's gifts that match, adding their gold and exp once.</summary>
         static List<ReceivedGift> Receive(ServerState s, Account me, Func<ReceivedGift, bool> which)

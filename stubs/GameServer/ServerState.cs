@@ -66,9 +66,8 @@ namespace GameServer
             }
         }
 
-        /// <summary>A reward as the pushed popups' RewardItemDTO: they take gold as type UNKNOWN (AddGoldAndExp adds it).</summary>
-        public static object PushedReward(GiftSeed r) =>
-            new { RewardType = r.RewardType == "GOLD" ? "UNKNOWN" : r.RewardType, r.ItemId, r.Amount };
+        /// <summary>A reward as the pushed popups' RewardItemDTO.</summary>
+        public static object PushedReward(GiftSeed r) => new { r.RewardType, r.ItemId, r.Amount };
 
         public List<SocketSession> InMap(string mapId) => Online.Values.Where(s => s.MapId == mapId).ToList();
 

@@ -214,7 +214,7 @@ public class QuestJobTests
         Assert.True(play.Until(() => Me(play).CheckInDays == 7));
         play.Do("click CheckInAccumulationPrize.btnClaim");
         Assert.True(play.Until(() => Me(play).CheckInPrizes.Contains(1) && RewardShown()));
-        Assert.Equal(gold + 300, Me(play).Gold);
+        Assert.Equal((gold + 300, gold + 300), (Me(play).Gold, Config.Instance.Gold));
         Assert.False(play.Get<Button>("CheckInAccumulationPrize.btnClaim").interactable);
     }
 

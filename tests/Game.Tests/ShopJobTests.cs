@@ -165,6 +165,7 @@ public class ShopJobTests
         Assert.True(play.Until(() => play.Show("UIInventory.txtBonus") == "+100"));
         Assert.Empty(InventoryManager.Instance.InventoryMaterialDatas);
         Assert.Equal(1600, Player01(play).Gold);
+        Assert.Equal(("1600", 1600L), (play.Show("UIInventory.txtGold"), Config.Instance.Gold));
         Assert.DoesNotContain(Player01(play).Inventory, o => o.ItemId == "gold-box-01");
     }
 }

@@ -9,10 +9,11 @@ namespace SslSocket.Enum
         END_GAME_ERROR
     }
 
+    /// <summary>The game reads gold under two names (AddGoldAndExp and ItemReward UNKNOWN, the others GOLD): one value.</summary>
     public enum RewardTypeEnum
     {
-        UNKNOWN,
         GOLD,
+        UNKNOWN = GOLD,
         EXP,
         ITEM,
         RUBY
