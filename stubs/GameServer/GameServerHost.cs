@@ -72,6 +72,55 @@ namespace GameServer
             }
         }
 
+        /// <summary>The owner's kick (RoomApi.Kick): the player is out of its room, told N_GAME_BE_KICK, and the others are told.</summary>
+        public void KickFromRoom(string userName) => RoomApi.Kick(State, State.FindByUserName(userName));
+
+        /// <summary>The servers kick the player from the game: N_COMMON_BE_KICK, then its sessions are closed.</summary>
+        public void KickFromGame(string userName) => Disconnect(userName, NotifyType.N_COMMON_BE_KICK);
+
+        /// <summary>The servers end the player's connection: N_COMMON_END_CONNECT, then its sessions are closed.</summary>
+        public void EndConnection(string userName) => Disconnect(userName, NotifyType.N_COMMON_END_CONNECT);
+
+        /// <summary>Tells the player why, then closes its main socket and its game socket (in a match).</summary>
+        void Disconnect(string userName, NotifyType why)
+        {
+            lock (State.Gate)
+            {
+                var session = MainSession(userName);
+                if (session == null) return;
+                session.Send(why, null);
+                session.Close();
+                RoomApi.RoomOf(State, session.Account)?.Member(session.Account).Game?.Close();
+            }
+        }
+
+        /// <summary>The player's main socket session, null while it is not online.</summary>
+        SocketSession MainSession(string userName)
+        {
+            var a = State.FindByUserName(userName);
+            return a != null && State.Online.TryGetValue(a.Id, out var session) ? session : null;
+        }
+
+        /// <summary>The room invitation (N_GAME_INVITE_JOIN_ROOM) from a player in a room to another: the room and its password.</summary>
+        public void InviteToRoom(string fromUserName, string toUserName)
+        {
+            lock (State.Gate)
+            {
+                var from = State.FindByUserName(fromUserName);
+                var room = RoomApi.RoomOf(State, from);
+                if (room == null) return;
+                State.Notify(State.FindByUserName(toUserName), NotifyType.N_GAME_INVITE_JOIN_ROOM,
+                    new { SenderId = from.Id, RoomId = room.Id, room.Password, RoomName = room.Name });
+            }
+        }
+
+        /// <summary>A typing practice left idle: the servers end it (TypingApi.EndPractice).</summary>
+        public void EndIdlePractice(string userName)
+        {
+            lock (State.Gate)
+                if (MainSession(userName) is { } session) TypingApi.EndPractice(State, session);
+        }
+
         public void Start()
         {
             Running = this;

@@ -16,6 +16,8 @@ namespace GameServer
         public readonly Dictionary<string, (Account Account, string MapId)> ConnectKeys = new();
         /// <summary>Players whose main socket identified, by user id.</summary>
         public readonly Dictionary<string, SocketSession> Online = new();
+        /// <summary>Players in a typing practice, by user id.</summary>
+        public readonly HashSet<string> Practising = new();
         public readonly List<(string UserId, string Body)> Logs = new();
 
         public ServerState(SeedData seed) { Data = seed; }

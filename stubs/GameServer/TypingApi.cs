@@ -57,8 +57,24 @@ namespace GameServer
             });
 
             // Practising, the player is out of the map's main screen: the others in the map see it, and see it come back.
-            main.Handlers[RequestType.R_PRACTICE_ENTER_ROOM] = new SocketHandler((session, _) => Status(s, session, "CONNECTED"));
-            main.Handlers[RequestType.R_PRACTICE_LEAVE_ROOM] = new SocketHandler((session, _) => Status(s, session, "MAIN_SCREEN"));
+            main.Handlers[RequestType.R_PRACTICE_ENTER_ROOM] = new SocketHandler((session, _) =>
+            {
+                s.Practising.Add(session.Account.Id);
+                Status(s, session, "CONNECTED");
+            });
+            main.Handlers[RequestType.R_PRACTICE_LEAVE_ROOM] = new SocketHandler((session, _) =>
+            {
+                if (s.Practising.Remove(session.Account.Id)) Status(s, session, "MAIN_SCREEN");
+            });
+        }
+
+        /// <summary>Ends the session's practice, as the servers do with one left idle: the player is told
+        /// (N_GAME_RECONNECT_PRACTICING), the others in the map see it back on the main screen.</summary>
+        public static void EndPractice(ServerState s, SocketSession session)
+        {
+            if (!s.Practising.Remove(session.Account.Id)) return;
+            session.Send(NotifyType.N_GAME_RECONNECT_PRACTICING, null);
+            Status(s, session, "MAIN_SCREEN");
         }
 
         static void Status(ServerState s, SocketSession session, string status)

@@ -1,4 +1,4 @@
-// The online rooms' jobs (J16, J17, J19-J22): Math Battle and Typing battle, from the NPC's room list to a match's end.
+// The online rooms' jobs (J16, J17, J19-J23): Math Battle and Typing battle, from the NPC's room list to a match's end.
 // The other player (Lan, player02) plays through the wire format.
 using System.Linq;
 using GameServer;
@@ -215,7 +215,7 @@ public class RoomJobTests
         using var _ = End(play);
         CreateRoom(lan, "Phong cua Lan");
         JoinFromList(play, lan);
-        RoomApi.Kick(play.Server.State, play.Server.State.FindByUserName("player01"));
+        play.Server.KickFromRoom("player01");
         Until(play, () => Show(play, "Notice.txtContent") == "Bạn được mời ra khỏi phòng chơi.");
         play.Do("click Notice.btnCancel");
         Assert.True(InWorld(play));
@@ -354,5 +354,28 @@ public class RoomJobTests
         Until(play, () => play.Get<Button>("MathBattleGame.btnShoot").interactable);
         play.Do($"type MathBattleGame.ipfContent {Sum(play.Show("MathBattleGame._curWord"))}", "click MathBattleGame.btnShoot");
         Assert.Equal(10, (int)lan.WaitFor("N_ANSWER_QUESTION", d => (string)d["UserId"] == minh.Id)["Score"]);
+    }
+
+    [Fact]
+    public void J23_an_invitation_declined_leaves_the_player_in_the_world_and_one_accepted_joins_the_room_with_its_password()
+    {
+        var play = new Play();
+        using var lan = Lan(play);
+        using var _ = End(play);
+        // Lan, in her room with a password, invites Minh (the servers' part; the game's own sending is not offered).
+        CreateRoom(lan, "Phong cua Lan", password: "abc");
+        bool Invited() => Shown(play, "Notice.panel") && Show(play, "Notice.txtContent") == "<b>Lan</b> mời bạn vào phòng chơi";
+        play.Server.InviteToRoom("player02", "player01");
+        Until(play, Invited);
+        play.Do("click Notice.btnCancel", "wait 1");
+        Assert.True(InWorld(play));
+
+        play.Server.InviteToRoom("player02", "player01");
+        Until(play, Invited);
+        play.Do("click Notice.btnConfirm");
+        Until(play, () => MathBattleGame.Instance != null
+            && play.Get<System.Collections.Generic.List<MathBattlePlayer>>("MathBattleGame._players").Count == 2);
+        Assert.Equal("Phong cua Lan", play.Show("MathBattleStatus.txtRoomName"));
+        Assert.NotNull(lan.WaitFor("N_GAME_JOIN_ROOM"));
     }
 }
