@@ -92,8 +92,8 @@ public sealed class Commands
     {
         switch (target)
         {
-            case InputField field: field.text = text; field.onEndEdit.Invoke(text); break;
-            case TMP_InputField tmp: tmp.text = text; tmp.onEndEdit.Invoke(text); break;
+            case InputField field: field.text = text; field.caretPosition = text.Length; field.onEndEdit.Invoke(text); break;
+            case TMP_InputField tmp: tmp.text = text; tmp.caretPosition = text.Length; tmp.onEndEdit.Invoke(text); break;
             default: throw new InvalidOperationException("not an input field");
         }
     }
@@ -127,7 +127,7 @@ public sealed class Commands
         var type = FindType(first) ?? throw new InvalidOperationException($"no type {first}");
         object current = !typeof(Object).IsAssignableFrom(type) ? null
             : index < 0 ? LiveObject(type)
-            : Object.FindObjectsOfType(type, false).ElementAtOrDefault(index);
+            : Object.FindObjectsOfType(type, false).OrderBy(ListPlace(), Comparer<List<int>>.Create(CompareListPlaces)).ElementAtOrDefault(index);
         if (current == null && typeof(Object).IsAssignableFrom(type) && (names.Length == 1 || !IsStatic(type, names[1])))
             throw new InvalidOperationException($"no live {names[0]}");
         foreach (var name in names.Skip(1))
@@ -136,6 +136,29 @@ public sealed class Commands
             if (index >= 0) current = ((System.Collections.IList)current)[index];
         }
         return current;
+    }
+
+    // Where a shown object stands as a list shows it: its root's rank (roots in the order of their first object), then
+    // the sibling indices from the root down, so that a parent comes before its children and rows in their list's order.
+    static Func<Object, List<int>> ListPlace()
+    {
+        var roots = new List<Transform>();
+        return o =>
+        {
+            var place = new List<int>();
+            var t = o is GameObject go ? go.transform : ((Component)o).transform;
+            for (; t.parent != null; t = t.parent) place.Insert(0, t.GetSiblingIndex());
+            if (!roots.Contains(t)) roots.Add(t);
+            place.Insert(0, roots.IndexOf(t));
+            return place;
+        };
+    }
+
+    static int CompareListPlaces(List<int> a, List<int> b)
+    {
+        for (int i = 0; i < a.Count && i < b.Count; i++)
+            if (a[i] != b[i]) return a[i].CompareTo(b[i]);
+        return a.Count.CompareTo(b.Count);
     }
 
     static string Indexed(string name, out int index)

@@ -45,10 +45,10 @@ public class ChatJobTests
         play.Do("click UIChat.btnSend", "type UIChat.ipfContent Xin chào", "click UIChat.btnEmoji", "click FillTextInput[2].btn",
             "click UIChat.btnSend");
         var got = other.WaitFor("N_CHAT_GLOBAL");
-        Assert.Equal("%2Xin chào", (string)got["Message"]);
+        Assert.Equal("Xin chào%2", (string)got["Message"]);
         Assert.Equal(Player01, (string)got["SenderId"]);
-        Assert.True(play.Until(() => Is(play, "UIChatCellView[0].txtContent", "<sprite=2>Xin chào")));
-        Assert.True(play.Until(() => Is(play, "ChatMiniCellView[3].tmpMessage", "<color=#10D5FF>Tôi</color>: %2Xin chào")));
+        Assert.True(play.Until(() => Is(play, "UIChatCellView[0].txtContent", "Xin chào<sprite=2>")));
+        Assert.True(play.Until(() => Is(play, "ChatMiniCellView[3].tmpMessage", "<color=#10D5FF>Tôi</color>: Xin chào%2")));
 
         play.Do("type UIChat.ipfContent Lần nữa", "click UIChat.btnSend");
         Assert.StartsWith("Bạn có thể gửi tin nhắn thế giới sau", play.Show("Notice.txtContent"));

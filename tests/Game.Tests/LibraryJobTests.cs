@@ -36,8 +36,8 @@ public class LibraryJobTests
         Assert.True(play.Until(() => play.Show("LibraryControl.pageText") == "2/2"));
         Assert.Equal("Vì sao trời mưa", play.Show("Book.bookName"));
 
-        Assert.Equal("Khoa học", play.Show("BookCategory[3].categoryName"));
-        play.Do("call BookCategory[3].OpenBookCategory");
+        Assert.Equal("Khoa học", play.Show("BookCategory[2].categoryName"));
+        play.Do("call BookCategory[2].OpenBookCategory");
         Assert.True(play.Until(() => play.Show("LibraryControl.pageText") == "1/1"));
         Assert.Equal("Vì sao trời mưa", play.Show("Book.bookName"));
         play.Do("click LibraryControl.AllCateBnt");
