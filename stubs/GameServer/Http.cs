@@ -156,7 +156,9 @@ namespace GameServer
 
         public void Dispose()
         {
-            try { _listener.Stop(); _listener.Close(); } catch (ObjectDisposedException) { }
+            // Close alone: it stops the listener too, and after a Stop the managed HttpListener's Close looks its port up
+            // anew, listens on it again, and a request arriving then threw ArgumentNullException out of Close.
+            try { _listener.Close(); } catch (ObjectDisposedException) { }
         }
     }
 }
