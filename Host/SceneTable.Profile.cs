@@ -24,7 +24,14 @@ public static partial class SceneTable
         Set(addFriend, "profileStranger", null);
         var info = Live<ProfileInfo>();
         Place<TrophySelectItem>(info, "tropySelectItems", 5);
-        PrefabAsset<ProfileInventoryItem>(info, "profileInventoryItem");
+        // An owned item's cell (an asset, set up once) shows the item's art on a background for each item tier.
+        var owned = PrefabAsset<ProfileInventoryItem>(info, "profileInventoryItem");
+        var tierBackgrounds = (List<GameObject>)Field(owned, "backgrounds");
+        if (tierBackgrounds.Count == 0)
+        {
+            for (int i = 0; i < Tiers; i++) tierBackgrounds.Add(owned.transform.GetChild(owned.transform.childCount).gameObject);
+            ItemArt((Common.ListImage)Field(owned, "listImg"));
+        }
         ((Component)Field(info, "btnSaveDes")).gameObject.SetActive(false);
         var trophies = Live<UITrophySelect>();
         PrefabAsset<TropyItem>(trophies, "tropyItem");

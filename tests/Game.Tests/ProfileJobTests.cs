@@ -31,6 +31,11 @@ public class ProfileJobTests
         Assert.Equal(Config.Instance.Gold.ToString(), play.Show("UIProfile.txtGold"));
         play.Do("click ProfileInfo.btnCopyId");
         Assert.Equal(Player01, TextEditor.clipboard);
+        // The owned mythical and legendary items, mythical first; five are in view, Next scrolls by one.
+        Assert.Equal("Vật phẩm (8)", play.Show("ProfileInfo.txtTitleItemInventory"));
+        Assert.True(Shown(play, "ProfileInventoryItem[0].backgrounds[5]") && Shown(play, "ProfileInventoryItem[7].backgrounds[4]"));
+        play.Do("click ProfileInfo.btnNextItem");
+        Assert.Equal(1f / 3, play.Get<UnityEngine.UI.Scrollbar>("ProfileInfo.scrollbar").value, 3);
 
         play.Do("click UIProfile.btnAchievement");
         Assert.True(play.Until(() => play.Show("ProfileAchievement.txtTotalAchievement") == "Thành tích đạt được (4)"));

@@ -107,7 +107,7 @@ public class ShopJobTests
         using (var same = new OtherPlayer(play.Server, "player01"))
             Assert.True((bool)same.Api("POST", "/shopping/buy-item", new { marketPlaceItemId = "shop-shirt-03", amount = 1 })["success"]);
         OpenInventory(play);
-        Assert.Equal(6, InventoryManager.Instance.InventoryClothesDatas.Count);
+        Assert.Equal(14, InventoryManager.Instance.InventoryClothesDatas.Count);
 
         play.Do($"click {Slot(play, "UIInventory", "Áo khoác vàng")}.btnChangeItem", "click UIInventory.btnShowInfo");
         Assert.Equal("Áo khoác vàng", play.Show("UIInventory.inventoryItemInfo.txtName"));
