@@ -224,14 +224,14 @@ public class QuestJobTests
         using var play = OpenDailyBenefit();
         play.Do("click UIDailyBenefit.btnTabLuckySpin", "click PopupWheelSpin.btnHide");
         var me = Me(play);
-        var before = (me.Gold, me.Exp);
+        var before = (me.Gold, me.Exp, Items: me.Inventory.Sum(i => i.Amount));
 
         play.Do("click FortuneWheel.spinButton2");
         Assert.True(play.Until(() => RewardShown()));
         Assert.Equal((1, 9), (me.WheelTickets, me.WheelSpins));
         Assert.Equal("1", play.Show("UILuckySpin.txtNumberTicket"));
         Assert.Equal("9", play.Show("UILuckySpin.txtProgress"));
-        Assert.True(me.Gold > before.Gold || me.Exp > before.Exp || me.Inventory.Count > 6);
+        Assert.True(me.Gold > before.Gold || me.Exp > before.Exp || me.Inventory.Sum(i => i.Amount) > before.Items);
         play.Do("call PopupRewardManager.HideReward");
 
         play.Do("click FortuneWheel.spinButton2");
