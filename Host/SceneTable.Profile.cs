@@ -23,6 +23,8 @@ public static partial class SceneTable
         Object.Destroy(card);
         Set(addFriend, "profileStranger", null);
         var info = Live<ProfileInfo>();
+        // The avatar writes the name and the level (as SetLevel would) in the profile's texts.
+        AvatarTexts(Field(info, "avatar"), Field(info, "txtDisplayName"), Field(info, "txtLevel"), "Lv {0}");
         Place<TrophySelectItem>(info, "tropySelectItems", 5);
         PrefabAsset<ProfileInventoryItem>(info, "profileInventoryItem");
         ((Component)Field(info, "btnSaveDes")).gameObject.SetActive(false);

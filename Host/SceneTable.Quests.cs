@@ -81,11 +81,15 @@ public static partial class SceneTable
         Set(benefit, "notice", Field(popup, "notice"));
         ItemArt((Common.ListImage)Field(benefit, "listImageItem"));
         var checkIn = (Component)Field(benefit, "uiCheckIn");
-        Place<CheckInAccumulationPrize>(checkIn, "listAccumuationPrize", CheckInPrizes);
+        // The marks of what is earned (a received or glowing day, a reachable or claimed prize) start hidden: the code
+        // shows them when they are.
+        foreach (var prize in Place<CheckInAccumulationPrize>(checkIn, "listAccumuationPrize", CheckInPrizes)) Hide(prize, "imgBg", "imgClaim");
         // A day's claim button is off until the day is today's.
         var date = (DateItem)AssetPrefab<DateItem>(checkIn, "dateItem");
         ((Button)Field(date, "btnClaim")).interactable = false;
-        Place<WheelAccumulationPrize>((Component)Field(benefit, "uiLuckySpin"), "wheelAccumulationPrizes", WheelPrizes);
+        Hide(date, "objReceived", "imgGlow");
+        foreach (var prize in Place<WheelAccumulationPrize>((Component)Field(benefit, "uiLuckySpin"), "wheelAccumulationPrizes", WheelPrizes))
+            Hide(prize, "imgBg");
         foreach (var part in Place<WheelPart>(Live<FortuneWheel>(), "wheelParts", WheelSlots))
             ItemArt((Common.ListImage)Field(part, "imgItems"));
         var config = (FortuneWheelConfig)Live<FortuneWheelConfig>();

@@ -29,8 +29,7 @@ public static partial class SceneTable
         var ranks = (List<GameObject>)Field(certificate, "iconRanks");
         for (int i = 0; i < 7; i++) ranks.Add(Engine.Place(typeof(Image), certificate).gameObject);
 
-        foreach (var hidden in new[] { "btnStartCertificate", "userInfo", "gameTitle", "timer", "btnBack", "ipfContent", "btnShoot",
-                     "waitingPanel", "confirmPopup", "objIntro", "objKeyboard", "objReward", "btnReplay", "resultPanelOffline", "resultCertificate" })
-            ((Field(game, hidden) as Component)?.gameObject ?? (GameObject)Field(game, hidden)).SetActive(false);
+        Hide(game, "btnStartCertificate", "userInfo", "gameTitle", "timer", "btnBack", "ipfContent", "btnShoot",
+            "waitingPanel", "confirmPopup", "objIntro", "objKeyboard", "objReward", "btnReplay", "resultPanelOffline", "resultCertificate");
     }
 }

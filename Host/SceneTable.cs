@@ -24,8 +24,7 @@ public static partial class SceneTable
         }
         // The screens that open later start hidden, and the password starts masked.
         var login = Live<Login>();
-        foreach (var hidden in new[] { "loginSelectCharater", "mapSelection", "objLoadingSocket", "popupNotice", "continuePanel" })
-            ((Field(login, hidden) as Component)?.gameObject ?? (GameObject)Field(login, hidden)).SetActive(false);
+        Hide(login, "loginSelectCharater", "mapSelection", "objLoadingSocket", "popupNotice", "continuePanel");
         ((Toggle)Field(login, "tgPass")).isOn = true;
         ((InputField)Field(login, "ipfPassword")).contentType = InputField.ContentType.Password;
         var character = Live<LoginSelectCharacter>();
@@ -47,6 +46,12 @@ public static partial class SceneTable
     }
 
     static Component Live<T>() => (Component)Object.FindObjectsOfType(typeof(T), true)[0];
+
+    // Objects of the scene that start hidden, named by the owner's fields (a GameObject or a component's object).
+    static void Hide(object owner, params string[] fields)
+    {
+        foreach (var field in fields) ((Field(owner, field) as Component)?.gameObject ?? (GameObject)Field(owner, field)).SetActive(false);
+    }
 
     static List<T> Place<T>(Component owner, string field, int count) where T : Component
     {
@@ -92,6 +97,15 @@ public static partial class SceneTable
     static object Field(object owner, string name) => FieldInfo(owner, name).GetValue(owner);
     static void Set(object owner, string name, object value) => FieldInfo(owner, name).SetValue(owner, value);
 
+    // A screen that the HUD opens over the world, as a scene of its own: its root holds the movement lock and the cursor
+    // (UIRequestCursor) while it is open.
+    static void Screen(string name, Action<UnityEngine.SceneManagement.Scene> content, params Type[] roots) =>
+        Engine.RegisterScene(name, scene =>
+        {
+            content?.Invoke(scene);
+            Array.Find(scene.GetRootGameObjects(), go => go.GetComponent(roots[0]) != null).AddComponent<UIRequestCursor>();
+        }, roots);
+
     public static void Register()
     {
         // UnityMainThread keeps itself across loads; a later copy destroys itself.
@@ -108,22 +122,22 @@ public static partial class SceneTable
             typeof(NPCSpawn), typeof(PlayerPositionSave));
         // The HUD: the quest list and the mini chat run their own Start and reach nothing through UIGlobal's fields.
         Engine.RegisterScene("UIGlobal", s => { UIGlobalContent(s); ChatMiniContent(); }, typeof(UIGlobal), typeof(QuestMini), typeof(UIChatMini));
-        Engine.RegisterScene("Shop", ShopContent, typeof(Shop.UIShop));
-        Engine.RegisterScene("Inventory", InventoryContent, typeof(UIInventory));
-        Engine.RegisterScene("Friend", FriendContent, typeof(UIFriend));
-        Engine.RegisterScene("Chat", ChatContent, typeof(UIChat));
-        Engine.RegisterScene("Setting", typeof(Setting));
+        Screen("Shop", ShopContent, typeof(Shop.UIShop));
+        Screen("Inventory", InventoryContent, typeof(UIInventory));
+        Screen("Friend", FriendContent, typeof(UIFriend));
+        Screen("Chat", ChatContent, typeof(UIChat));
+        Screen("Setting", null, typeof(Setting));
         // The popups of the rewards that the servers push (login gift, level up) are Resources prefabs.
         RewardPopupsContent();
-        Engine.RegisterScene("Quest", QuestContent, typeof(DailyQuest), typeof(QuestAchievement.QuestDescribe));
+        Screen("Quest", QuestContent, typeof(DailyQuest), typeof(QuestAchievement.QuestDescribe));
         // QuestDescribe is the rows' description tooltip, which the achievements tab hides.
-        Engine.RegisterScene("Profile", ProfileContent, typeof(UIProfile));
+        Screen("Profile", ProfileContent, typeof(UIProfile));
         // FortuneWheel and FortuneWheelConfig are reached through their Instance only; PopupWheelSpin wires its own button.
-        Engine.RegisterScene("DailyBenefit", DailyBenefitContent, typeof(UIDailyBenefit), typeof(FortuneWheel), typeof(FortuneWheelConfig),
+        Screen("DailyBenefit", DailyBenefitContent, typeof(UIDailyBenefit), typeof(FortuneWheel), typeof(FortuneWheelConfig),
             typeof(PopupWheelSpin));
-        Engine.RegisterScene("Ranking", RankingContent, typeof(Ranking.PopupRanking));
+        Screen("Ranking", RankingContent, typeof(Ranking.PopupRanking));
         // CloseLibrary wires the close button in its own OnEnable.
-        Engine.RegisterScene("Library", LibraryContent, typeof(Library.LibraryControl), typeof(Library.CloseLibrary));
+        Screen("Library", LibraryContent, typeof(Library.LibraryControl), typeof(Library.CloseLibrary));
         Engine.RegisterScene("RoomUI", RoomUIContent, typeof(RoomUI));
         Engine.RegisterScene("TypingGame", TypingContent, typeof(TypingGame));
         // ViewerControlUI wires the viewer's exit button in its own Start.

@@ -27,6 +27,15 @@ public class LibraryJobTests
         Assert.True(play.Until(() => play.Show("Book.bookName") == firstTitle));
     }
 
+    // Clears the search and, once the whole list has come, opens my books: the answers to two lists asked for at once
+    // may come in either order.
+    static void MyBooks(Play play)
+    {
+        play.Do("call LibraryControl.CancelSearchClick");
+        Assert.True(play.Until(() => play.Show("LibraryControl.pageText") == "1/2"));
+        play.Do("call LibraryControl.MyBookClick");
+    }
+
     [Fact]
     public void J56_the_books_are_listed_by_category_page_and_title()
     {
@@ -41,10 +50,11 @@ public class LibraryJobTests
         Assert.True(play.Until(() => play.Show("LibraryControl.pageText") == "1/1"));
         Assert.Equal("Vì sao trời mưa", play.Show("Book.bookName"));
         play.Do("click LibraryControl.AllCateBnt");
+        Assert.True(play.Until(() => play.Show("LibraryControl.pageText") == "1/2"));
         Search(play, "Gióng", "Thánh Gióng");
         Assert.Single(Object.FindObjectsOfType<Book>(), b => b.gameObject.activeInHierarchy);
 
-        play.Do("call LibraryControl.CancelSearchClick", "call LibraryControl.MyBookClick");
+        MyBooks(play);
         Assert.True(play.Until(() => Shown(play, "LibraryControl.emptyBook")));
         play.Do("call CloseLibrary.CloseLib");
         Assert.True(play.Until(() => !SceneManager.GetSceneByName("Library").isLoaded));
@@ -55,6 +65,8 @@ public class LibraryJobTests
     {
         using var play = OpenLibrary();
         Search(play, "mưa", "Vì sao trời mưa");
+        // A book not bought shows its buy button, not its read button.
+        Assert.Equal((false, true), (Shown(play, "Book.ReadBnt"), Shown(play, "Book.BuyBnt")));
         play.Do("click Book.BuyBnt");
         Assert.True(Shown(play, "CanNotBuyBook"));
         Assert.False(Shown(play, "BuyBookConfirm"));
@@ -67,9 +79,10 @@ public class LibraryJobTests
         Assert.True(play.Until(() => Singleton<Config>.Instance.Gold == 1400));
         Assert.Equal("1400", play.Show("UIUserCurrency.txtGold"));
         Assert.True(play.Until(() => play.Get<Book>("Book").bookData.received));
+        Assert.Equal((true, false), (Shown(play, "Book.ReadBnt"), Shown(play, "Book.BuyBnt")));
         Assert.Equal(1400, play.Server.State.FindByUserName("player01").Gold);
 
-        play.Do("call LibraryControl.CancelSearchClick", "call LibraryControl.MyBookClick");
+        MyBooks(play);
         Assert.True(play.Until(() => play.Show("LibraryControl.pageText") == "1/1" && play.Show("Book.bookName") == "Thánh Gióng"));
     }
 
@@ -113,6 +126,9 @@ public class LibraryJobTests
         Assert.Equal("Tốc độ gõ", play.Show("PopupShowData.txtTitle"));
         Assert.Contains(">55<", play.Show("RankingItemScene[1].txtAchievement"));
         Assert.Contains(">42<", play.Show("RankingItemScene[2].txtAchievement"));
+        // Each row's avatar names its player.
+        Assert.True(play.Until(() => play.Show("RankingItemScene[1].txtName") == "Lan" && play.Show("RankingItemScene[3].txtName") == "Hoa"
+            && play.Show("RankingInScenePopup.itemPlayer.txtName") == "Minh"));
         Assert.Equal("2", play.Show("RankingInScenePopup.itemPlayer.txtRankIndex"));
 
         play.Do("click PopupShowData.btnClose");

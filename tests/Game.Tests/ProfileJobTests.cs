@@ -27,6 +27,7 @@ public class ProfileJobTests
     {
         using var play = OpenMyProfile();
         Assert.Equal("player01", play.Show("ProfileInfo.txtUserName"));
+        Assert.True(play.Until(() => play.Show("ProfileInfo.txtDisplayName") == "Minh" && play.Show("ProfileInfo.txtLevel") == "Lv 3"));
         Assert.Equal("Mình thích gõ phím.", play.Show("ProfileInfo.ipfDes"));
         Assert.Equal(Config.Instance.Gold.ToString(), play.Show("UIProfile.txtGold"));
         play.Do("click ProfileInfo.btnCopyId");

@@ -191,9 +191,13 @@ public class QuestJobTests
     {
         using var play = OpenDailyBenefit();
         Assert.False(play.Get<Button>("UiCheckIn._listDate[7].btnClaim").interactable);
+        // Day 6 shows received; today's day glows and is not received yet; day 8 does neither.
+        Assert.Equal(new[] { true, false, true, false, false }, new[] { "[5].objReceived", "[6].objReceived", "[6].imgGlow", "[7].objReceived",
+            "[7].imgGlow" }.Select(day => Shown(play, "UiCheckIn._listDate" + day)));
 
         play.Do("click UiCheckIn._listDate[6].btnClaim");
         Assert.True(play.Until(() => Me(play).CheckInDays == 7 && RewardShown()));
+        Assert.Equal((true, false), (Shown(play, "UiCheckIn._listDate[6].objReceived"), Shown(play, "UiCheckIn._listDate[6].imgGlow")));
         Assert.Equal(3, Me(play).Inventory.Single(i => i.ItemId == "ticket-01").Amount);
         Assert.False(play.Get<Button>("UiCheckIn._listDate[6].btnClaim").interactable);
 
@@ -207,6 +211,8 @@ public class QuestJobTests
     {
         using var play = OpenDailyBenefit();
         var gold = Me(play).Gold;
+        // The prize is neither highlighted (reached) nor marked claimed before the seventh day.
+        Assert.Equal((false, false), (Shown(play, "CheckInAccumulationPrize.imgBg"), Shown(play, "CheckInAccumulationPrize.imgClaim")));
         play.Do("click CheckInAccumulationPrize.btnClaim", "wait 1");
         Assert.Equal(gold, Me(play).Gold);
 
@@ -216,6 +222,7 @@ public class QuestJobTests
         Assert.True(play.Until(() => Me(play).CheckInPrizes.Contains(1) && RewardShown()));
         Assert.Equal(gold + 300, Me(play).Gold);
         Assert.False(play.Get<Button>("CheckInAccumulationPrize.btnClaim").interactable);
+        Assert.Equal((false, true), (Shown(play, "CheckInAccumulationPrize.imgBg"), Shown(play, "CheckInAccumulationPrize.imgClaim")));
     }
 
     [Fact]
@@ -244,9 +251,13 @@ public class QuestJobTests
     public void J55_wheel_milestones_are_given_when_reached_and_the_last_one_starts_a_new_round()
     {
         using var play = OpenDailyBenefit();
-        play.Do("click UIDailyBenefit.btnTabLuckySpin", "click PopupWheelSpin.btnHide", "click FortuneWheel.spinButton2");
+        play.Do("click UIDailyBenefit.btnTabLuckySpin", "click PopupWheelSpin.btnHide");
+        // At four spins no milestone is highlighted; the fifth reaches the first one only.
+        Assert.False(Shown(play, "WheelAccumulationPrize[0].imgBg"));
+        play.Do("click FortuneWheel.spinButton2");
         var me = Me(play);
         Assert.True(play.Until(() => RewardShown()));
+        Assert.Equal((true, false), (Shown(play, "WheelAccumulationPrize[0].imgBg"), Shown(play, "WheelAccumulationPrize[1].imgBg")));
 
         play.Do("click WheelAccumulationPrize[1].btnClaim", "wait 1");
         Assert.DoesNotContain(me.Inventory, i => i.ItemId == "hat-05");

@@ -122,6 +122,13 @@ public class WorldJobTests
         var start = Position(play);
         play.Do("key W 1", "wait 1");
         Assert.True(play.Until(() => System.Linq.Enumerable.Any(other.SyncReceived, s => s.PlayerName == myId && s.PositionZ > start.z + 2)));
+        // With the settings open the player does not walk; closed, it walks again.
+        play.Do("key Escape", "wait 1");
+        start = Position(play);
+        play.Do("key D 1", "wait 1.5");
+        Assert.True(Config.Instance.IsUIActive && Vector3.Distance(Position(play), start) < 0.1f);
+        play.Do("click Setting.btnBack", "wait 1", "key D 1", "wait 1.5");
+        Assert.True(!Config.Instance.IsUIActive && Vector3.Distance(Position(play), start) > 2);
 
         // Player02 buys and wears another hat; then it quits and this player's world lets it go.
         other.Api("POST", "/shopping/buy-item", new { marketPlaceItemId = "shop-hat-01", amount = 1 });
