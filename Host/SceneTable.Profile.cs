@@ -23,6 +23,8 @@ public static partial class SceneTable
         Object.Destroy(card);
         Set(addFriend, "profileStranger", null);
         var info = Live<ProfileInfo>();
+        // The avatar writes the name and the level (as SetLevel would) in the profile's texts.
+        AvatarTexts(Field(info, "avatar"), Field(info, "txtDisplayName"), Field(info, "txtLevel"), "Lv {0}");
         Place<TrophySelectItem>(info, "tropySelectItems", 5);
         // An owned item's cell (an asset, set up once) shows the item's art on a background for each item tier.
         var owned = PrefabAsset<ProfileInventoryItem>(info, "profileInventoryItem");
