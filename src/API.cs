@@ -699,14 +699,14 @@ public static class API
 
             if (response.code == EduGame.Constants.SUCCESS_CODE)
             {
-                // The overlay is hidden only on success; on failure it stays until its own
-                // timeout.
+                // The overlay is hidden on success and on failure.
                 LoadingManager.Instance.Hide();
                 onDone?.Invoke();
                 sender.HandleReceivedGiftFromAFriendSuccess(response.data);
             }
             else
             {
+                LoadingManager.Instance.Hide();
                 Notice.Instance.Show("Thông báo",
                     response.message,
                     "",
@@ -995,6 +995,7 @@ public static class API
                 }
                 else
                 {
+                    LoadingManager.Instance.Hide();
                     Notice.Instance.Show(responseData.message.ToLower());
                     onFail?.Invoke();
                 }
@@ -1022,6 +1023,7 @@ public static class API
                 }
                 else
                 {
+                    LoadingManager.Instance.Hide();
                     Notice.Instance.Show(responseData.message.ToLower());
                     onFail?.Invoke();
                 }
@@ -1046,6 +1048,7 @@ public static class API
                 }
                 else
                 {
+                    LoadingManager.Instance.Hide();
                     Notice.Instance.Show(responseData.message.ToLower());
                     onFail?.Invoke();
                 }
@@ -1069,6 +1072,7 @@ public static class API
                 }
                 else
                 {
+                    LoadingManager.Instance.Hide();
                     Notice.Instance.Show(responseData.message.ToLower());
                     onFail?.Invoke();
                 }
@@ -1093,15 +1097,14 @@ public static class API
             UserId = userId,
             Message = mess
         });
+        // The overlay is shown before the request is sent and hidden when the response arrives.
+        LoadingManager.Instance.Show(true, () => { Notice.Instance.Show("request_time_out"); }, null);
+
         // The target user goes in the JSON body; the query parameter is left empty.
         APIRequest.Call("/relationship/send-friend-request?userId=",
             Endpoints.POST, body, (res) =>
             {
                 var responseCode = JsonConvert.DeserializeObject<EduGame.APIDataType.DataAPI<string>>(res);
-
-                // The overlay is shown after the response has arrived; on failure it is not hidden
-                // here.
-                LoadingManager.Instance.Show(true, () => { Notice.Instance.Show("request_time_out"); }, null);
 
                 if (responseCode.code == EduGame.Constants.SUCCESS_CODE)
                 {
@@ -1110,6 +1113,7 @@ public static class API
                 }
                 else
                 {
+                    LoadingManager.Instance.Hide();
                     Notice.Instance.Show(responseCode.message.ToLower());
                     onFail?.Invoke();
                 }
