@@ -35,8 +35,8 @@ public class AddFriendPopup : MonoBehaviour
 
     public void InitPopup(UserInfo userInfo)
     {
-        // Marks UI as active while the dialog is open; cancel and either request callback clear
-        // it, the close button does not.
+        // Marks UI as active while the dialog is open; cancel, close and either request callback
+        // clear it.
         Singleton<Config>.Instance.IsUIActive = true;
         inputContent.text = string.Empty;
         this._userInfo = userInfo;
@@ -79,6 +79,7 @@ public class AddFriendPopup : MonoBehaviour
 
     private void OnClickClose()
     {
+        Singleton<Config>.Instance.IsUIActive = false;
         gameObject.SetActive(false);
     }
 }
