@@ -21,6 +21,8 @@ public class BlockCharacter : MonoBehaviour
 
     void Update()
     {
+        tmpInputField?.onValueChanged.RemoveListener(BlockSpace);
+        inputField?.onValueChanged.RemoveListener(BlockSpace);
         tmpInputField?.onValueChanged.AddListener(BlockSpace);
         inputField?.onValueChanged.AddListener(BlockSpace);
 
@@ -53,7 +55,7 @@ public class BlockCharacter : MonoBehaviour
         else
         {
             tmp = tmpInputField?.text;
-            tmp = inputField?.text;
+            tmp = inputField ? inputField.text : tmp;
             noti.SetActive(false);
         }
     }
