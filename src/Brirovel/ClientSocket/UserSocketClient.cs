@@ -1317,9 +1317,13 @@ namespace Brirovel.ClientSocket
                 // expected, a first read of 6 makes the next call read 4 bytes into offset 6.
                 while (dataLeft > 0)
                 {
-                    // If the peer closes, Receive returns 0 and dataLeft never falls, so this loop
-                    // does not end on its own.
+                    // If the peer closes, Receive returns 0 and the read ends with a SocketException.
                     int curDataSize = socket.Receive(data, dataSize - dataLeft, dataLeft, 0);
+                    if (curDataSize == 0)
+                    {
+                        socket.Close();
+                        throw new SocketException((int)SocketError.ConnectionReset);
+                    }
                     dataLeft -= curDataSize;
                 }
 
@@ -1339,6 +1343,11 @@ namespace Brirovel.ClientSocket
                 while (dataLeft > 0)
                 {
                     int curDataSize = socket.Receive(data, dataSize - dataLeft, dataLeft, 0);
+                    if (curDataSize == 0)
+                    {
+                        socket.Close();
+                        throw new SocketException((int)SocketError.ConnectionReset);
+                    }
                     dataLeft -= curDataSize;
                 }
 
@@ -1380,6 +1389,11 @@ namespace Brirovel.ClientSocket
             while (dataLeft > 0)
             {
                 int curDataSize = socket.Receive(data, dataSize - dataLeft, dataLeft, 0);
+                if (curDataSize == 0)
+                {
+                    socket.Close();
+                    throw new SocketException((int)SocketError.ConnectionReset);
+                }
                 dataLeft -= curDataSize;
             }
 
