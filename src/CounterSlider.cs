@@ -24,6 +24,7 @@ public class CounterSlider : MonoBehaviour
     private float maxValue;                 //Giá trị tối đa trên Slider
     private float currentValue;             //Giá trị hiện tại trên Slider
     private string displayFormat;           //Dạng hiển thị chữ (12/1232)
+    private Coroutine animateRoutine;       //Coroutine animation đang chạy
 
     [SerializeField] private bool hasText;              //Slider có sử dụng chữ hay ko
     [ShowIf("hasText", true)]
@@ -57,7 +58,9 @@ public class CounterSlider : MonoBehaviour
     {
         if (hasAnimation)
         {
-            StartCoroutine(IEAnimateToTarget(targetValue));
+            if (animateRoutine != null)
+                StopCoroutine(animateRoutine);
+            animateRoutine = StartCoroutine(IEAnimateToTarget(targetValue));
             return;
         }
 
