@@ -24,7 +24,7 @@ public class DailyNPCDetail
     public int dailyQuestSettingId;
 }
 
-[SerializeField]
+[Serializable]
 public class ListRewardAchievementGift
 {
     public List<int> ListReward;
