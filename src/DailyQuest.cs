@@ -207,6 +207,7 @@ public class DailyQuest : Quest
     {
         singleNav = new SingleSelection(btnNavAchie, btnNavDaily);
         btnNavDaily.OnClickAllwaySelect(OnClickDailyQuest);
+        btnNavAchie.OnClickAllwaySelect(OnClickAchievement);
     }
 
     private void OnClickButtonNext()
