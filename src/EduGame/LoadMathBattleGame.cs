@@ -47,8 +47,9 @@
                     }
                 }
 
-                // Any collider, not just the local player, sets the game type on entry.
-                Singleton<RoomData>.Instance.GameType = GameType.MathBattleGame;
+                // Only the local player sets the game type on entry.
+                if (worldPlayer != null && worldPlayer.IsMine)
+                    Singleton<RoomData>.Instance.GameType = GameType.MathBattleGame;
             }
 
             private void OnTriggerExit(Collider other)
@@ -94,8 +95,9 @@
                     }
                 }
 
-                // The game type is set again on every stay, for any collider.
-                Singleton<RoomData>.Instance.GameType = GameType.MathBattleGame;
+                // The game type is set again on every stay, for the local player only.
+                if (worldPlayer != null && worldPlayer.IsMine)
+                    Singleton<RoomData>.Instance.GameType = GameType.MathBattleGame;
             }
         }
     }
