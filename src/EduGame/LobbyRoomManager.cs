@@ -44,6 +44,7 @@ namespace EduGame
         /// idle players.
         /// </summary>
         public Dictionary<string, DateTime> UserTimeReceived { get; set; } = new Dictionary<string, DateTime>();
+        private readonly object _timeLock = new object();
 
         WorldPlayer _playerTemp;
         /// <summary>
@@ -100,12 +101,14 @@ namespace EduGame
             {
                 try
                 {
+                    Dictionary<string, DateTime> times;
+                    lock (_timeLock) { times = new Dictionary<string, DateTime>(UserTimeReceived); }
                     // Copies the keys first, because the main thread may change the dictionary
                     // during the loop.
-                    foreach (var key in new List<string>(UserTimeReceived.Keys))
+                    foreach (var key in new List<string>(times.Keys))
                     {
                         // A player is removed after more than 2 seconds without an update.
-                        if(UserTimeReceived[key].AddSeconds(2) < DateTime.UtcNow)
+                        if(times[key].AddSeconds(2) < DateTime.UtcNow)
                         {
                             UnityMainThread.Instance.StartAnAction(() =>
                             {
@@ -115,9 +118,9 @@ namespace EduGame
                     }
                     // Keeps at most 30 tracked players by removing the ones heard from longest
                     // ago, e.g. with 33 players the 3 oldest go.
-                    if(UserTimeReceived.Count > 30)
+                    if(times.Count > 30)
                     {
-                        var items = from pair in UserTimeReceived
+                        var items = from pair in times
                                     orderby pair.Value ascending
                                     select pair;
                         var dict = items.ToDictionary(t => t.Key, t => t.Value);
@@ -235,7 +238,7 @@ namespace EduGame
             UserInGame userInGameDto = await Singleton<SocketDataManager>.Instance.GetDataUser(syncInputData.PlayerName);
             // The timer is set even for users that are not found, so they still go through the
             // idle cleanup.
-            UserTimeReceived[syncInputData.PlayerName] = DateTime.UtcNow;
+            lock (_timeLock) { UserTimeReceived[syncInputData.PlayerName] = DateTime.UtcNow; }
             if (userInGameDto != null)
             {
                 bool isSpawned = IsSpawned(syncInputData.PlayerName);
@@ -304,7 +307,7 @@ namespace EduGame
                 uiServerCharacter.ChangeState(StateMove.Normal, false);                
                 _queuePlayers.Enqueue(uiServerCharacter);
                 PlayerDisplays.Remove(userId);
-                UserTimeReceived.Remove(userId);
+                lock (_timeLock) { UserTimeReceived.Remove(userId); }
                 CustomLogger.LogEDG("EDG DEVX DELETE PLAYER " + uiServerCharacter.PlayerName + " IN PlayerDisplays");
                 // The per-frame message budget grows with the pool size, e.g. 4 pooled avatars ×
                 // NUMBER_OF_SOCKET_MSG.
@@ -313,6 +316,7 @@ namespace EduGame
             else
             {
                 Debug.LogError("EDG DEVX NOT DELETE PLAYER " + userId + " IN PlayerDisplays ---- NOT EXIST");
+                lock (_timeLock) { UserTimeReceived.Remove(userId); }
             }
         }
 
