@@ -12,9 +12,9 @@ public class LevelUpResponse : SslSocket.ResponseDTO.ResponseDTO
 public class LevelUpReward : SslSocket.ResponseDTO.ResponseDTO
 {
     /// <summary>
-    /// These members carry no Key attribute, unlike LevelUpResponse.
+    /// These members carry Key attributes, like LevelUpResponse.
     /// </summary>
-    public int Level { get; set; }
-    public List<RewardItemDTO> ListItemRewardLevelUp { get; set; }
-    public int TotalExp { get; set; }
+    [Key(0)] public int Level { get; set; }
+    [Key(1)] public List<RewardItemDTO> ListItemRewardLevelUp { get; set; }
+    [Key(2)] public int TotalExp { get; set; }
 }
