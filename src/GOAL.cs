@@ -23,8 +23,8 @@ public class GOAL : MonoBehaviour
     {
         if (target.CompareTag("Player"))
         {
-            // Stores the build index plus one: scene 3 sets levelReached to 4.
-            PlayerPrefs.SetInt("levelReached", unlock);
+            // Stores the build index plus one unless a later level was already reached: scene 3 sets levelReached to 4.
+            PlayerPrefs.SetInt("levelReached", Mathf.Max(PlayerPrefs.GetInt("levelReached", 0), unlock));
             level_complete.SetActive(true);
         }
     }
