@@ -260,7 +260,7 @@ namespace Invector.vCharacterController
                 PositionX = cc.transform.position.x,
                 PositionY = cc.transform.position.y,
                 PositionZ = cc.transform.position.z,
-                JumpInput = cc.isJumping && JumpConditions(),
+                JumpInput = cc.isJumping,
                 SprintInput = cc.isSprinting,
                 HorizontalInput = cc.input.x,
                 VerticalInput = cc.input.z,
