@@ -66,6 +66,8 @@ public class InventoryItem : MonoBehaviour, IPointerDownHandler
         // does the reverse.
         ShowObjStats();
         HideObjAmount();
+        imgItemClothes.gameObject.SetActive(true);
+        imgItemTicket.gameObject.SetActive(false);
         int indexItemType = Singleton<InventoryManager>.Instance.ConvertItemTypeToIndex(itemData.itemType);
         imgItemClothes.sprite = imgItems.ImgShopItems[indexItemType].img[itemData.index];
         txtName.text = itemData.name;
@@ -119,22 +121,26 @@ public class InventoryItem : MonoBehaviour, IPointerDownHandler
         if (statsLucky != null)
         {
             txtStatsLucky.text = statsLucky.ToString();
+            txtStatsLucky.gameObject.SetActive(true);
         }
         else txtStatsLucky.gameObject.SetActive(false);
         if (statsStrength != null)
         {
             txtStatsStrength.text = statsStrength.ToString();
+            txtStatsStrength.gameObject.SetActive(true);
         }
         else txtStatsStrength.gameObject.SetActive(false);
 
         if (statsIntelligence != null)
         {
             txtStatsIntelligence.text = statsIntelligence.ToString();
+            txtStatsIntelligence.gameObject.SetActive(true);
         }
         else txtStatsIntelligence.gameObject.SetActive(false);
         if (statsReliability != null)
         {
             txtStatsReliability.text = statsReliability.ToString();
+            txtStatsReliability.gameObject.SetActive(true);
         }
         else txtStatsReliability.gameObject.SetActive(false);
     }
