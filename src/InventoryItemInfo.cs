@@ -324,8 +324,10 @@ public class InventoryItemInfo : MonoBehaviour
         statsDefault.TryGetValue("ItemLuckyPoint", out object statsLuckyDefault);
         statsDefault.TryGetValue("ItemStrengthPoint", out object statsStrengthDefault);
         statsDefault.TryGetValue("ItemIntelligencePoint", out object statsIntelligenceDefault);
-        // A missing stat keeps the previous value from an earlier item, because the fields are not
-        // reset here.
+        // A missing stat counts as 0, because the fields are reset here.
+        _statsLucky = 0;
+        _statsStrength = 0;
+        _statsIntelligence = 0;
         if (statsLucky != null)
         {
             _statsLucky = System.Convert.ToInt32(statsLucky);
