@@ -196,7 +196,7 @@ public class InventoryItemRowView : MonoBehaviour
 
     /// <summary>
     /// A missing stat hides its text. Convert.ToInt32 turns a missing (null) value into 0, so the
-    /// stored totals still add up. Texts hidden here are never shown again on this row.
+    /// stored totals still add up. A stat that is present shows its text again.
     /// </summary>
     void SetStats(Dictionary<string, object> customAttribute)
     {
@@ -213,6 +213,7 @@ public class InventoryItemRowView : MonoBehaviour
         if (statsLucky != null)
         {
             txtStatsLucky.text = statsLucky.ToString();
+            txtStatsLucky.gameObject.SetActive(true);
         }
         else
         {
@@ -222,6 +223,7 @@ public class InventoryItemRowView : MonoBehaviour
         if (statsStrength != null)
         {
             txtStatsStrength.text = statsStrength.ToString();
+            txtStatsStrength.gameObject.SetActive(true);
         }
         else
         {
@@ -231,6 +233,7 @@ public class InventoryItemRowView : MonoBehaviour
         if (statsIntelligence != null)
         {
             txtStatsIntelligence.text = statsIntelligence.ToString();
+            txtStatsIntelligence.gameObject.SetActive(true);
         }
         else
         {
@@ -240,6 +243,7 @@ public class InventoryItemRowView : MonoBehaviour
         if (statsReliability != null)
         {
             txtStatsReliability.text = statsReliability.ToString();
+            txtStatsReliability.gameObject.SetActive(true);
         }
         else
         {
