@@ -48,6 +48,13 @@ namespace Library
             BuyBnt?.onClick.AddListener(BuyClick);
         }
 
+        private void OnDisable()
+        {
+            ReadBnt2?.onClick.RemoveListener(OpenBook);
+            ReadBnt?.onClick.RemoveListener(OpenBook);
+            BuyBnt?.onClick.RemoveListener(BuyClick);
+        }
+
         private void OpenBook()
         {
             LibraryControl.Instance.ShowPopupReadBook();
