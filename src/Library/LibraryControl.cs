@@ -108,7 +108,7 @@ namespace Library
 
         #region Reset
         /// <summary>
-        /// Destroy receives the component, not its GameObject, so only the BookCategory script is
+        /// Destroy receives each category's GameObject, so the whole category object is
         /// removed.
         /// </summary>
         public void ResetBookCategory()
@@ -118,7 +118,7 @@ namespace Library
                 if(category != null)
                 {
                     category?.RemoveButtonList();
-                    Destroy(category);
+                    Destroy(category.gameObject);
                 }
             }
             _lstBookCategory.Clear();
