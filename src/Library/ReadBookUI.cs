@@ -1,6 +1,7 @@
 using DG.Tweening;
 using EduGame.APIDataType;
 using System.Collections;
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -35,6 +36,8 @@ namespace Library
 
         private string bookID;
         private BookData _bookData;
+        private int loadVersion;
+        private readonly HashSet<Texture> loadedTextures = new HashSet<Texture>();
         #endregion // Value
 
         #region Init
@@ -133,6 +136,7 @@ namespace Library
             if(curPage <= 0) curPage = 1;
             if(curPage > lastPage - 1) curPage = lastPage - 1;
             _bookData.lastReadingPage = curPage;
+            loadVersion++;
             // Each page image is fetched from "<url>/<n>.jpg".
             string leftPage = urlBook + "/" + curPage + ".jpg";
             StartCoroutine(LoadImage(leftPage, leftContents, leftLoadImage, leftpageInput, curPage));
@@ -145,12 +149,14 @@ namespace Library
         /// </summary>
         private IEnumerator LoadImage(string imageUrl, RawImage contents, GameObject loadImage, InputField pageInput, int page)
         {
+            int version = loadVersion;
             loadImage.SetActive(true);
             pageInput.text = string.Empty;    
             UnityWebRequest webData = UnityWebRequestTexture.GetTexture(imageUrl);
             yield return webData.SendWebRequest();
+            if (version != loadVersion) yield break;
             loadImage.SetActive(false);
-            Texture2D newTexture = new Texture2D(0,0);
+            Texture2D newTexture = null;
             if(webData.result == UnityWebRequest.Result.ConnectionError)
             {
                 Debug.Log("connectErorr");
@@ -160,6 +166,11 @@ namespace Library
                 newTexture =  DownloadHandlerTexture.GetContent(webData);
                 if(newTexture != null)
                 {
+                    if(contents.texture != null && loadedTextures.Remove(contents.texture))
+                    {
+                        Destroy(contents.texture);
+                    }
+                    loadedTextures.Add(newTexture);
                     contents.texture = newTexture;
                     pageInput.text = page.ToString();
                     checkFirstPage();
