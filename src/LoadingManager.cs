@@ -44,8 +44,14 @@ public class LoadingManager : Singleton<LoadingManager>
         _onHide = onHide;
         _onTimeOut = onTimeOut;
         _loading.SetActive(true);
+        if (_canvasGroup != null)
+            _canvasGroup.alpha = 1f;
         // false means a request is pending; Hide or the timeout sets it back to true.
         _isNotTimeout = false;
+
+        if (_coroutine != null)
+            StopCoroutine(_coroutine);
+        _coroutine = null;
 
         if (checkTimeout)
             _coroutine = StartCoroutine(RequestTimeout(onTimeOut, timeOut));
