@@ -61,6 +61,7 @@ public class Login : MonoBehaviour
     private float _timeData;
 
     public IEnumerator _coroutineTimeOut;
+    private Coroutine _coroutineLoadDataSocket;
 
     //Check set Display Name
     public bool IsSetDisplayName { get; set; }
@@ -327,6 +328,9 @@ public class Login : MonoBehaviour
         objLoadingSocket.SetActive(false);
         ShowLoginForm();
 
+        if (_coroutineLoadDataSocket != null)
+            StopCoroutine(_coroutineLoadDataSocket);
+        StopCoroutineTimeOut();
         _time = 0;
         IsReceivedSocket = false;
         Singleton<ShopManager>.Instance.IsReceivedShopData = false;
@@ -407,7 +411,7 @@ public class Login : MonoBehaviour
         {
             await Task.Delay(100);
         }
-        StartCoroutine(IE_LoadDataSocket());
+        _coroutineLoadDataSocket = StartCoroutine(IE_LoadDataSocket());
         // This replaces any earlier timeout handle, so StopCoroutineTimeOut only reaches the
         // latest one.
         _coroutineTimeOut = IE_TimeOutLogin(false);
