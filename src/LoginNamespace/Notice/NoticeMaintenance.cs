@@ -41,12 +41,21 @@ namespace LoginNamespace.Notice
         {
             enhance.Clear();
             enhanceBtnCategory.Clear();
+            _btnFirst = null;
+            _btns.Clear();
 
             btnClose.onClick.RemoveAllListeners();
             btnClose.onClick.AddListener(OnClickClose);
             InitButtons();
             // Opens the default tab by simulating its click, which runs SelectedButton and
-            // FilterCategory. A tab with CategoryIndex 0 must have set _btnFirst by now.
+            // FilterCategory. A tab with CategoryIndex 0 sets _btnFirst; otherwise the first tab is used.
+            if (_btnFirst == null)
+                _btnFirst = _btns.Values.FirstOrDefault();
+            if (_btnFirst == null)
+            {
+                SetNoData(true);
+                return;
+            }
             _btnFirst.onClick.Invoke();
         }
 
