@@ -51,7 +51,7 @@ public class LoginSelectCharacter : MonoBehaviour
         {
             // Four equipped parts (head, upper body, lower body, foot) are needed before Enter
             // proceeds, the same count CheckActiveBtnSelectMap asks for.
-            if (Singleton<SkinManager>.Instance.SkinUsers.Count >= 4)
+            if (Singleton<SkinManager>.Instance.SkinUsers.Count >= 4 && (btnGotoSelectMap.interactable || ipfName.text.Length < 3))
                 OnClickGotoSelectMap();
         }
     }
