@@ -54,7 +54,7 @@ public class MathBattleSocketClient : Singleton<MathBattleSocketClient>
                 CustomLogger.LogEDG("EDG urlMathBattleSocket: " + urlMathBattleSocket);
                 CustomLogger.LogEDG("EDG portMathBattleSocket: " + portMathBattleSocket.ToString());
 
-                IAsyncResult connectionResult = _clientSocket.BeginConnect(Constants.TCP_SOCKET_BASE, portMathBattleSocket, null, null);
+                IAsyncResult connectionResult = _clientSocket.BeginConnect(urlMathBattleSocket, portMathBattleSocket, null, null);
                 connectionResult.AsyncWaitHandle.WaitOne(15000, true);
 
                 CustomLogger.LogErrorOfOther(String.Format("Is Socket MathBattleSOCKET Connected: {0}", _clientSocket.Connected));
