@@ -9,7 +9,7 @@ public class MemberOrderUI : MonoBehaviour
         get => MemberNameText.text;
         set
         {
-            var displayName = value.ToString();
+            var displayName = value;
             if (string.IsNullOrEmpty(displayName))
             {
                 displayName = "...";
