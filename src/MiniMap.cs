@@ -312,9 +312,9 @@ public class MiniMap : MonoBehaviour
                     var posMyPlayer = Config.Instance.MyPlayer.transform.position;
                     _posMove = new Vector3()
                     {
-                        x = posMyPlayer.x + 2 * posMoveNorm.x,
+                        x = minimapCam.transform.position.x + 2 * posMoveNorm.x,
                         y = posMyPlayer.y,
-                        z = posMyPlayer.z - 2 * posMoveNorm.y
+                        z = minimapCam.transform.position.z - 2 * posMoveNorm.y
                     };
                     Debug.Log("posPlayer_" + Config.Instance.MyPlayer.transform.position + "_dis_" + distance + "_move_" +
                               _posMove);
