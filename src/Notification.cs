@@ -25,6 +25,7 @@ public class Notification : MonoBehaviour
             // When full, the oldest item is reused for the new text, and the swaps carry it to the
             // end of the list.
             _notificationItems[0].Init(label, message);
+            _notificationItems[0].transform.SetAsLastSibling();
             for (int i = 1; i < _notificationItems.Count; i++)
             {
                 (_notificationItems[i - 1], _notificationItems[i]) = (_notificationItems[i], _notificationItems[i - 1]);
