@@ -81,10 +81,14 @@ public class QuestItem : BaseQuestItem
         }
         else
         {
-            // GetNPC returns null for unmapped quest types, so only the three mapped types can
-            // reach this branch.
-            Config.Instance.MyPlayer.IdNpcTarget = GetNPC().IdNpc;
-            Config.Instance.MyPlayer.MoveToPos(GetNPC().posInMap, false);
+            // GetNPC returns null for unmapped quest types, so only the three mapped types move
+            // the player.
+            NpcInmapInfo npc = GetNPC();
+            if (npc != null)
+            {
+                Config.Instance.MyPlayer.IdNpcTarget = npc.IdNpc;
+                Config.Instance.MyPlayer.MoveToPos(npc.posInMap, false);
+            }
         }
         // The quest scene is removed after either action so the player sees the map or friend
         // panel.
