@@ -29,7 +29,7 @@ public class ReadFileJson
         setting = new JsonSerializerSettings();
         setting.Formatting = Newtonsoft.Json.Formatting.Indented;
         setting.ReferenceLoopHandling = ReferenceLoopHandling.Ignore;
-        gateUnLockNameList = JsonConvert.DeserializeObject<List<string>>(File.ReadAllText(path));
+        gateUnLockNameList = File.Exists(path) ? JsonConvert.DeserializeObject<List<string>>(File.ReadAllText(path)) : null;
 
         if (gateUnLockNameList == null)
         {
