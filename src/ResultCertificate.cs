@@ -181,7 +181,7 @@ public class ResultCertificate : MonoBehaviour
             yield break;
         }
 
-        while (currentExp <= totalExp)
+        while (currentExp < totalExp)
         {
             time += Time.deltaTime;
             // Linear fill. Example: startExp 100, reward 30, time 0.75 gives 100 + 0.5 * 30 = 115.
@@ -194,7 +194,7 @@ public class ResultCertificate : MonoBehaviour
             {
                 // Rebase the animation on the exp reached so far; expReward becomes whatever
                 // remains to fill.
-                expReward = totalExp - currentExp;
+                expReward = Math.Max(totalExp - currentExp, 0f);
                 startExp = currentExp;
                 // The old currentLevel used as an index selects the next level's entry, because
                 // the array is zero-based.
