@@ -36,6 +36,10 @@ public class ResultLevelPanelController : MonoBehaviour
     private void OnEnable()
     {
         HomeButton.GetComponentInChildren<Text>().text = "Chọn level";
+        HomeButton.onClick.RemoveAllListeners();
+        LevelButton.onClick.RemoveAllListeners();
+        TimeCountDown = 60;
+        timerIsRunning = true;
 
         HomeButton.onClick.AddListener(() =>
         {
