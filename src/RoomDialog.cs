@@ -15,7 +15,7 @@ public class RoomDialog : MonoBehaviour
     private RoomDetail _detail;
 
     /// <summary>
-    /// Each call adds another listener and never removes earlier ones, so repeated Show calls stack
+    /// Each call removes earlier listeners before adding new ones, so repeated Show calls do not stack
     /// up callbacks on the same buttons.
     /// </summary>
     public void Show(RoomDetail detail, System.Action onClickYes, System.Action onClickNo, string txtBtnYes = "Có", string txtBtnNo = "Không", System.Action onClickCertificatePractice = null, string txtBtnCertificatePractice ="Thi thử", System.Action onClickCertificateCompetition = null, string txtBtnCertificateCompetition = "Thi chứng chỉ")
@@ -28,10 +28,14 @@ public class RoomDialog : MonoBehaviour
 
         _detail = detail;
         gameObject.SetActive(true);
+        btnYes.onClick.RemoveAllListeners();
+        btnNo.onClick.RemoveAllListeners();
         btnYes.onClick.AddListener(() => { onClickYes?.Invoke(); });
         btnNo.onClick.AddListener(() => { onClickNo?.Invoke(); });
         // The certificate buttons are optional in the prefab. The ?. works only for a true null,
         // not a destroyed Unity object.
+        btnCertificatePractice?.onClick.RemoveAllListeners();
+        btnCertificateCompetition?.onClick.RemoveAllListeners();
         btnCertificatePractice?.onClick.AddListener(() => { onClickCertificatePractice?.Invoke(); });
         btnCertificateCompetition?.onClick.AddListener(() => { onClickCertificateCompetition?.Invoke(); });
 
