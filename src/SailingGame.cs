@@ -510,14 +510,14 @@ public class SailingGame : MonoBehaviour
     }
 
     /// <summary>
-    /// The send button appears if any player in the room is a captain, not only when the local
-    /// player is one.
+    /// The send button appears only when the local player is the captain of a boat.
     /// </summary>
     private void ShowBtnSendAnswer()
     {
         foreach (var item in _players)
         {
-            if (item.IsCaptain)
+            if (item.IsCaptain && item.BoatSittingOn != null
+                && item.PlayerName.ToUpper().Equals(Config.Instance.UserInfo.displayName.ToUpper()))
             {
                 sailingQuestion.SetActiveButtonSend(true);
             }
