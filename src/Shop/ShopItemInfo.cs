@@ -162,8 +162,7 @@ namespace Shop
         }
 
         /// <summary>
-        /// The stat fields are only overwritten when the key is present, so a missing stat keeps
-        /// the value from the previously shown item. A missing default counts as 0. Each difference
+        /// A missing stat counts as 0, and a missing default counts as 0. Each difference
         /// is the item stat minus the default, e.g. a stat of 8 against a default of 10 gives 2
         /// with a false flag.
         /// </summary>
@@ -179,6 +178,10 @@ namespace Shop
             statsDefault.TryGetValue(ShopManager.STATS_LUCKY, out var luckyDefault);
             statsDefault.TryGetValue(ShopManager.STATS_STRENGTH, out var strengthDefault);
             statsDefault.TryGetValue(ShopManager.STATS_INTELLIGENCE, out var intelligenceDefault);
+
+            _statsLucky = 0;
+            _statsStrength = 0;
+            _statsIntelligence = 0;
             
             if (lucky != null)
             {
