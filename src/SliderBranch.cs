@@ -97,6 +97,7 @@ public class SliderBranch : MonoBehaviour
     private void UpdateListBtnGift()
     {
         btnAchieReciveAll.interactable = false;
+        Singleton<DailyQuestManager>.Instance.ActualListCanReceive.Clear();
 
         int totalMilestones = Singleton<DailyQuestManager>.Instance.TotalMilestones;
         List<bool> listReceived = Singleton<DailyQuestManager>.Instance.LastAchievementElementForGift.ListReceived;
@@ -131,8 +132,7 @@ public class SliderBranch : MonoBehaviour
                 btnAchieReciveAll.interactable = true;
                 btn_Gifts[i].SelectAndInteractable();
 
-                // Indices are appended and never cleared here, so calling this again adds them
-                // again.
+                // The list is cleared at the start of this method, so each index is queued once.
                 Singleton<DailyQuestManager>.Instance.ActualListCanReceive.Add(i);
             }
             else
