@@ -16,6 +16,7 @@ namespace SslSocket
     public class BaseSocketClient : SslClient
     {
         protected bool Stop;
+        private byte[] _pending = new byte[0];
         public string AccessToken { get; set; }
         public string DisplayName { get; set; }
         public string UserName { get; private set; }
@@ -36,6 +37,11 @@ namespace SslSocket
             Stop = true;
             DisconnectAsync();
             UnityEngine.Debug.LogError("CLIENT DISCONNECT SOCKET AND NOT RECONNECT");
+        }
+
+        protected override void OnConnecting()
+        {
+            _pending = new byte[0];
         }
 
         protected override void OnConnected()
@@ -74,19 +80,22 @@ namespace SslSocket
         /// </summary>
         protected override void OnReceived(byte[] buffer, long offset, long size)
         {
+            var data = new byte[_pending.Length + size];
+            Array.Copy(_pending, 0, data, 0, _pending.Length);
+            Array.Copy(buffer, offset, data, _pending.Length, size);
             int i = 0;
             try
             {
-                // Assumes each receive holds whole frames; a frame split across two receives is
-                // not carried over to the next call.
-                while (i < size)
+                // Bytes of an incomplete frame are kept and joined with the next receive.
+                while (data.Length - i >= 4)
                 {
-                    // Reads from the start of the buffer and ignores offset, so the data is
-                    // expected to begin at index 0.
-                    var lengthInByte = buffer.Skip(i).Take(4).ToArray();
-                    i += 4;
+                    // Reads from the joined data, which starts at index 0.
+                    var lengthInByte = data.Skip(i).Take(4).ToArray();
                     var byteLength = BitConverter.ToInt32(lengthInByte, 0);
-                    var messageByte = buffer.Skip(i).Take(byteLength).ToArray();
+                    if (data.Length - i - 4 < byteLength)
+                        break;
+                    i += 4;
+                    var messageByte = data.Skip(i).Take(byteLength).ToArray();
                     i += byteLength;
                     var message = System.Text.Encoding.UTF8.GetString(messageByte);
                     var result = MessageConverter.Deserialize<NotifyMessage>(messageByte, Common.SerializeType.JSON);
@@ -96,6 +105,10 @@ namespace SslSocket
             catch (Exception ex)
             {
                 UnityEngine.Debug.LogError(ex);
+            }
+            finally
+            {
+                _pending = data.Skip(i).ToArray();
             }
         }
 
