@@ -29,6 +29,7 @@ namespace SslSocket.Handler.Connect
         private async void HandleUpdateSkin(UpdateCharacterEquipmentResponse res)
         {
             UserInGame user = await Singleton<SocketDataManager>.Instance.GetDataUser(res.UserId);
+            if (user == null) return;
             user.CharacterEquipments = res.CharacterEquipments;
             // Listeners are notified only after the cached equipment has been replaced, so they
             // read the new gear.
