@@ -27,14 +27,16 @@ namespace SslSocket.Handler.Connect
             UserInGame user = await Singleton<SocketDataManager>.Instance.GetDataUser(res.UserId);
             // The cached level is set before the main-thread notify, so listeners read the new
             // value.
-            user.Level = res.NewLevel;
+            if (user != null)
+                user.Level = res.NewLevel;
             UnityMainThread.Instance.StartAnAction(() =>
             {
-                Singleton<EventManager>.Instance.Notify(EventName.RealtimeAvatar, user.Id);
+                if (user != null)
+                    Singleton<EventManager>.Instance.Notify(EventName.RealtimeAvatar, user.Id);
                 if (LobbyRoomManager.Instance)
                 {
                     LobbyRoomManager.Instance.UpdateLevelPlayer(res);
-                    Debug.Log($"Player {user.DisplayName} Update level {res.NewLevel}"); 
+                    Debug.Log($"Player {user?.DisplayName} Update level {res.NewLevel}"); 
                 }
             });
         }
