@@ -49,10 +49,12 @@ namespace SslSocket.Handler.Error
             // screen.
             PlayerPrefs.DeleteKey("UserData");
             UnityMainThread.Instance.ReturnToLogin();
-            // Reads MyPlayer without a null check, unlike OtherLoginHandler; this throws if no
-            // player object exists.
-            PlayerPositionSave.Instance.GetPlayerPosition(Config.Instance.MyPlayer.gameObject.transform.position);
-            PlayerPositionSave.Instance.SavePlayerPosition();
+            // Reads MyPlayer only when a player object exists, like OtherLoginHandler.
+            if (Config.Instance.MyPlayer != null)
+            {
+                PlayerPositionSave.Instance.GetPlayerPosition(Config.Instance.MyPlayer.gameObject.transform.position);
+                PlayerPositionSave.Instance.SavePlayerPosition();
+            }
             ChatData.Instance.ResetData();
         }
     }
