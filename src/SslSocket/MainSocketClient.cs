@@ -15,11 +15,20 @@ namespace SslSocket
         public Timer timer { get; set; }
         private bool _isDisconnect = false;
 
-        public MainSocketClient(SslContext context, IPEndPoint endpoint) : base(context, endpoint) { }
-        public MainSocketClient(SslContext context, IPAddress address, int port) : base(context, address, port) { }
+        public MainSocketClient(SslContext context, IPEndPoint endpoint) : base(context, endpoint)
+        {
+            //ping interval 10p
+            timer = new Timer(600000);
+            timer.Elapsed += PingProcess;
+        }
+        public MainSocketClient(SslContext context, IPAddress address, int port) : base(context, address, port)
+        {
+            //ping interval 10p
+            timer = new Timer(600000);
+            timer.Elapsed += PingProcess;
+        }
         /// <summary>
-        /// Only this constructor creates the ping timer; OnHandshaked uses the timer, so the other
-        /// constructors would fail there.
+        /// Each constructor creates the ping timer that OnHandshaked uses.
         /// </summary>
         public MainSocketClient(SslContext context, string address, int port) : base(context, address, port)
         {
