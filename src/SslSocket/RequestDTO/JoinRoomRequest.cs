@@ -28,7 +28,7 @@ namespace SslSocket.RequestDTO
         Command = CommandType.JOIN_ROOM;
     }
         public JoinRoomRequest(string userId, string displayName, string roomId, int level, int indexAvatarFrame = -1)
-            : base(CommandType.JOIN_ROOM)
+            : this()
         {
             UserId = userId;
             DisplayName = displayName;
