@@ -160,12 +160,11 @@ namespace SslSocket.ResponseDTO
     public class RewardItemDTO : ResponseDTO
     {
         /// <summary>
-        /// These members have no Key attributes, so MessagePack cannot serialize this type as it
-        /// stands.
+        /// Key numbers follow the declaration order of the members.
         /// </summary>
-        public RewardTypeEnum RewardType { get; set; }
-        public string ItemId { get; set; }
-        public long Amount { get; set; }
+        [Key(0)] public RewardTypeEnum RewardType { get; set; }
+        [Key(1)] public string ItemId { get; set; }
+        [Key(2)] public long Amount { get; set; }
     }
 
     [MessagePackObject()]
