@@ -250,6 +250,10 @@ public class TypingGame : MonoBehaviour
     {
         btnShoot.interactable = false;
         ipfContent.interactable = false;
+        if (Singleton<TypingGameCollectData>.Instance.GameType == TypingGameType.TYPING_PRACTICE)
+        {
+            timer.IsStartCountDown = false;
+        }
         ShootBallOffline();
     }
     public void OnClickCancel()
