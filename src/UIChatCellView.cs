@@ -125,6 +125,10 @@ public class UIChatCellView : EnhancedScrollerCellView
         // The lookup runs before the empty-sender check, so it is issued even for messages that
         // return early.
         var player = await Singleton<SocketDataManager>.Instance.GetDataUser(_data.ChatData.SenderId);
+        if (_data != data)
+        {
+            return;
+        }
         // Messages without a sender show only their text, with no avatar, name, time or bubble
         // styling.
         if (string.IsNullOrEmpty(data.ChatData.SenderId))
