@@ -220,8 +220,7 @@ public class UIGlobal : MonoBehaviour
 
     private void OnClickMenu()
     {
-        // This field is shared with OnClickQuestMini, so toggling one panel flips the state the
-        // other reads.
+        // This field holds the menu state only; the quest panel keeps its own flag.
         _isCollapse = !_isCollapse;
 
         imgMenuCollapse.gameObject.SetActive(!_isCollapse);
@@ -232,12 +231,12 @@ public class UIGlobal : MonoBehaviour
 
     private void OnClickQuestMini()
     {
-        _isCollapse = !_isCollapse;
+        _isQuestCollapse = !_isQuestCollapse;
 
-        imgQuestCollapse.gameObject.SetActive(!_isCollapse);
-        imgQuestExpand.gameObject.SetActive(_isCollapse);
+        imgQuestCollapse.gameObject.SetActive(!_isQuestCollapse);
+        imgQuestExpand.gameObject.SetActive(_isQuestCollapse);
 
-        visual.gameObject.SetActive(!_isCollapse);
+        visual.gameObject.SetActive(!_isQuestCollapse);
     }
 
     private void OnClickMiniMap()
@@ -364,9 +363,14 @@ public class UIGlobal : MonoBehaviour
     }
 
     /// <summary>
-    /// Shared collapse flag for both the menu and the quest panel.
+    /// Collapse flag for the menu.
     /// </summary>
     private bool _isCollapse = true;
+
+    /// <summary>
+    /// Collapse flag for the quest panel.
+    /// </summary>
+    private bool _isQuestCollapse = false;
 
 	#region Check Input O adn KeyBoard Vietnam with unikey
 
