@@ -472,6 +472,7 @@ public class UIInventory : MonoBehaviour, IEnhancedScrollerDelegate
         foreach (var itemInfo in inventoryDatas)
         {
             InventoryItem item = Instantiate(inventoryItem, content);
+            item.Init(itemInfo, partChanges[index], itemType);
 
             if (Instance.ItemInfoCurrent != null)
             {
