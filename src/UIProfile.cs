@@ -396,6 +396,8 @@ public class UIProfile : MonoBehaviour
         else
         {
             CustomLogger.LogErrorOfOther("LIKE UNSUCCES");
+            btnLike.interactable = true;
+            btnUnLike.interactable = true;
         }
     }
 
