@@ -36,9 +36,9 @@ public class UiCheckIn : MonoBehaviour
 
     private IEnumerator IE_SetupData(bool isInstantiate = false)
     {
-        // Waits only while both the daily list and the milestone list are empty, so it goes ahead
-        // once either one has data.
-        while (DailyBenefitManager.Instance.DailyAttendance.Count == 0 &&
+        // Waits while either the daily list or the milestone list is empty, so it goes ahead
+        // once both have data.
+        while (DailyBenefitManager.Instance.DailyAttendance.Count == 0 ||
                DailyBenefitManager.Instance.AccummulationsAttendance.Count == 0)
         {
             // Date items are cleared each frame while waiting, so no item from an earlier load is
@@ -72,8 +72,9 @@ public class UiCheckIn : MonoBehaviour
         }
 
         // If today's day has already been claimed, the highlight moves to the next day. On the
-        // last day this can step past the end of the list.
-        if (DailyBenefitManager.Instance.DailyAttendance[curIndex].isReceived)
+        // last day it stays where it is.
+        if (DailyBenefitManager.Instance.DailyAttendance[curIndex].isReceived &&
+            curIndex + 1 < DailyBenefitManager.Instance.DailyAttendance.Count)
         {
             DailyBenefitManager.Instance.DailyAttendance[curIndex].isCurrentDate = false;
             curIndex++;
@@ -164,6 +165,7 @@ public class UiCheckIn : MonoBehaviour
         if (isInstantiate)
         {
             ClearListItem();
+            _listDate.Clear();
             for (int i = 0; i < DailyBenefitManager.Instance.DailyAttendance.Count; i++)
             {
                 // New items are placed in the container; the non-instantiate branch below expects
