@@ -28,17 +28,17 @@ public class Utils : Singleton<Utils>
     {
         if (money >= 1000000000)
         {
-            return RoundDown(money / 1000000000f, decimalAfterDot) + "B";
+            return RoundDown(money / 1000000000.0, decimalAfterDot) + "B";
         }
 
         if (money >= 1000000)
         {
-            return RoundDown(money / 1000000.0f, decimalAfterDot) + "M";
+            return RoundDown(money / 1000000.0, decimalAfterDot) + "M";
         }
 
         if (money >= 100000)
         {
-            return RoundDown(money / 1000.0f, decimalAfterDot) + "K";
+            return RoundDown(money / 1000.0, decimalAfterDot) + "K";
         }
 
         return money.ToString();
@@ -49,8 +49,8 @@ public class Utils : Singleton<Utils>
     /// </summary>
     private static double RoundDown(double number, int decimalPlaces)
     {
-        double mutiPlyer = Mathf.Pow(10, decimalPlaces);
-        return Math.Floor(number * mutiPlyer) / mutiPlyer;
+        decimal mutiPlyer = (decimal)Math.Pow(10, decimalPlaces);
+        return (double)(Math.Floor((decimal)number * mutiPlyer) / mutiPlyer);
     }
 
     public static string ConvertNumberToString(long number, string separator = ".")
