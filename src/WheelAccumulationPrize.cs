@@ -61,7 +61,7 @@ public class WheelAccumulationPrize : MonoBehaviour
         }
         else
         {
-            btnClaim.interactable = true;
+            btnClaim.interactable = false;
             HideImgClaim();
             UpdateBg();
             imgPrize.color = Color.white;

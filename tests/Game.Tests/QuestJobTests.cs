@@ -259,13 +259,12 @@ public class QuestJobTests
         Assert.True(play.Until(() => RewardShown()));
         Assert.Equal((true, false), (Shown(play, "WheelAccumulationPrize[0].imgBg"), Shown(play, "WheelAccumulationPrize[1].imgBg")));
 
-        play.Do("click WheelAccumulationPrize[1].btnClaim", "wait 1");
-        Assert.DoesNotContain(me.Inventory, i => i.ItemId == "hat-05");
+        Assert.False(play.Get<Button>("WheelAccumulationPrize[1].btnClaim").interactable);
         play.Do("click WheelAccumulationPrize[0].btnClaim");
         Assert.True(play.Until(() => me.WheelPrizes.Contains(1) && !play.Get<Button>("WheelAccumulationPrize[0].btnClaim").interactable));
 
         play.Do("call PopupRewardManager.HideReward", "click FortuneWheel.spinButton");
-        Assert.True(play.Until(() => me.WheelSpins == 10));
+        Assert.True(play.Until(() => me.WheelSpins == 10 && play.Get<Button>("WheelAccumulationPrize[1].btnClaim").interactable));
         play.Do("click WheelAccumulationPrize[1].btnClaim");
         Assert.True(play.Until(() => me.Inventory.Any(i => i.ItemId == "hat-05")));
         Assert.True(play.Until(() => Singleton<DailyBenefitManager>.Instance.TimesOfArchied == 10));
