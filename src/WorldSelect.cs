@@ -54,13 +54,12 @@ public class WorldSelect : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            // Second is the 0–59 seconds field, so _timePress counts changes of that field. A
-            // press and release within one second give 0.
-            _timeStartPress = DateTime.UtcNow.Second;
+            // _timePress is the elapsed real time in seconds between press and release.
+            _timeStartPress = Time.realtimeSinceStartup;
         }
         if (Input.GetMouseButtonUp(0))
         {
-            _timeEndPress = DateTime.UtcNow.Second;
+            _timeEndPress = Time.realtimeSinceStartup;
             _timePress = _timeEndPress - _timeStartPress;
         }
         // Needs a press spanning at least one second. _timePress resets whether or not the ray
