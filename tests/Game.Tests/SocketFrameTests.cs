@@ -56,4 +56,24 @@ public class SocketFrameTests
         Assert.Equal("Hoa", users["u2"].DisplayName);
         Engine.Reset();
     }
+
+    [Fact]
+    public void A_frame_split_across_two_receives_reaches_its_handler()
+    {
+        Engine.Reset();
+        Singleton<Config>.Instance.UserInfo = new UserInfo { id = "me" };
+        Singleton<SocketDataManager>.Instance.UserInGames = new ConcurrentDictionary<string, UserInGame>();
+        var frame = Frame(new NotifyMessage
+        {
+            Type = NotifyType.N_COMMON_JOIN_MAP,
+            Data = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { UserId = "u1", DisplayName = "Minh" })),
+        });
+
+        var client = new Client();
+        client.Receive(frame.Take(10).ToArray());
+        client.Receive(frame.Skip(10).ToArray());
+
+        Assert.Equal("Minh", Singleton<SocketDataManager>.Instance.UserInGames["u1"].DisplayName);
+        Engine.Reset();
+    }
 }
