@@ -84,6 +84,19 @@ public class FriendJobTests
     }
 
     [Fact]
+    public void J38_a_request_that_the_server_refuses_closes_the_loading_overlay()
+    {
+        using var play = new Play();
+        var other = OpenFriends(play, "player02", "player03");
+        play.Do("click UIFriend.btnAddFriend.Button", "type UIFriend.ipfSearch Hoa", "click UIFriend.btnSearch");
+        Assert.True(Row(play, "Hoa"));
+        Assert.Equal(200, (int)other.Api("POST", "/relationship/send-friend-request?userId=", new { UserId = Player02, Message = "" })["code"]);
+        play.Do("click UIFriendRowView.btnSendRequest", "click UIFriend.btnPopupConfirmAddFriend");
+        Assert.True(play.Until(() => play.Show("Notice.txtContent") == "Lời mời kết bạn đang chờ trả lời"));
+        Assert.False(LoadingManager.Instance.IsActive());
+    }
+
+    [Fact]
     public void J39_a_declined_request_tells_the_sender_and_a_new_one_pushed_in_is_accepted_with_accept_all()
     {
         using var play = new Play();
