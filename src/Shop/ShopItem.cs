@@ -106,6 +106,7 @@ namespace Shop
         if (lucky != null)
         {
             txtStatsLucky.text = lucky.ToString();
+            txtStatsLucky.gameObject.SetActive(true);
         }
         else
         {
@@ -115,6 +116,7 @@ namespace Shop
         if (strength != null)
         {
             txtStatsStrength.text = strength.ToString();
+            txtStatsStrength.gameObject.SetActive(true);
         }
         else
         {
@@ -124,6 +126,7 @@ namespace Shop
         if (intelligence != null)
         {
             txtStatsIntelligence.text = intelligence.ToString();
+            txtStatsIntelligence.gameObject.SetActive(true);
         }
         else
         {
@@ -133,6 +136,7 @@ namespace Shop
         if (reliability != null)
         {
             txtStatsReliability.text = reliability.ToString();
+            txtStatsReliability.gameObject.SetActive(true);
         }
         else
         {
