@@ -70,6 +70,8 @@ public class ShopJobTests
         play.Do("click UIShop.tryItemInfo.btnOpenSourceReceive");
         Assert.Equal("active", play.Show("UIShop.tryItemInfo.objSourceReceive"));
         Assert.Equal("Cửa hàng", play.Show("UIShop.tryItemInfo.sourceReceives[0].txtName"));
+        play.Do($"click {Slot(play, "UIShop", "Mũ phi công")}.btnChangeItem", "click UIShop.btnShowInfo");
+        Assert.Equal("May mắn 0", play.Show("UIShop.tryItemInfo.statsItem.listTxtStats[0]")); // it has no stats
 
         play.Do("click UIShop.btnReset");
         Assert.Equal("hat-01", ShopManager.Instance.SkinShopCurrent[BodyPositionEnum.HEAD]);
