@@ -142,6 +142,8 @@ public class ShopJobTests
         using var same = new OtherPlayer(play.Server, "player01");
         Assert.False((bool)same.Api("PUT", "/equipment", new { equimentItems = new { HEAD = "hat-05" } })["success"]); // not owned
         Assert.Equal("hat-02", (string)same.Api("GET", "/account/user-info?isGetEquipment=true")["data"]["equipment"][0]["itemId"]);
+        play.Do("click UIInventory.btnHideInfo", $"click {Slot(play, "UIInventory", "Mũ hiệp sĩ")}.btnChangeItem", "click UIInventory.btnShowInfo");
+        Assert.Equal("May mắn 0", play.Show("UIInventory.inventoryItemInfo.statsItem.listTxtStats[0]")); // it has no stats
     }
 
     [Fact]
