@@ -64,10 +64,13 @@ public class QuestMiniCellView : EnhancedScrollerCellView
             UIGlobal.Instance.OnClickFriend();
         else
         {
-            // GetNPC returns null for unmapped types, and this line dereferences it, so every
-            // non-gift type needs a case there.
-            Singleton<Config>.Instance.MyPlayer.IdNpcTarget=GetNPC().IdNpc;
-            Singleton<Config>.Instance.MyPlayer.MoveToPos(GetNPC().posInMap, false);
+            // GetNPC returns null for unmapped types, so only the mapped types move the player.
+            NpcInmapInfo npc = GetNPC();
+            if (npc != null)
+            {
+                Singleton<Config>.Instance.MyPlayer.IdNpcTarget=npc.IdNpc;
+                Singleton<Config>.Instance.MyPlayer.MoveToPos(npc.posInMap, false);
+            }
         }
 
         // Runs on both branches, so the quest scene closes whichever target was chosen.
