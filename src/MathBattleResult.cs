@@ -170,7 +170,7 @@ public class MathBattleResult : MonoBehaviour
 
         // Runs until the displayed value passes current plus reward. Each frame moves it along the
         // time-based linear ramp.
-        while (currentExp <= totalExp)
+        while (currentExp < totalExp)
         {
             time += Time.deltaTime;
             currentExp = startExp + (time / timeMax) * expReward;
@@ -187,7 +187,7 @@ public class MathBattleResult : MonoBehaviour
             // level, and the level labels move up by one.
             if (currentExp >= expToNextLevel)
             {
-                expReward = totalExp - currentExp;
+                expReward = Mathf.Max(totalExp - currentExp, 0f);
                 startExp = currentExp;
                 expToNextLevel = Singleton<Config>.Instance.LevelMappings[currentLevel].exp;
 
