@@ -139,7 +139,7 @@ public class MathBattleResultOffline : MonoBehaviour
         }
         
         // The last frame can pass totalExp by up to one frame's worth of exp before the loop ends.
-        while (currentExp <= totalExp)
+        while (currentExp < totalExp)
         {
             time += Time.deltaTime;
             
@@ -149,7 +149,7 @@ public class MathBattleResultOffline : MonoBehaviour
             sliderExp.value = (currentExp / expToNextLevel);
             if (currentExp >= expToNextLevel)
             {
-                expReward = totalExp - currentExp;
+                expReward = Math.Max(totalExp - currentExp, 0f);
                 startExp = currentExp;
             
                 currentLevel = currentLevel + 1;
