@@ -40,6 +40,8 @@ namespace Library
         public BookData bookData;
 
         private int curGold;
+        private int loadVersion;
+        private Texture2D loadedCover;
 
         private void OnEnable()
         {
@@ -134,13 +136,15 @@ namespace Library
 
         IEnumerator LoadImage(string imageUrl)
         {
+            int version = ++loadVersion;
             loadImage.SetActive(true);
             UnityWebRequest webData = UnityWebRequestTexture.GetTexture(imageUrl);
             yield return webData.SendWebRequest();
+            if (version != loadVersion) yield break;
             // The spinner is hidden whatever the result. On a connection error the previous cover
             // stays.
             loadImage.SetActive(false);
-            Texture2D bookImage2 = new Texture2D(0, 0);
+            Texture2D bookImage2 = null;
             if (webData.result == UnityWebRequest.Result.ConnectionError)
             {
                 Debug.Log("connectErorr");
@@ -151,6 +155,8 @@ namespace Library
                 bookImage2 = DownloadHandlerTexture.GetContent(webData);
                 if (bookImage2 != null)
                 {
+                    if (loadedCover != null) Destroy(loadedCover);
+                    loadedCover = bookImage2;
                     coverImage.texture = bookImage2;
                 }
             }
