@@ -56,7 +56,7 @@ public class QuestJobTests
         Assert.Equal("0/2", play.Show("QuestItem[2].imgSliderTarget.counterText"));
         Assert.False(play.Get<bool>("DailyQuest.btnScrollNext.button.interactable"));
 
-        play.Do("call DailyQuest.OnClickAchievement");
+        play.Do("click DailyQuest.btnNavAchie.button");
         Assert.True(play.Until(() => play.Show("DailyQuest.txtDescribe") == "Danh sách thành tựu (6)"));
         Assert.Equal("Chăm chỉ", play.Show("AchievementItem[0].txtContent"));
         Assert.Equal("10", play.Show("SliderBranch.txtAchieStar"));
