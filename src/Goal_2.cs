@@ -12,7 +12,7 @@ public class Goal_2 : MonoBehaviour
     void Start()
     {
         unlock = SceneManager.GetActiveScene().buildIndex + 1;
-        PlayerPrefs.SetInt("levelReached", unlock);
+        PlayerPrefs.SetInt("levelReached", Mathf.Max(PlayerPrefs.GetInt("levelReached", 0), unlock));
         level_complete.SetActive(true);
     }
 }
