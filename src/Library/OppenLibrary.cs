@@ -11,8 +11,9 @@ namespace Library
         [SerializeField] private Button acceptBnt;
         private void OnEnable()
         {
-            // A listener is added on every enable, so after several enables one click calls it
-            // several times.
+            // The listener is removed first, so however often the object is enabled one click calls it
+            // once.
+            acceptBnt.onClick.RemoveListener(OppenLib);
             acceptBnt.onClick.AddListener(OppenLib);
         }
         public void OppenLib()
