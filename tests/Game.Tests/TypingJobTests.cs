@@ -67,6 +67,23 @@ public class TypingJobTests
     }
 
     [Fact]
+    public void J24_a_word_shot_as_its_time_runs_out_counts_once_and_the_round_keeps_all_its_words()
+    {
+        using var play = new Play();
+        Assert.True(play.EnterWorld("player01"));
+        OpenMasterDuong(play);
+        play.Do("click RoomUI.masterDuongDialog.btnYes");
+        Assert.True(play.Until(() => Shown(play, "TypingGame.objIntro")));
+        play.Do("click TypingGame.btnReadyOff");
+        // The arrow is still in flight when the word's time runs out.
+        Assert.True(play.Until(() => play.Get<Button>("TypingGame.btnShoot").interactable && play.Get<float>("TypingGame.timer._timeLeft") < 0.4f));
+        Shoot(play, word => word);
+        for (int i = 0; i < 4; i++) Shoot(play, word => word);
+        Assert.True(play.Until(() => Shown(play, "TypingGame.resultPanelOffline"), 20));
+        Assert.Equal("5/5", play.Show("TypingGame.resultPanelOffline.txtNumberCorrect"));
+    }
+
+    [Fact]
     public void J25_the_official_exam_marks_the_answers_ranks_them_counts_the_attempt_and_stays_closed_with_none_left()
     {
         using var play = new Play(setup: server =>
