@@ -12,7 +12,7 @@ using TMPro;
 [System.Serializable]
 public class BaseQuestItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
-    [SerializeField] protected Image acz;
+    [SerializeField] protected Image imgDescribe;
     [SerializeField] protected Image imgQuest;
     [SerializeField] protected GameObject iconDone;
     [SerializeField] protected ImageSlider imgSliderTarget;
@@ -45,7 +45,7 @@ public class BaseQuestItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
             SetIconDone();
             SetSliderTarget();
             txtContent.text = _data.name;
-            acz.sprite = _data.sprDecribe;
+            imgDescribe.sprite = _data.sprDecribe;
         }
         catch
         {
