@@ -75,15 +75,15 @@ public class PlayerSkin : MonoBehaviour
         _arrow.SetActive(true);
         _arrow.transform.position = _arrowSpawnTrans.position;
         _arrow.transform.LookAt(_arrowTarget);
-        // Tween duration in seconds, not a speed: practice mode uses 0.3 s, other modes 0.08 s.
-        var speed = 0.08f;
+        // Tween duration in seconds: practice mode uses TIME_ARROW_MOVE, other modes TIME_ARROW_MOVE_CERTIFICATE.
+        var duration = TypingConfig.TIME_ARROW_MOVE_CERTIFICATE;
 
         if (TypingGameCollectData.Instance.GameType == TypingGameType.TYPING_PRACTICE)
         {
-            speed = 0.3f;
+            duration = TypingConfig.TIME_ARROW_MOVE;
         }
 
-        _arrow.transform.DOMove(_arrowTarget.position, speed).SetEase(Ease.Linear).OnComplete(() =>
+        _arrow.transform.DOMove(_arrowTarget.position, duration).SetEase(Ease.Linear).OnComplete(() =>
         {
             _arrow.SetActive(false);
             _onShootDone?.Invoke();
