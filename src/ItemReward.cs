@@ -95,7 +95,7 @@ public class ItemReward : MonoBehaviour
             else
             {
                 int indextTape = Singleton<InventoryManager>.Instance.ConvertItemTypeToIndex(_itemInfo.itemType);
-                int indexTapeItem = (int)_itemInfo.index;
+                int indexTapeItem = _itemInfo.index;
                 imgItem.sprite = listImage.ImgShopItems[indextTape].img[indexTapeItem];
             }
             imgItem.gameObject.SetActive(true);

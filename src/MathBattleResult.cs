@@ -115,7 +115,7 @@ public class MathBattleResult : MonoBehaviour
         listImgTicket[0].gameObject.SetActive(true);
         // Ticket sprites are indexed by item Index minus 101, so an Index of 101 picks the first
         // sprite.
-        listImgTicket[0].sprite = listSpriteTicket[(int)rewardItems[0].Index - 101];
+        listImgTicket[0].sprite = listSpriteTicket[rewardItems[0].Index - 101];
     }
 
     private void HideAllRankIcons()
@@ -161,7 +161,7 @@ public class MathBattleResult : MonoBehaviour
         txtSliderExp.text = string.Format("{0}/{1}", Mathf.Floor(currentExp),
             Utils.ConvertMoneyToString(expToNextLevel, 0)
         );
-        sliderExp.value = currentExp / (float)expToNextLevel;
+        sliderExp.value = currentExp / expToNextLevel;
         // With no reward, the bar shows the current value and stops.
         if (expReward <= 0)
         {
@@ -180,7 +180,7 @@ public class MathBattleResult : MonoBehaviour
                 Utils.ConvertMoneyToString(expToNextLevel, 0)
             );
 
-            sliderExp.value = currentExp / (float)expToNextLevel;
+            sliderExp.value = currentExp / expToNextLevel;
 
             // On crossing the threshold, the rest of the reward is redistributed from this point.
             // The next threshold is read from LevelMappings[currentLevel], the entry for the new
@@ -204,7 +204,7 @@ public class MathBattleResult : MonoBehaviour
                 txtCurrentLevel.text = currentLevel.ToString();
                 txtNextLevel.text = (currentLevel + 1).ToString();
 
-                sliderExp.value = currentExp / (float)expToNextLevel;
+                sliderExp.value = currentExp / expToNextLevel;
             }
 
             yield return null;
