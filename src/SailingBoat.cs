@@ -150,10 +150,9 @@ public class SailingBoat : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite the name, this frees the seat held by that player by marking it available and
-    /// clearing the name.
+    /// Frees the seat held by that player by marking it available and clearing the name.
     /// </summary>
-    public void SetPosSitingUnAvailable(string playerName) {
+    public void SetPosSittingAvailable(string playerName) {
         var pos = positions.Find((x) => {
             return x.PlayerName == playerName;
         });

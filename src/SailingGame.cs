@@ -969,7 +969,7 @@ public class SailingGame : MonoBehaviour
 
     private void SetPlayerLeftBoat(SailingBoat sailingBoat, string playerName)
     {
-        sailingBoat.SetPosSitingUnAvailable(playerName);
+        sailingBoat.SetPosSittingAvailable(playerName);
     }
 
     private void SetActiveStartButton(bool active)
