@@ -264,9 +264,8 @@ public class InventoryManager : Singleton<InventoryManager>
         List<RewardItemDTO> items = JsonConvert.DeserializeObject<List<RewardItemDTO>>(response);
         if (items[0].RewardType == RewardTypeEnum.GOLD || items[0].RewardType == RewardTypeEnum.EXP)
         {
-            var golddd = items[0];
             Singleton<PopupRewardManager>.Instance.AddGoldAndExp(items[0]);
-            UIInventory.Instance.ShowEffect(golddd.RewardType,golddd.Amount);
+            UIInventory.Instance.ShowEffect(items[0].RewardType,items[0].Amount);
         }
         else
         {

@@ -147,14 +147,13 @@ namespace Inventory
             {
                 foreach (InventoryItem inventoryItem in inventoryItems)
                 {
-                    var temp = inventoryItem as Component;
                     ButtonStatusControl buttonStatusControl = inventory1.GetComponent<ButtonStatusControl>();
-                    ButtonStatus buttonStatus = temp.gameObject.GetComponent<ButtonStatus>();
+                    ButtonStatus buttonStatus = inventoryItem.gameObject.GetComponent<ButtonStatus>();
                     if(buttonStatus != null && buttonStatusControl != null)
                     {
                         buttonStatusControl.btns.Remove(buttonStatus);
                     }
-                    Destroy(temp.gameObject);
+                    Destroy(inventoryItem.gameObject);
                 }
             }
         }
