@@ -642,8 +642,7 @@ public class MathBattleGame : MonoBehaviour
         timer.SetTimer(totalTime);
         timer.IsStartCountDown = true;
         
-        var ballShow = transBallShow;
-        _curBalloon.transform.DOMove(ballShow.position, 1f).SetEase(Ease.Linear)
+        _curBalloon.transform.DOMove(transBallShow.position, 1f).SetEase(Ease.Linear)
             .OnComplete(() =>
             {
                 // This relies on GetIndexPlayer returning 0 for the local user when they are not
@@ -841,8 +840,7 @@ public class MathBattleGame : MonoBehaviour
         // This only clears the local parameter. The caller's reference is not changed, which is
         // why the closure keeps its own variable.
         balloon = null;
-        var ballOut = transBallOut;
-        ball.transform.DOMove(ballOut.position, 0.5f)
+        ball.transform.DOMove(transBallOut.position, 0.5f)
             .SetEase(Ease.Linear)
             .OnComplete(() =>
             {

@@ -712,11 +712,10 @@ namespace Shop
 
             cellView.name = "Cell " + (startIndex).ToString() + " to " + (startIndex + numberOfColumnItem - 1).ToString();
             CurrentNumberOfColumnItem = numberOfColumnItem;
-            int currentNumberOfItems = CurrentNumberOfColumnItem;
 
             // The cell reads up to numberOfColumnItem items from the shared list starting at
             // startIndex.
-            cellView.SetData(ref _data, startIndex, currentNumberOfItems, CellViewSelected);
+            cellView.SetData(ref _data, startIndex, CurrentNumberOfColumnItem, CellViewSelected);
             return cellView;
         }
 
