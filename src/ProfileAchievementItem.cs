@@ -1,4 +1,4 @@
-using HolyTween.Core;
+using DG.Tweening.Core;
 using Brirovel.Common.Enum;
 using SslSocket;
 using TMPro;

@@ -8,7 +8,6 @@ namespace Doozy.Runtime.UIManager.Containers { internal static class NamespacePl
 namespace DarkTonic.MasterAudio { internal static class NamespacePlaceholder { } }
 namespace VivoxUnity { internal static class NamespacePlaceholder { } }
 namespace GameDataEditor { internal static class NamespacePlaceholder { } }
-namespace HolyTween.Core { internal static class NamespacePlaceholder { } }
 namespace BlendModes { internal static class NamespacePlaceholder { } }
 namespace NGUI.Common { internal static class NamespacePlaceholder { } }
 namespace UnityUtils { internal static class NamespacePlaceholder { } }
