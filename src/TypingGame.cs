@@ -221,10 +221,10 @@ public class TypingGame : MonoBehaviour
         balloon = null;
         // Certificate modes use a near-instant exit (0.05s) so the next question is not delayed.
         // Practice uses 0.5s.
-        var time = 0.05f;
+        var time = TypingConfig.TIME_BALLOON_MOVE_TO_OUT_CERTIFICATE;
         if (Singleton<TypingGameCollectData>.Instance.GameType == TypingGameType.TYPING_PRACTICE)
         {
-            time = 0.5F;
+            time = TypingConfig.TIME_BALLOON_MOVE_TO_OUT;
         }
         ball.transform.DOMove(transBallOut.position, time).SetEase(Ease.Linear).OnComplete(() =>
         {
@@ -476,7 +476,7 @@ public class TypingGame : MonoBehaviour
         SetStateInputField(false);
 
         // Shooting and typing stay disabled until the balloon reaches its show position.
-        _curBalloon.transform.DOMove(transBallShow.position, 0.1f).SetEase(Ease.Linear).OnComplete(() =>
+        _curBalloon.transform.DOMove(transBallShow.position, TypingConfig.TIME_BALLOON_MOVE_TO_SHOW_CERTIFICATE).SetEase(Ease.Linear).OnComplete(() =>
         {
             _canShoot = true;
             btnShoot.interactable = true;
@@ -520,7 +520,7 @@ public class TypingGame : MonoBehaviour
             yield return null;
         }
 
-        DOVirtual.DelayedCall(0.15f, () =>
+        DOVirtual.DelayedCall(TypingConfig.TIME_REST_EACH_BALL_CERTIFICATE, () =>
         {
             if (_curBalloon)
             {
@@ -705,7 +705,7 @@ public class TypingGame : MonoBehaviour
 
         // In practice mode the per-word countdown only starts after the 1s fly-in, so arrival time
         // is not counted against the player.
-        _curBalloon.transform.DOMove(transBallShow.position, 1).SetEase(Ease.Linear).OnComplete(() =>
+        _curBalloon.transform.DOMove(transBallShow.position, TypingConfig.TIME_BALLOON_MOVE_TO_SHOW).SetEase(Ease.Linear).OnComplete(() =>
         {
             _canShoot = true;
             btnShoot.interactable = true;
@@ -791,7 +791,7 @@ public class TypingGame : MonoBehaviour
             ShowResultOffline();
             return;
         }
-        DOVirtual.DelayedCall(1.5f, () =>
+        DOVirtual.DelayedCall(TypingConfig.TIME_REST_EACH_BALL, () =>
         {
             if (_curBalloon)
             {
