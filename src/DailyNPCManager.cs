@@ -155,27 +155,27 @@ public class DailyQuestManager : Singleton<DailyQuestManager>
     }
 
     /// <summary>
-    /// Despite the list names, finished achievements go last and unfinished ones first; the
-    /// relative order inside each group is kept.
+    /// Finished achievements go last and unfinished ones first; the relative order inside each
+    /// group is kept.
     /// </summary>
     private void SortAchievementItem()
     {
-        List<DailyQuestItemData> daily = new();
-        List<DailyQuestItemData> clear = new();
+        List<DailyQuestItemData> finished = new();
+        List<DailyQuestItemData> unfinished = new();
         foreach (DailyQuestItemData data in AchievementDatas)
         {
             if (data.isFinish)
             {
-                daily.Add(data);
+                finished.Add(data);
             }
             else
             {
-                clear.Add(data);
+                unfinished.Add(data);
             }
         }
         AchievementDatas.Clear();
-        AchievementDatas.AddRange(clear);
-        AchievementDatas.AddRange(daily);
+        AchievementDatas.AddRange(unfinished);
+        AchievementDatas.AddRange(finished);
     }
 
     public void HandleAchievementRewardItem(string apiString, BaseQuestItem item)
