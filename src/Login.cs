@@ -716,7 +716,7 @@ public class Login : MonoBehaviour
     public IEnumerator IE_TimeOutLogin(bool isApi = true)
     {
         // Real-time wait, so the 60 seconds still pass if Time.timeScale changes.
-        yield return new WaitForSecondsRealtime(60);
+        yield return new WaitForSecondsRealtime(Config.TimeOutLogin);
         // API mode checks only the shop data. Socket mode checks master data first and then the
         // socket flag, and reports the first that is missing.
         if (isApi)
@@ -805,7 +805,7 @@ public class Login : MonoBehaviour
             if (Singleton<Config>.Instance.IsAPIRequestDone && imgLoadingSocket != null)
             {
                 _time += Time.deltaTime;
-                imgLoadingSocket.fillAmount = (float)_time / _timeLoading;
+                imgLoadingSocket.fillAmount = _time / _timeLoading;
                 // Converts the fill to a whole percent: a fill of 0.456 becomes 46.
                 var result = Mathf.Round(imgLoadingSocket.fillAmount / 1 * 100);
                 txtSliderLoadingSocket.text = "Loading..." + result + "%";
