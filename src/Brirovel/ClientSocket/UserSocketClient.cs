@@ -1310,7 +1310,7 @@ namespace Brirovel.ClientSocket
                 // when the string is built. A length of 0 would give a size of -1 here and throw.
                 byte[] data = new byte[BitConverter.ToInt32(length, 0) - 1];
                 var dataSize = BitConverter.ToInt32(length, 0) - 1;
-                //NG002: Receiving data lost
+                // Receiving data lost
                 int dataLeft = dataSize;
                 // Receive may return fewer bytes than asked for. The loop keeps writing at offset
                 // dataSize - dataLeft until the whole payload is in. For example, with 10 bytes
@@ -1338,7 +1338,7 @@ namespace Brirovel.ClientSocket
 
                 byte[] data = new byte[BitConverter.ToInt32(length, 0)];
                 var dataSize = BitConverter.ToInt32(length, 0);
-                //NG002: Receiving data lost
+                // Receiving data lost
                 int dataLeft = dataSize;
                 while (dataLeft > 0)
                 {
@@ -1384,7 +1384,7 @@ namespace Brirovel.ClientSocket
 
             byte[] data = new byte[BitConverter.ToInt32(length, 0)];
             var dataSize = BitConverter.ToInt32(length, 0);
-            //NG002: Receiving data lost
+            // Receiving data lost
             int dataLeft = dataSize;
             while (dataLeft > 0)
             {
