@@ -136,8 +136,7 @@ public class UIChatCellView : EnhancedScrollerCellView
             SetTextContent(_data.ChatData.Message);
             return;
         }
-        // The cast yields null if ChatData is another type; the lines below then throw.
-        var responseDTO = data.ChatData as SslSocket.ResponseDTO.ChatInGameResponse;
+        var responseDTO = data.ChatData;
         // remove any old handlers
         if (_data != null)
         {

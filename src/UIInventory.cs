@@ -799,10 +799,9 @@ public class UIInventory : MonoBehaviour, IEnhancedScrollerDelegate
     /// </summary>
     public int GetNumberOfCells(EnhancedScroller scroller)
     {
-        int numberInView = numberItemInView;
         if (_data.Count < numberItemInView)
         {
-            return Mathf.CeilToInt((float)numberInView / (float)numberOfColumnItem);
+            return Mathf.CeilToInt((float)numberItemInView / (float)numberOfColumnItem);
         }
         return Mathf.CeilToInt((float)_data.Count / (float)numberOfColumnItem);
     }
