@@ -112,13 +112,13 @@ public class UiCheckIn : MonoBehaviour
         if (isInstantiate)
         {
             var number = Mathf.Round((progressSlider.fillAmount / 1f) * 100);
-            imgFigureLoading.transform.localPosition = new Vector3(xPosFigureLoading + ((float)(number / 100f) * width), yPosFigureLoading, 0f);
+            imgFigureLoading.transform.localPosition = new Vector3(xPosFigureLoading + ((number / 100f) * width), yPosFigureLoading, 0f);
         }
 
         if (isUpdate)
         {
             var number = Mathf.Round(((progressSlider.fillAmount - oldAmount) / 1f) * 100);
-            imgFigureLoading.transform.localPosition = new Vector3(xPosFigureLoading + ((float)(number / 100f)  * width), yPosFigureLoading, 0f);
+            imgFigureLoading.transform.localPosition = new Vector3(xPosFigureLoading + ((number / 100f)  * width), yPosFigureLoading, 0f);
         }
         
         for (int i = 0; i < listAccumuationPrize.Count; i++)

@@ -215,7 +215,7 @@ namespace EduGame
                         }
                         else
                         {
-                            spawner = Instantiate(_playerPrefab, spawnerPos, Quaternion.identity) as WorldPlayer;
+                            spawner = Instantiate(_playerPrefab, spawnerPos, Quaternion.identity);
                         }
                         LocalPlayerInstance = spawner.gameObject;
                         Config.Instance.MyPlayer = spawner;                        
