@@ -401,15 +401,12 @@ public class CreateRoomUI : MonoBehaviour
         return string.IsNullOrEmpty(amountRewardInput.text);
     }
 
-    /// <summary>
-    /// Despite the name, zero also fails: a value of 0 returns true.
-    /// </summary>
-    public bool IsPlayersRewardLessThanZero()
+    public bool IsPlayersRewardNotPositive()
     {
         return IsRewardItemActive() && !IsPlayersRewardNull() && int.Parse(playersRewardInput.text) <= 0;
     }
 
-    public bool IsAmountRewardLessThanZero()
+    public bool IsAmountRewardNotPositive()
     {
         return IsRewardItemActive() && !IsAmountRewardNull() && int.Parse(amountRewardInput.text) <= 0;
     }
