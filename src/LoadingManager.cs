@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class LoadingManager : Singleton<LoadingManager>
 {
-    private GameObject _tmp;
+    private GameObject _loadingObject;
 
     /// <summary>
     /// Instantiating here also caches the CanvasGroup, so _canvasGroup is null until the overlay is
@@ -17,13 +17,13 @@ public class LoadingManager : Singleton<LoadingManager>
     {
         get
         {
-            if (_tmp == null)
+            if (_loadingObject == null)
             {
-                _tmp = Instantiate(Resources.Load<GameObject>("Loading"), transform);
-                _canvasGroup = _tmp.GetComponent<CanvasGroup>();
+                _loadingObject = Instantiate(Resources.Load<GameObject>("Loading"), transform);
+                _canvasGroup = _loadingObject.GetComponent<CanvasGroup>();
             }
 
-            return _tmp;
+            return _loadingObject;
         }
     }
 
