@@ -699,14 +699,13 @@ public static class API
 
             if (response.code == EduGame.Constants.SUCCESS_CODE)
             {
-                // The overlay is hidden on success and on failure.
+                // The overlay is hidden here on success; on failure the notice hides it (its last argument).
                 LoadingManager.Instance.Hide();
                 onDone?.Invoke();
                 sender.HandleReceivedGiftFromAFriendSuccess(response.data);
             }
             else
             {
-                LoadingManager.Instance.Hide();
                 Notice.Instance.Show("Thông báo",
                     response.message,
                     "",

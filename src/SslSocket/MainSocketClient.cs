@@ -15,22 +15,17 @@ namespace SslSocket
         public Timer timer { get; set; }
         private bool _isDisconnect = false;
 
-        public MainSocketClient(SslContext context, IPEndPoint endpoint) : base(context, endpoint)
-        {
-            //ping interval 10p
-            timer = new Timer(600000);
-            timer.Elapsed += PingProcess;
-        }
-        public MainSocketClient(SslContext context, IPAddress address, int port) : base(context, address, port)
-        {
-            //ping interval 10p
-            timer = new Timer(600000);
-            timer.Elapsed += PingProcess;
-        }
+        public MainSocketClient(SslContext context, IPEndPoint endpoint) : base(context, endpoint) { CreatePingTimer(); }
+        public MainSocketClient(SslContext context, IPAddress address, int port) : base(context, address, port) { CreatePingTimer(); }
         /// <summary>
         /// Each constructor creates the ping timer that OnHandshaked uses.
         /// </summary>
         public MainSocketClient(SslContext context, string address, int port) : base(context, address, port)
+        {
+            CreatePingTimer();
+        }
+
+        private void CreatePingTimer()
         {
             //ping interval 10p
             timer = new Timer(600000);
