@@ -21,6 +21,7 @@ public class ProfileManager : Singleton<ProfileManager>
         public const string ITEM = "Vật phẩm ({0})";
         public BEAchievementDto TrophyLastSelected { get; set; }
         public bool IsRecievedTrophyData { get; set; }
+        public bool IsRecievedInventoryData { get; set; } = true;
 
         public List<ItemInfo> ItemInfoShows { get; set; } = new List<ItemInfo>();
         public List<BEAchievementDto> ProfileAchivements { get; set; } = new List<BEAchievementDto>();
@@ -53,7 +54,8 @@ public class ProfileManager : Singleton<ProfileManager>
             // still empty, so reopening the profile reuses loaded items.
             if (IsMyProfile && Singleton<InventoryManager>.Instance.InventoryItemDatas.Count == 0)
             {
-                API.GetInventory();
+                IsRecievedInventoryData = false;
+                API.GetInventory(() => IsRecievedInventoryData = true);
             }
         }
 

@@ -158,9 +158,8 @@ public class UIGlobal : MonoBehaviour
         int count = 0;
         if (Singleton<ProfileManager>.Instance.IsMyProfile)
         {
-            // Your own profile also waits for inventory. An empty inventory never satisfies this
-            // and always ends in the timeout.
-            while (Singleton<ProfileManager>.Instance.ProfileAchivements.Count == 0 || Singleton<InventoryManager>.Instance.InventoryItemDatas.Count == 0 || !Singleton<ProfileManager>.Instance.IsRecievedTrophyData)
+            // Your own profile also waits for the inventory's reply, when GetInventory asked for it.
+            while (Singleton<ProfileManager>.Instance.ProfileAchivements.Count == 0 || !Singleton<ProfileManager>.Instance.IsRecievedInventoryData || !Singleton<ProfileManager>.Instance.IsRecievedTrophyData)
             {
                 if (count > 60)
                 {

@@ -111,9 +111,8 @@ public class UIProfile : MonoBehaviour
     }
     public IEnumerator IE_DataMine()
     {
-        // Polls once per frame until inventory items and own profile info have arrived; if the
-        // inventory never fills, Init never runs.
-        while (InventoryManager.Instance.InventoryItemDatas.Count == 0 || ProfileManager.Instance.MyInfo == null)
+        // Polls once per frame until the inventory's reply and own profile info have arrived.
+        while (!ProfileManager.Instance.IsRecievedInventoryData || ProfileManager.Instance.MyInfo == null)
         {
             yield return null;
         }

@@ -95,6 +95,13 @@ public class ProfileJobTests
     }
 
     [Fact]
+    public void J32_my_profile_opens_with_no_items_too()
+    {
+        using var play = OpenMyProfile(server => server.State.FindByUserName("player01").Inventory.Clear());
+        Assert.Equal("Vật phẩm (0)", play.Show("ProfileInfo.txtTitleItemInventory"));
+    }
+
+    [Fact]
     public void J35_a_reached_milestone_is_claimed_once_and_one_not_reached_cannot_be()
     {
         using var play = OpenMyProfile();
