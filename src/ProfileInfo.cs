@@ -170,9 +170,10 @@ public class ProfileInfo : MonoBehaviour
             btnCancelDes.gameObject.SetActive(false);
             API.GetFriendSearchList(ProfileManager.Instance.OtherInfo.displayName, data =>
             {
-                // Takes the first search result as the viewed player; an empty result list would
-                // throw here.
-                _friendData = data.data[0];
+                // The search is by display name, so the viewed player is picked out by id; without
+                // it the buttons stay as they were.
+                _friendData = data.data.Find(f => f.userId == ProfileManager.Instance.OtherInfo.id);
+                if (_friendData == null) return;
                 Relationship = _friendData.relationship;
                 ProfileManager.Instance.Relationship = Relationship;
                 SetUpButtonFriend();

@@ -169,9 +169,9 @@ public class ProfileStranger : MonoBehaviour
         btnInfo.onClick.AddListener(() => onClickInfo?.Invoke());
         API.GetFriendSearchList(user.DisplayName, res =>
         {
-            // Only the first search result is used, taken to be the player matched by display
-            // name.
-            _friendData = res.data[0];
+            // The search is by display name, so the player is picked out by id.
+            _friendData = res.data.Find(f => f.userId == idOther);
+            if (_friendData == null) return;
             Relationship = _friendData.relationship;
             Singleton<ProfileManager>.Instance.Relationship = Relationship;
             flagDoneGetFriendSearchList = true;
@@ -351,7 +351,8 @@ public class ProfileStranger : MonoBehaviour
         // locally; the loading screen is hidden once it arrives.
         API.GetFriendSearchList(_otherInfo.displayName, res =>
         {
-            _friendData = res.data[0];
+            _friendData = res.data.Find(f => f.userId == _otherInfo.id);
+            if (_friendData == null) return;
             Relationship = _friendData.relationship;
             Singleton<ProfileManager>.Instance.Relationship = Relationship;
             InitButton();
@@ -452,7 +453,8 @@ public class ProfileStranger : MonoBehaviour
     {
         API.GetFriendSearchList(_otherInfo.displayName, res =>
         {
-            _friendData = res.data[0];
+            _friendData = res.data.Find(f => f.userId == _otherInfo.id);
+            if (_friendData == null) return;
             Relationship = _friendData.relationship;
             Singleton<ProfileManager>.Instance.Relationship = Relationship;
             strangerInfoPopup.SetActive(true);

@@ -36,7 +36,6 @@ namespace GameServer
                 var filter = req.Q("filter") ?? "";
                 return Envelope.Ok(s.Accounts
                     .Where(a => a != me && filter != "" && (Has(a.UserName, filter) || Has(a.DisplayName, filter)))
-                    .OrderBy(a => !string.Equals(a.DisplayName, filter, StringComparison.OrdinalIgnoreCase)) // the card takes the first
                     .Take(10).Select(f => Row(s, me, f)));
             }));
 

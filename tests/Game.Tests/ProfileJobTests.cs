@@ -128,7 +128,14 @@ public class ProfileJobTests
     [Fact]
     public void J36_a_click_on_another_player_opens_the_card_then_the_profile_and_a_like_is_kept()
     {
-        using var play = new Play();
+        // Another player, listed first, whose name also holds "Lan".
+        using var play = new Play(setup: server =>
+        {
+            var lanAnh = server.State.FindByUserName("newbie01");
+            lanAnh.DisplayName = "Lan Anh";
+            server.State.Accounts.Remove(lanAnh);
+            server.State.Accounts.Insert(0, lanAnh);
+        });
         SyncSocket.CloseSocket();
         Assert.True(play.EnterWorld("player01"));
         using var other = new OtherPlayer(play.Server, "player02").Enter("map-1");
@@ -152,10 +159,12 @@ public class ProfileJobTests
         play.Do("click ProfileStranger.lstBtnStranger[0]");
         Assert.True(play.Until(() => Shown(play, "ProfileStranger.strangerInfoPopup")));
         Assert.Equal("Chào các bạn!", play.Show("ProfileStranger.txtDes"));
+        Assert.True(play.Get<bool>("ProfileStranger.btnChat.interactable"));
 
         play.Do("click ProfileStranger.btnInfo");
         Assert.True(play.Until(() => SceneManager.GetSceneByName("Profile").isLoaded && play.Show("ProfileInfo.txtId") == other.UserId, 30));
         Assert.Equal("player02", play.Show("ProfileInfo.txtUserName"));
+        Assert.True(play.Until(() => Shown(play, "ProfileInfo.btnChat") && !Shown(play, "ProfileInfo.btnAddFriend")));
         Assert.Equal("0", play.Show("UIProfile.txtNumberLike"));
         play.Do("click UIProfile.btnLike");
         Assert.True(play.Until(() => play.Show("UIProfile.txtNumberLike") == "1"));
