@@ -582,13 +582,13 @@ public class UIFriend : MonoBehaviour, IEnhancedScrollerDelegate
                 ShowScroller();
                 btnCancelAll.gameObject.SetActive(true);
                 LoadDataToScroll(_friendDatas);
+                if (_data.Count > 0)
+                {
+                    btnCancelAll.interactable = true;
+                }
             }
             Singleton<LoadingManager>.Instance.Hide();
         });
-        if (_data.Count > 0)
-        {
-            btnCancelAll.interactable = true;
-        }
     }
 
     private void OnClickFindNewFriend()

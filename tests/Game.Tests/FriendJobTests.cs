@@ -115,6 +115,18 @@ public class FriendJobTests
     }
 
     [Fact]
+    public void J39_cancel_all_in_the_sent_tab_reached_from_an_empty_tab_withdraws_the_request()
+    {
+        using var play = new Play();
+        var other = OpenFriends(play, "player03", "player01");
+        Assert.True(play.Until(() => Shown(play, "UIFriend.popupListNull")));
+        play.Do("click UIFriend.btnSendRequest.Button");
+        Assert.True(Row(play, "Minh"));
+        play.Do("click UIFriend.btnCancelAll");
+        Assert.Equal(play.Server.State.FindByUserName("player03").Id, (string)other.WaitFor("N_CANCEL_REQUEST_ADD_FRIEND")["UserId"]);
+    }
+
+    [Fact]
     public void J40_unfriend_asks_first_and_the_friend_is_told()
     {
         using var play = new Play();
