@@ -86,6 +86,8 @@ public class MiniMap : MonoBehaviour
 
     private AreaClick typeClick;
     private bool _isDragging;
+    // True once this press has moved the map; _isDragging stays set after the release.
+    private bool _isPressDragged;
     
     /// <summary>
     /// Set in Awake; the last instance to wake wins.
@@ -333,6 +335,7 @@ public class MiniMap : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
+            _isPressDragged = false;
             SetAreaClick();
             if (typeClick==AreaClick.MiniMap)
             {
@@ -378,6 +381,7 @@ public class MiniMap : MonoBehaviour
                     }
 
                     _isDragging = true;
+                    _isPressDragged = true;
                     
                     // Lerp by smoothSpeed moves only part of the way each frame, easing the pan.
                     minimapCam.transform.position =
@@ -391,7 +395,7 @@ public class MiniMap : MonoBehaviour
         {
             // Release without a drag counts as a tap that moves the player, unless the press was
             // on UI. A release on the background closes the zoomed view.
-            if (!_isDragging&&typeClick!=AreaClick.UI)
+            if (!_isPressDragged&&typeClick!=AreaClick.UI)
             {
                 MoveInMap();
             }
