@@ -37,7 +37,7 @@ public class BaseSelectable : MonoBehaviour
                         && !IsOtherPlayer(player.UserId, ProfileManager.Instance.LstIdOtherInfo))
                     {
                         Debug.Log("down_1");
-                        OnMouseDown();
+                        OnSelectDown();
                         Debug.Log("down_2");
                     }
                 }
@@ -52,21 +52,21 @@ public class BaseSelectable : MonoBehaviour
             }
             // Every BaseSelectable runs this on release and clears the shared id list, not only
             // the clicked one.
-            OnMouseUp();
+            OnSelectUp();
             ProfileManager.Instance.LstIdOtherInfo.Clear();
         }
     }
 
     /// <summary>
-    /// Unity also sends OnMouseDown and OnMouseUp messages to objects with colliders, so these may
-    /// also run from there.
+    /// Not named OnMouseDown/OnMouseUp: Unity sends those messages to objects with colliders, which
+    /// would run them a second time, past Update's checks.
     /// </summary>
-    public virtual void OnMouseUp()
+    public virtual void OnSelectUp()
     {
         Debug.Log("upbase");
     }
 
-    public virtual void OnMouseDown()
+    public virtual void OnSelectDown()
     {
         Debug.Log("downbase");
     }

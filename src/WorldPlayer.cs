@@ -28,7 +28,7 @@ public class WorldPlayer : BaseSelectable
     public vThirdPersonCamera VThirdPersonCamera => tpCamera;
     public PlayerNavMesh NavMesh => _navMesh ? _navMesh : (_navMesh = GetComponent<PlayerNavMesh>());
 
-    public override void OnMouseDown()
+    public override void OnSelectDown()
     {
         ProfileManager.Instance.LstIdOtherInfo.Add(UserId);
         API.GetUserInfoOther(UserId, () => UIGlobal.Instance.ShowProfileOther(true, Mathf.Min(ProfileManager.Instance.LstOtherInfo.Count, 3)));

@@ -201,7 +201,7 @@ public class FriendJobTests
             shown = Array.FindIndex(new[] { 0, 1, 2 }, i => Is(play, $"WorldPlayer[{i}].UserId", other.UserId));
             return shown >= 0;
         }));
-        play.Do($"call WorldPlayer[{shown}].OnMouseDown");
+        play.Do($"call WorldPlayer[{shown}].OnSelectDown");
         Assert.True(play.Until(() => Shown(play, "ProfileStranger.lstBtnStranger[0]")));
         play.Do("click ProfileStranger.lstBtnStranger[0]");
         Assert.True(play.Until(() => Is(play, "ProfileStranger.Relationship", "2")));
