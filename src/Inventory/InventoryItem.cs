@@ -34,11 +34,15 @@ namespace Inventory
             }
         }
         /// <summary>
-        /// itemTier indexes frameRS directly, so a tier outside the list throws. The icon sprite is
-        /// never set here.
+        /// itemTier indexes frameRS and index indexes itemRS directly, so a value outside its list
+        /// throws.
         /// </summary>
         public void SetItemInventory(Item data, List<Sprite> itemRS, List<Sprite> frameRS)
         {
+            if (itemIcon != null && itemRS[data.index])
+            {
+                itemIcon.sprite = itemRS[data.index];
+            }
             if (frame != null && frameRS[data.itemTier])
             {
                 frame.sprite = frameRS[data.itemTier];
